@@ -1,6 +1,8 @@
 using UnityEngine;
 
 public class BattleManager {
+	// DamageRecord.m_iType: 0-4 は属性、ABSORB (5) は回復
+	public enum ResultType { NORMAL, FIRE, ICE, LIGHT, DARK, ABSORB }
 	private static BattleManager __instance = null;
 	private static BattleManager getInstance() {
 		if (__instance != null) {

@@ -1427,7 +1427,7 @@ public class CompoMain : MainSceneBehaviour
 		m_list.Begin((m_bWeaponCompo == true ? "Weapon" : "Armor") + "List", false, true);
 		m_list.SetIconType( m_bWeaponCompo == true ? 
 		                   ItemSelectView.ICON_TYPE.WEAPON :
-		                   ItemSelectView.ICON_TYPE.ARMOR );
+		                   ItemSelectView.ICON_TYPE.ACCESSORY );
 
 		List<EquipInv> lists = m_equipInvs[m_bWeaponCompo == true ? 0 : 1];
 		Util.SortEquipID(lists);

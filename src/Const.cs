@@ -149,6 +149,11 @@ public class Const
 	public static int ITEM_TYPE_JEWEL			= 3;		//宝石
 	public static int ITEM_TYPE_VIRUS			= 4;//感染者のかけら
 	public static int ITEM_TYPE_MAX				= 5;
+	public const int ITEM_REALITY_C				= 0;	//レア度 (アイコン枠)
+	public const int ITEM_REALITY_UC			= 1;
+	public const int ITEM_REALITY_R				= 2;
+	public const int ITEM_REALITY_SR			= 3;
+	public const int ITEM_REALITY_UR			= 4;
 
 	//----------
 
@@ -182,6 +187,8 @@ public class Const
 	/// The same rule applies to the element tables, which all have 5 rows.
 	/// </summary>
 	public static int EQUIP_EX_ELEMENT_MAX		= 5;
+	public enum STATE_TYPE { NONE, HP, ATK, DEF }				// EQUIP_EX_STATE_*
+	public enum ELEMENT_TYPE { NONE, FIRE, ICE, LIGHT, DARK }	// EQUIP_EX_ELEMENT_*
 
 	/// <summary>
 	/// The strength and name tables have five columns each.

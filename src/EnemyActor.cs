@@ -38,6 +38,10 @@ public class EnemyActor : BattleActor
 		DRAW_HEAL_NUM,
 	}
 
+	// EnemyAction.target / EnemyAction.element (Const.ENEMY_ACTION_ELEMENT_*)
+	enum TARGET { SINGLE, ALL, SELF }
+	enum ELEMENT { NO_ATTRIBUTE, FIRE, ICE, LIGHT, DARK }
+
 	// エネミー情報
 	Enemy		enemy		{ get { return Enemy.ID(m_iID); } }
 

@@ -47,7 +47,8 @@ public abstract class MainSceneBehaviour : MonoBehaviour, IReusable {
 	/// シーンマネージャーに登録
 	/// </summary>
 	protected void RegisterSceneManager(string sceneName = null) {
-		SceneManager.instantScene.Add(this);
+		if (sceneName != null) SceneManager.SetResidentMainScene(sceneName, this);	// 常駐シーン
+		else SceneManager.instantScene.Add(this);
 		SceneManager.MoveObject2MainScene(this.gameObject);
 		_register = true;
 		_show = true;

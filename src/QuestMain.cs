@@ -580,7 +580,7 @@ public class QuestMain : MainSceneBehaviour {
 			break;
 		case 3:
 			if ( Util.EndTutorialText( Const.TUTORIAL_TEXT_ID.QUEST_1 ) ) {
-				SceneManager.messageSystem.BeginTutorialArrow();
+				SceneManager.messageSystem.BeginTutorialArrow( m_questPoint[0].transform.parent.localPosition.x + m_questPoint[0].transform.localPosition.x + 100.0f, m_questPoint[0].transform.parent.localPosition.y + m_questPoint[0].transform.localPosition.y - 40.0f );
  				m_iTutorialPhase ++;
 			}
 			break;

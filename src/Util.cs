@@ -1115,9 +1115,9 @@ public class Util
    {
       if (bOver)
       {
-         return (Player.instance.step >= (int)Const.GAME_STEP.dungeontutorial);
+         return (Player.instance.step >= (int)Const.GAME_STEP.DUNGEON_TUTORIAL);
       }
-      return (Player.instance.step == (int)Const.GAME_STEP.dungeontutorial);
+      return (Player.instance.step == (int)Const.GAME_STEP.DUNGEON_TUTORIAL);
    }
    /** 
    * @function 
@@ -1127,9 +1127,9 @@ public class Util
    {
       if (bOver)
       {
-         return (Player.instance.step >= (int)Const.GAME_STEP.compositiontutorial);
+         return (Player.instance.step >= (int)Const.GAME_STEP.COMPOSITION_TUTORIAL);
       }
-      return (Player.instance.step == (int)Const.GAME_STEP.compositiontutorial);
+      return (Player.instance.step == (int)Const.GAME_STEP.COMPOSITION_TUTORIAL);
    }
    /** 
    * @function 
@@ -1139,9 +1139,9 @@ public class Util
    {
       if (bOver)
       {
-         return (Player.instance.step >= (int)Const.GAME_STEP.statustutorial);
+         return (Player.instance.step >= (int)Const.GAME_STEP.STATUS_TUTORIAL);
       }
-      return (Player.instance.step == (int)Const.GAME_STEP.statustutorial);
+      return (Player.instance.step == (int)Const.GAME_STEP.STATUS_TUTORIAL);
    }
    /** 
    * @function 
@@ -1151,9 +1151,9 @@ public class Util
    {
       if (bOver)
       {
-         return (Player.instance.step >= (int)Const.GAME_STEP.questtutorial);
+         return (Player.instance.step >= (int)Const.GAME_STEP.QUEST_TUTORIAL);
       }
-      return (Player.instance.step == (int)Const.GAME_STEP.questtutorial);
+      return (Player.instance.step == (int)Const.GAME_STEP.QUEST_TUTORIAL);
    }
 
    /** 
@@ -1164,9 +1164,9 @@ public class Util
    {
       if (bOver)
       {
-         return (Player.instance.step >= (int)Const.GAME_STEP.laboratorytutorial);
+         return (Player.instance.step >= (int)Const.GAME_STEP.LABO_TUTORIAL);
       }
-      return (Player.instance.step == (int)Const.GAME_STEP.laboratorytutorial);
+      return (Player.instance.step == (int)Const.GAME_STEP.LABO_TUTORIAL);
    }
    /** 
    * @function 
@@ -1176,9 +1176,9 @@ public class Util
    {
       if (bOver)
       {
-         return (Player.instance.step >= (int)Const.GAME_STEP.tutorialend);
+         return (Player.instance.step >= (int)Const.GAME_STEP.TUTORIAL_END);
       }
-      return (Player.instance.step == (int)Const.GAME_STEP.tutorialend);
+      return (Player.instance.step == (int)Const.GAME_STEP.TUTORIAL_END);
    }
 
 
@@ -1194,25 +1194,25 @@ public class Util
       switch (iNum)
       {
          case 1:
-            step = (int)Const.GAME_STEP.story1;
+            step = (int)Const.GAME_STEP.DUNGEON_1ST_ADVENT;
             break;
          case 2:
-            step = (int)Const.GAME_STEP.story2;
+            step = (int)Const.GAME_STEP.DUNGEON_2ND_ADVENT;
             break;
          case 3:
-            step = (int)Const.GAME_STEP.story3;
+            step = (int)Const.GAME_STEP.DUNGEON_3RD_ADVENT;
             break;
          case 4:
-            step = (int)Const.GAME_STEP.story4;
+            step = (int)Const.GAME_STEP.DUNGEON_4TH_ADVENT;
             break;
          case 5:
-            step = (int)Const.GAME_STEP.story5;
+            step = (int)Const.GAME_STEP.DUNGEON_5TH_ADVENT;
             break;
          case 6:
-            step = (int)Const.GAME_STEP.story6;
+            step = (int)Const.GAME_STEP.DUNGEON_6TH_ADVENT;
             break;
          case 7:
-            step = (int)Const.GAME_STEP.story7;
+            step = (int)Const.GAME_STEP.DUNGEON_7TH_ADVENT;
             break;
          default:
             break;
@@ -1233,25 +1233,25 @@ public class Util
       switch (iNum)
       {
          case 1:
-            step = (int)Const.GAME_STEP.stageopend1;
+            step = (int)Const.GAME_STEP.DUNGEON_1ST_OPENED;
             break;
          case 2:
-            step = (int)Const.GAME_STEP.stageopend2;
+            step = (int)Const.GAME_STEP.DUNGEON_2ND_OPENED;
             break;
          case 3:
-            step = (int)Const.GAME_STEP.stageopend3;
+            step = (int)Const.GAME_STEP.DUNGEON_3RD_OPENED;
             break;
          case 4:
-            step = (int)Const.GAME_STEP.stageopend4;
+            step = (int)Const.GAME_STEP.DUNGEON_4TH_OPENED;
             break;
          case 5:
-            step = (int)Const.GAME_STEP.stageopend5;
+            step = (int)Const.GAME_STEP.DUNGEON_5TH_OPENED;
             break;
          case 6:
-            step = (int)Const.GAME_STEP.stageopend6;
+            step = (int)Const.GAME_STEP.DUNGEON_6TH_OPENED;
             break;
          case 7:
-            step = (int)Const.GAME_STEP.stageopend7;
+            step = (int)Const.GAME_STEP.DUNGEON_7TH_OPENED;
             break;
          default:
             break;
@@ -1273,25 +1273,25 @@ public class Util
       switch (iNum)
       {
          case 1:
-            step = (int)Const.GAME_STEP.epilogue1;
+            step = (int)Const.GAME_STEP.DUNGEON_1ST_OPENED;
             break;
          case 2:
-            step = (int)Const.GAME_STEP.epilogue2;
+            step = (int)Const.GAME_STEP.DUNGEON_2ND_1F_END;
             break;
          case 3:
-            step = (int)Const.GAME_STEP.epilogue3;
+            step = (int)Const.GAME_STEP.DUNGEON_3RD_2F_END;
             break;
          case 4:
-            step = (int)Const.GAME_STEP.epilogue4;
+            step = (int)Const.GAME_STEP.DUNGEON_4TH_4F_END;
             break;
          case 5:
-            step = (int)Const.GAME_STEP.epilogue5;
+            step = (int)Const.GAME_STEP.DUNGEON_5TH_5F_END;
             break;
          case 6:
-            step = (int)Const.GAME_STEP.epilogue6;
+            step = (int)Const.GAME_STEP.DUNGEON_6TH_6F_END;
             break;
          case 7:
-            step = (int)Const.GAME_STEP.epilogue7;
+            step = (int)Const.GAME_STEP.DUNGEON_7TH_7F_END;
             break;
          default:
             break;
@@ -1313,25 +1313,25 @@ public class Util
       switch (iNum)
       {
          case 1:
-            step = (int)Const.GAME_STEP.end1;
+            step = (int)Const.GAME_STEP.DUNGEON_1ST_END;
             break;
          case 2:
-            step = (int)Const.GAME_STEP.end2;
+            step = (int)Const.GAME_STEP.DUNGEON_2ND_END;
             break;
          case 3:
-            step = (int)Const.GAME_STEP.end3;
+            step = (int)Const.GAME_STEP.DUNGEON_3RD_END;
             break;
          case 4:
-            step = (int)Const.GAME_STEP.end4;
+            step = (int)Const.GAME_STEP.DUNGEON_4TH_END;
             break;
          case 5:
-            step = (int)Const.GAME_STEP.end5;
+            step = (int)Const.GAME_STEP.DUNGEON_5TH_END;
             break;
          case 6:
-            step = (int)Const.GAME_STEP.end6;
+            step = (int)Const.GAME_STEP.DUNGEON_6TH_END;
             break;
          case 7:
-            step = (int)Const.GAME_STEP.end7;
+            step = (int)Const.GAME_STEP.DUNGEON_7TH_END;
             break;
          default:
             break;
@@ -1385,7 +1385,7 @@ public class Util
    */
    public static bool IsGameStepAllEnd()
    {
-      return (Player.instance.step == (int)Const.GAME_STEP.allend);
+      return (Player.instance.step == (int)Const.GAME_STEP.DUNGEON_ALL_END);
    }
 
    /** 

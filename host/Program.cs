@@ -1,0 +1,144 @@
+// The host: does the Unity player's part and no more. It holds the scene table (the components
+// each scene's root carries), starts the first scene, runs frames and reads typed commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class GameHost
+{
+	// The names of MenuMain's buttons: MenuMain looks their MenuButton up through IReusable.
+	static readonly string[] MENU_BUTTONS = { "m_goStatusButton", "m_goQuestButton", "m_goCompoButton", "m_goReportButton", "m_goShopButton" };
+
+	public static void RegisterScenes()
+	{
+		var scenes = HeadlessPlayer.scenes;
+		scenes["Loading"] = root => {
+			root.AddComponent<LoadingMain>();
+			root.AddComponent<SceneManager>();
+			new GameObject("InfectionGoogleIABEventListener").AddComponent<InfectionGoogleIABEventListener>();
+		};
+		scenes["MessageSystem"] = root => {
+			root.tag = "SoundManager";
+			root.AddComponent<MessageSystem>();
+			root.AddComponent<SoundManager>();
+		};
+		scenes["ItemSelectView"] = root => root.AddComponent<ItemSelectView>();
+		scenes["Title"] = MainScene<TitleMain>;
+		scenes["Menu"] = root => {
+			MainScene<MenuMain>(root);
+			foreach (string name in MENU_BUTTONS) {
+				var button = new GameObject(name);
+				button.transform.parent = root.transform;
+				button.AddComponent<MenuButton>();
+			}
+		};
+		scenes["Quest"] = MainScene<QuestMain>;
+		scenes["Dungeon"] = root => {
+			MainScene<DungeonMain>(root);
+			root.AddComponent<BattleConductor>();
+			root.AddComponent<BattleTextManager>();
+		};
+		scenes["Result"] = MainScene<ResultMain>;
+		scenes["Compo"] = MainScene<CompoMain>;
+		scenes["Status"] = MainScene<StatusMain>;
+		scenes["Shop"] = MainScene<ShopMain>;
+		scenes["Laboratory"] = MainScene<LaboratoryMain>;
+		scenes["Report"] = MainScene<ReportMain>;
+		scenes["DebugEnemyCheck"] = root => root.AddComponent<DebugEnemyCheck>();
+		scenes["BattleTalkTest"] = root => root.AddComponent<BattleTalkTest>();
+		scenes["TalkEventTest"] = root => root.AddComponent<TalkEventTest>();
+	}
+
+	// A main scene's root: its XxxMain beside a SceneManager.
+	static void MainScene<T>(GameObject root) where T : Component
+	{
+		root.AddComponent<T>();
+		root.AddComponent<SceneManager>();
+	}
+
+	public static void Run(TextReader input, TextWriter output)
+	{
+		RegisterScenes();
+		Application.LoadLevel("Loading");
+		string line;
+		while ((line = input.ReadLine()) != null) {
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) continue;
+			try {
+				if (!Command(words, output)) break;
+			} catch (Exception e) {
+				output.WriteLine("error: " + e.Message);
+			}
+			output.Flush();
+		}
+		foreach (var go in HeadlessPlayer.AllObjects.Where(go => go.activeInHierarchy).ToList()) go.SendMessage("OnApplicationQuit");
+		output.Flush();
+	}
+
+	static bool Command(string[] words, TextWriter output)
+	{
+		switch (words[0]) {
+		case "frames":
+			int n = int.Parse(words[1]);
+			for (int i = 0; i < n; i++) HeadlessPlayer.Frame();
+			return true;
+		case "send":
+			Send(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null, output);
+			return true;
+		case "screen":
+			foreach (var go in HeadlessPlayer.AllObjects.Where(go => go.activeInHierarchy))
+				foreach (var label in go.GetComponents<UILabel>())
+					if (label.enabled && !string.IsNullOrEmpty(label.text)) output.WriteLine(PathOf(go.transform) + ": " + label.text.Replace("\n", "\\n"));
+			return true;
+		case "load":
+			Application.LoadLevel(words[1]);
+			return true;
+		case "set":
+			Set(words[1], words[2], string.Join(" ", words.Skip(3)), output);
+			return true;
+		case "quit":
+			return false;
+		}
+		output.WriteLine("unknown command: " + words[0]);
+		return true;
+	}
+
+	// What a tap does: the mouse goes down, and the object gets the message as NGUI's
+	// UIButtonMessage sends it (with the object itself where the receiver takes an argument).
+	static void Send(string name, string method, string arg, TextWriter output)
+	{
+		GameObject go = HeadlessPlayer.Find(name);
+		if (go == null) { output.WriteLine("refused: no object " + name); return; }
+		if (!go.activeInHierarchy) { output.WriteLine("refused: " + name + " is inactive"); return; }
+		if (go.GetComponents<Collider>().Any(c => !c.enabled)) { output.WriteLine("refused: " + name + "'s collider is off"); return; }
+		HeadlessPlayer.Tap();
+		if (arg == null) go.SendMessage(method, go);
+		else go.SendMessage(method, int.TryParse(arg, out int i) ? (object)i : arg);
+	}
+
+	// The inspector's part: a public field of a component on that object.
+	static void Set(string name, string field, string value, TextWriter output)
+	{
+		GameObject go = HeadlessPlayer.Find(name);
+		foreach (var c in go != null ? go.GetComponents<MonoBehaviour>() : new MonoBehaviour[0]) {
+			FieldInfo f = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.Instance);
+			if (f == null) continue;
+			f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType));
+			return;
+		}
+		output.WriteLine("refused: no field " + field + " on " + name);
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	public static void Main()
+	{
+		Run(Console.In, Console.Out);
+	}
+}
