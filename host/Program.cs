@@ -29,17 +29,14 @@ public static class GameHost
 		scenes["Title"] = MainScene<TitleMain>;
 		scenes["Menu"] = root => {
 			MainScene<MenuMain>(root);
-			foreach (string name in MENU_BUTTONS) {
-				var button = new GameObject(name);
-				button.transform.parent = root.transform;
-				button.AddComponent<MenuButton>();
-			}
+			foreach (string name in MENU_BUTTONS) Child(root, name).AddComponent<MenuButton>();
 		};
 		scenes["Quest"] = MainScene<QuestMain>;
 		scenes["Dungeon"] = root => {
 			MainScene<DungeonMain>(root);
 			root.AddComponent<BattleConductor>();
 			root.AddComponent<BattleTextManager>();
+			Battlers(root);
 		};
 		scenes["Result"] = MainScene<ResultMain>;
 		scenes["Compo"] = MainScene<CompoMain>;
@@ -48,8 +45,28 @@ public static class GameHost
 		scenes["Laboratory"] = MainScene<LaboratoryMain>;
 		scenes["Report"] = MainScene<ReportMain>;
 		scenes["DebugEnemyCheck"] = root => root.AddComponent<DebugEnemyCheck>();
-		scenes["BattleTalkTest"] = root => root.AddComponent<BattleTalkTest>();
+		scenes["BattleTalkTest"] = root => {
+			root.AddComponent<BattleTalkTest>();
+			Battlers(root);
+		};
 		scenes["TalkEventTest"] = root => root.AddComponent<TalkEventTest>();
+	}
+
+	// The battler prefabs: the actors gather their animated sprites with GetComponentsInChildren
+	// and tell the body from the shadow by the child's name.
+	static void Battlers(GameObject root)
+	{
+		foreach (string path in new[] { "m_prefCharBattler/Char0_Sprite", "m_prefCharBattler/Char0_Shadow", "m_prefEnemyBattler/Enemy0_Sprite", "m_prefEnemyBattler/Enemy0_Shadow" }) {
+			GameObject sprite = Child(root, path);
+			sprite.AddComponent<UISprite>();
+			sprite.AddComponent<UISpriteAnimation>();
+		}
+	}
+
+	// The root's child on that path (made where missing).
+	static GameObject Child(GameObject root, string path)
+	{
+		return root.transform.Find(path).gameObject;
 	}
 
 	// A main scene's root: its XxxMain beside a SceneManager.

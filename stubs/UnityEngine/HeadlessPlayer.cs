@@ -485,9 +485,11 @@ namespace UnityEngine
 						GameObject child = Child(c, f.Name);
 						int depth = s_fillDepth;
 						s_fillDepth = c.m_placeholderDepth + 1;
-						try { v = CreateComponent(child, ct); }
+						try { v = child.FindComponent(ct) ?? CreateComponent(child, ct); }
 						finally { s_fillDepth = depth; }
 					}
+					else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Component).IsAssignableFrom(ft.GetElementType()))
+						v = NamedChildren(c, f.Name, ft.GetElementType());
 					else if (ft.IsArray && ft.GetArrayRank() == 1 && SerializableType(ft.GetElementType()))
 						v = Array.CreateInstance(ft.GetElementType(), 0);
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && SerializableType(ft.GetGenericArguments()[0]))
@@ -497,8 +499,29 @@ namespace UnityEngine
 			}
 		}
 
+		// An array of components: the ones on the children the scene names "field[0]", "field[1]", ...
+		static Array NamedChildren(Component c, string name, Type type)
+		{
+			var list = new List<Component>();
+			for (Transform t; (t = Existing(c.transform, name + "[" + list.Count + "]")) != null; )
+				list.Add(t.gameObject.FindComponent(type) ?? CreateComponent(t.gameObject, type));
+			Array a = Array.CreateInstance(type, list.Count);
+			for (int i = 0; i < list.Count; i++) a.SetValue(list[i], i);
+			return a;
+		}
+
+		static Transform Existing(Transform parent, string name)
+		{
+			for (int i = 0; i < parent.childCount; i++)
+				if (parent.GetChild(i).name == name) return parent.GetChild(i);
+			return null;
+		}
+
+		// The scene's child of that name where it has one, else a new blank child.
 		static GameObject Child(Component c, string name)
 		{
+			Transform existing = Existing(c.transform, name);
+			if (existing != null) return existing.gameObject;
 			GameObject go = new GameObject(name);
 			go.transform.SetParent(c.transform, false);
 			return go;
