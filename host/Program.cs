@@ -37,12 +37,18 @@ public static class GameHost
 			root.AddComponent<BattleConductor>();
 			root.AddComponent<BattleTextManager>();
 			Battlers(root);
+			// The spawn points sit in the scene's tree: the actors add up their sprite's four parents' positions.
+			foreach (string name in new[] { "EnemyPoint11", "EnemyPoint21", "EnemyPoint22", "EnemyPoint31", "EnemyPoint32", "EnemyPoint33", "CharPoint31", "CharPoint32", "CharPoint33" }) Child(root, name);
 		};
 		scenes["Result"] = MainScene<ResultMain>;
 		scenes["Compo"] = MainScene<CompoMain>;
 		scenes["Status"] = MainScene<StatusMain>;
 		scenes["Shop"] = MainScene<ShopMain>;
-		scenes["Laboratory"] = MainScene<LaboratoryMain>;
+		scenes["Laboratory"] = root => {
+			MainScene<LaboratoryMain>(root);
+			// The star prefab's coin is a prefab too: it must not run (and destroy itself) in the scene.
+			Child(root, "m_prefStar/coin").SetActive(false);
+		};
 		scenes["Report"] = MainScene<ReportMain>;
 		scenes["DebugEnemyCheck"] = root => root.AddComponent<DebugEnemyCheck>();
 		scenes["BattleTalkTest"] = root => {

@@ -504,7 +504,7 @@ public class LaboratoryMain : MainSceneBehaviour {
 		string strMessage;
 		if( iLevelUp > 0 ) {
 			star.InitLaboUp( this, iType );
-			strMessage = string.Format( "{0} Research Level up!\n\nLv{1} → Lv{2}", Const.ITEM_LIST_TYPES[iType], iPrevLv, _player.getResearchLevel( iType ) );
+			strMessage = string.Format( "{0} Research Level up!\n\nLv{1} -> Lv{2}", Const.ITEM_LIST_TYPES[iType], iPrevLv, _player.getResearchLevel( iType ) );
 		} else {
 			star.InitLaboAdd( this );
 			strMessage = string.Format( "{0} Research\n\nEXP +{1}", Const.ITEM_LIST_TYPES[iType], iExp );

@@ -31,4 +31,16 @@ public sealed class HostRun
 		using var ms = new MemoryStream(Convert.FromBase64String(prefs["Player"]));
 		return (Player)new BinaryFormatter().Deserialize(ms);
 	}
+
+	// Writes this Player as the save in this run's PlayerPrefs, in SaveDataManager's format
+	// (Base64 of the BinaryFormatter stream under "Player" in prefs.json); other keys are kept.
+	public void WriteSave(Player p)
+	{
+		string path = Path.Combine(PrefsDir, "prefs.json");
+		var prefs = File.Exists(path) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)) : new Dictionary<string, string>();
+		using var ms = new MemoryStream();
+		new BinaryFormatter().Serialize(ms, p);
+		prefs["Player"] = Convert.ToBase64String(ms.ToArray());
+		File.WriteAllText(path, JsonSerializer.Serialize(prefs));
+	}
 }
