@@ -11,6 +11,8 @@ public static class GameHost
 {
 	// The names of MenuMain's buttons: MenuMain looks their MenuButton up through IReusable.
 	static readonly string[] MENU_BUTTONS = { "m_goStatusButton", "m_goQuestButton", "m_goCompoButton", "m_goReportButton", "m_goShopButton" };
+	// What each button's UIButtonMessage sends to the root's SceneManager (no script wires them).
+	static readonly string[] MENU_HANDLERS = { "ChangeSceneStatus", "ChangeSceneQuest", "ChangeSceneCompo", "ChangeSceneLaboratory", "ChangeSceneShop" };
 
 	public static void RegisterScenes()
 	{
@@ -29,9 +31,19 @@ public static class GameHost
 		scenes["Title"] = MainScene<TitleMain>;
 		scenes["Menu"] = root => {
 			MainScene<MenuMain>(root);
-			foreach (string name in MENU_BUTTONS) Child(root, name).AddComponent<MenuButton>();
+			for (int i = 0; i < MENU_BUTTONS.Length; i++) {
+				GameObject button = Child(root, MENU_BUTTONS[i]);
+				button.AddComponent<MenuButton>();
+				UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+				message.target = root;
+				message.functionName = MENU_HANDLERS[i];
+			}
 		};
-		scenes["Quest"] = MainScene<QuestMain>;
+		scenes["Quest"] = root => {
+			MainScene<QuestMain>(root);
+			// The dungeon points sit on the map: QuestPoint and QuestMain read the map's position through their parent.
+			for (int i = 1; i <= 7; i++) Child(root, "Map/QuestPoint" + i);
+		};
 		scenes["Dungeon"] = root => {
 			MainScene<DungeonMain>(root);
 			root.AddComponent<BattleConductor>();
@@ -40,8 +52,22 @@ public static class GameHost
 			// The spawn points sit in the scene's tree: the actors add up their sprite's four parents' positions.
 			foreach (string name in new[] { "EnemyPoint11", "EnemyPoint21", "EnemyPoint22", "EnemyPoint31", "EnemyPoint32", "EnemyPoint33", "CharPoint31", "CharPoint32", "CharPoint33" }) Child(root, name);
 		};
-		scenes["Result"] = MainScene<ResultMain>;
-		scenes["Compo"] = MainScene<CompoMain>;
+		scenes["Result"] = root => {
+			MainScene<ResultMain>(root);
+			// The treasure table sits in a panel of its own: Start hides the table's parent.
+			root.GetComponent<ResultMain>().m_tableItemList = Child(root, "ItemListPanel/m_tableItemList").AddComponent<UITable>();
+		};
+		scenes["Compo"] = root => {
+			MainScene<CompoMain>(root);
+			// CompoMain.m_materials: the four material slots (an Equip takes up to four materials).
+			for (int i = 0; i < 4; i++) Child(root, "m_materials[" + i + "]");
+			// CompoMain reads the boosts through m_tweenSkillInfo.GetComponent<CompoSkillCheck>(): the
+			// skill-check panel carries it, and m_skillCheck is that same component.
+			root.GetComponent<CompoMain>().m_skillCheck = Child(root, "m_tweenSkillInfo").AddComponent<CompoSkillCheck>();
+			// CompoShow hides its animation sprite's grandparent when the craft is shown: the sprite
+			// sits in a panel of the show scene (m_goSceneB), not under the scene's root.
+			Child(root, "m_goCompoShow").AddComponent<CompoShow>().m_spriteJin = Child(root, "m_goSceneB/Panel/m_spriteJin").AddComponent<UISprite>();
+		};
 		scenes["Status"] = MainScene<StatusMain>;
 		scenes["Shop"] = MainScene<ShopMain>;
 		scenes["Laboratory"] = root => {

@@ -154,7 +154,7 @@ public class DungeonMain : MainSceneBehaviour
 		{
 			m_iRetirePhase = 0;
 			
-			if (!Util.IsGameStepTutorialEnd())
+			if (!Util.IsGameStepTutorialEnd(true))
 			{
 				GameObject goRetire = GameObject.Find("RetireButton");
 				Util.SetDisableButton(goRetire);

@@ -170,7 +170,7 @@ public class ResultMain : MainSceneBehaviour
         int t_iDungeonFloor = m_qInv.endFloor / 3;
         if( t_iQuestId != 0 )
         {
-            if( !Util.IsGameStepDungeonEnd( t_iQuestId ) )
+            if( !Util.IsGameStepDungeonEnd( t_iQuestId, true ) )
             {
                 if( t_iDungeonFloor == Util.GetGoFloor( t_iQuestId ) )
                 {

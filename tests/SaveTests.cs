@@ -2,16 +2,19 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Tests that touch the game's static state in this process (Player.instance, PlayerPrefs'
-// folder setting, ELANManager's list) run here, one at a time.
+// The tests that use the game's static state in this process (Player.instance, the PlayerPrefs
+// folder setting, ELANManager's list, the engine's objects) run here, one at a time.
 [CollectionDefinition("InProcess", DisableParallelization = true)]
 public class InProcessCollection { }
 
 [Collection("InProcess")]
 public class SaveTests
 {
-	// A new game in this process, its PlayerPrefs in the run's folder: the singleton is dropped so
-	// that Player.instance loads again (no save there: init, as a first start does).
+	// Title -> Menu, as a returning player goes.
+	internal static readonly string[] ToMenu = { "frames 240", "send m_goStartButton OnClick", "frames 240" };
+
+	// A new game in this process, its PlayerPrefs in the run's folder: the singleton is dropped, so
+	// Player.instance loads again (the run's save if there is one, else a first start's init).
 	internal static Player NewGame(HostRun run)
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", run.PrefsDir);
@@ -19,23 +22,99 @@ public class SaveTests
 		return Player.instance;
 	}
 
-	// Steps forward as the tutorial does (each step change is a forced save).
+	// The tutorial's step changes, each one a forced save.
 	internal static void StepTo(int step)
 	{
 		while (Player.instance.step < step) Util.ChangeNextStep();
 	}
 
 	[Fact]
-	public void Probe()
+	public void ProgressComesBackAfterARestart()
 	{
 		var run = new HostRun();
 		Player p = NewGame(run);
 		StepTo(13);
-		p.addCoin(1234);
-		p.addExCoin(56);
+		p.addCoin(900);
+		p.addExCoin(25);
+		p.addCharaExp(Const.CHARA_EXP_TABLE[5]);
+		p.addEquip(1, 2);
+		p.setCharaEquipInv(0, p.compoEquip(1, new EquipBonus()));
+		p.addItem(2, 3);
+		p.addResearchExp(1, Const.RESEARCH_EXP_TABLE[3]);
+		DateTime end = p.addQuest(2, 6).endTime;
 		run.WriteSave(p);
-		string s = run.Play("frames 240", "send m_goStartButton OnClick", "frames 240", "screen");
-		Console.Error.WriteLine(s);
-		Assert.Fail(s);
+
+		run.Play(ToMenu);
+		string screen = run.Play([.. ToMenu, "screen"]);
+
+		Assert.Contains("Totecounter/Coin: Coin 1000", screen);
+		Assert.Contains("Totecounter/ExCoin: Crystal 25", screen);
+		Player back = run.Save();
+		Assert.Equal(13, back.step);
+		Assert.All(back.characters, c => Assert.Equal(5, c.level));
+		EquipInv worn = back.getCharaEquipInv(0, 0);
+		Assert.Equal((1, Const.EQUIP_CREATED), (worn.equipId, worn.created));
+		Assert.Equal(1, back.getEquipInv(1).equipId);
+		Assert.Equal(3, back.getItemInvs(1).Count);
+		Assert.Equal(3, back.getResearchLevel(1));
+		Assert.Equal((2, end), (back.getCurrentQuestInv().id, back.getCurrentQuestInv().endTime));
+	}
+
+	[Fact]
+	public void AutoSaveWritesNothingBeforeStep5NorDuringTheLabTutorial()
+	{
+		var run = new HostRun();
+		Player p = NewGame(run);
+		Assert.False(File.Exists(Path.Combine(run.PrefsDir, "prefs.json")));
+		foreach (var (step, written) in new[] { (4, false), (5, true), (11, false), (12, true) }) {
+			StepTo(step);
+			p.addCoin(1);
+			Assert.Equal(written, run.Save().coin == p.coin);
+		}
+	}
+
+	[Fact]
+	public void PauseSchedulesTheNotificationsAndSaves()
+	{
+		var run = new HostRun();
+		Player p = NewGame(run);
+		StepTo(12);
+		QuestInv quest = p.addQuest(1, 3);
+		// The data's quests take no time: this one ends in ten minutes.
+		typeof(QuestInv).GetField("_endTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(quest, DateTime.Now.AddMinutes(10));
+		p.AddRMCount(7);
+		ELANManager.notifications.Clear();
+		GameObject scene = new GameObject("PauseTest");
+		scene.AddComponent<SceneManager>();
+
+		scene.SendMessage("OnApplicationPause", true);
+
+		Assert.Collection(ELANManager.notifications,
+			n => Assert.Equal((Const.NOTIFICATION_QUESTFINISH_SUBJECT, false), (n.title, n.cancelled)),
+			n => Assert.Equal((Const.NOTIFICATION_LABOMAX_SUBJECT, 300L * 5 * Const.RESEARCH_POINT_CAPACITY[1]), (n.title, n.delaySeconds)));
+		Assert.InRange(ELANManager.notifications[0].delaySeconds, 590, 600);
+		Assert.Equal(7, run.Save().GetRMCount());
+
+		p.mm_bOnNotification = false;
+		scene.SendMessage("OnApplicationPause", true);
+		Assert.Equal(2, ELANManager.notifications.Count);
+		Assert.All(ELANManager.notifications, n => Assert.True(n.cancelled));
+		scene.SetActive(false);
+	}
+
+	[Fact]
+	public void AnOlderSaveKeepsItsSpecialTwinklesThroughTheMigration()
+	{
+		var run = new HostRun();
+		Player old = NewGame(run);
+		StepTo(6);
+		var grid = new int[4, 5];
+		for (int i = 0; i < 20; i++) grid[i / 5, i % 5] = i + 1;
+		typeof(Player).GetField("mm_iNowSpecialTwinkleCount", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(old, grid);
+		run.WriteSave(old);
+
+		Player p = NewGame(run);
+
+		for (int i = 0; i < 30; i++) Assert.Equal(i < 20 ? i + 1 : 0, p.GetSpecialTwinkle(i / 6, i % 6));
 	}
 }

@@ -1,0 +1,97 @@
+using System.Reflection;
+using Xunit;
+
+// The Laboratory (issues 12, 21): entered from the Menu's lab button as a player does.
+[Collection("InProcess")]
+public class LaboratoryTests
+{
+	static readonly string[] ToLab = [.. SaveTests.ToMenu, "send m_goReportButton OnClick", "frames 120"];
+	static readonly string[] Stars = ["Metal", "Plant", "Liquid", "Gem", "Virus"];
+
+	// A save made by the game's own code in this process: at that step, the last star that long ago.
+	static HostRun SavedAt(int step, double minutesAgo, Action<Player> more = null)
+	{
+		var run = new HostRun();
+		Player p = SaveTests.NewGame(run);
+		SaveTests.StepTo(step);
+		more?.Invoke(p);
+		SetLastTwinkle(p, minutesAgo);
+		run.WriteSave(p);
+		return run;
+	}
+
+	static void SetLastTwinkle(Player p, double minutesAgo)
+	{
+		typeof(Player).GetField("mm_timeLastTwinkle", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(p, DateTime.Now.AddMinutes(-minutesAgo));
+	}
+
+	static int[] Twinkles(Player p) => Enumerable.Range(0, 5).Select(p.GetTwinkleCount).ToArray();
+
+	[Fact]
+	public void StarsBuildUpOneEveryFiveMinutesUpToEachLabsRoom()
+	{
+		// 17 minutes: three stars, wherever there is room (two a lab at level 1).
+		HostRun run = SavedAt(13, 17);
+		run.Play(ToLab);
+		Player back = run.Save();
+		Assert.Equal(3, Twinkles(back).Sum());
+		Assert.All(Twinkles(back), n => Assert.InRange(n, 0, 2));
+
+		// Coming back two hours later with the metal lab at level 2: every lab full, metal holds three.
+		back.addResearchExp(0, Const.RESEARCH_EXP_TABLE[2]);
+		SetLastTwinkle(back, 120);
+		run.WriteSave(back);
+		run.Play(ToLab);
+		Assert.Equal([3, 2, 2, 2, 2], Twinkles(run.Save()));
+	}
+
+	[Fact]
+	public void TenStarsInARowGiveTheComboItemAndTheGoalsPayOnce()
+	{
+		// An hour away: the ten stars of the five labs at level 1, tapped in a row, the last a virus star.
+		HostRun run = SavedAt(13, 60);
+		var taps = Stars.SelectMany(s => new[] { "send Star" + s + "0 OnTouch_", "send Star" + s + "1 OnTouch_", "frames 2" });
+		string screen = run.Play([.. ToLab, .. taps, "screen", "send SpecialStarVirus0 OnTouch_", "frames 30", "screen"]);
+
+		Assert.Contains("m_labelCombo: 10 Combo", screen);
+		// Six coins a star; the combo goals at 5 and 10 pay 5 crystals each, the item goal 3.
+		Assert.Contains("Totecounter/Coin: Coin 160", screen);
+		Assert.Contains("Totecounter/ExCoin: Crystal 13", screen);
+		Player back = run.Save();
+		Assert.Equal(Player.instance.getResearchComboItemId(Const.ITEM_TYPE_VIRUS, 10), back.getItemInvs(Const.ITEM_TYPE_VIRUS).Single().id);
+		Assert.Equal((2, 1), (back.GetResarchPerformanceCombo(), back.GetResarchPerformanceGetItem()));
+		Assert.Equal(0, Twinkles(back).Sum() + back.GetSpecialTwinkle(Const.ITEM_TYPE_VIRUS, 0));
+	}
+
+	[Fact]
+	public void AFedSteelRaisesTheMetalResearchToLevel2()
+	{
+		// Steel is worth 20, the exp of level 2.
+		HostRun run = SavedAt(13, 0, p => p.addItem(6));
+		string screen = run.Play([.. ToLab, "send Laboratory OnSelectElement 0", "frames 30",
+			"send m_prefabItemListViewCell(Clone)000 SelectItem", "send ItemSelectView OnOKButton", "frames 60", "screen"]);
+
+		Assert.Contains("m_labelMessage: Metal Research Level up!\\n\\nLv1 -> Lv2", screen);
+		Assert.Contains("m_goMetalLab/labelMatLv: Lv2", screen);
+		Player back = run.Save();
+		Assert.Equal((2, 20), (back.getResearchLevel(0), back.getResearchExp(0)));
+		Assert.Empty(back.getItemInvs(0));
+	}
+
+	[Fact]
+	public void TheLabTutorialPlaysItsTextsAndTheMenuEndsTheTutorial()
+	{
+		string[] talk = ["send Menu OnClick", "frames 30", "send Menu OnClick", "frames 30"];
+		string[] ok = ["send m_buttonOK OnClick", "frames 10"];
+		HostRun run = SavedAt(11, 0);
+		string screen = run.Play([.. SaveTests.ToMenu, .. talk, .. talk, .. ok, "send m_goReportButton OnClick", "frames 120",
+			"send BackHomeButton OnClick", .. Enumerable.Repeat(ok, 13).SelectMany(l => l), "screen", .. ok,
+			"send BackHomeButton OnClick", "frames 120", "send Menu OnClick", "frames 2", "screen", "send Menu OnClick", "frames 30"]);
+
+		Assert.Contains("refused: BackHomeButton is inactive", screen);
+		Assert.Contains("m_labelMessage: " + Const.TUTORIAL_TEXT_SET[(int)Const.TUTORIAL_TEXT_ID.LABO_9].strText, screen);
+		// Step 12 in the Menu: the tutorial's end text, then step 13.
+		Assert.Contains("m_labelText: " + Const.TUTORIAL_TEXT_SET[(int)Const.TUTORIAL_TEXT_ID.MENU_10].strText, screen);
+		Assert.Equal((int)Const.GAME_STEP.TUTORIAL_END + 1, run.Save().step);
+	}
+}
