@@ -2,7 +2,7 @@ using Xunit;
 
 // Compo (issue 18): crafting a weapon from a blueprint and materials, reached from the Menu as a
 // player does.
-[Collection("InProcess")]
+[Collection("engine")]
 public class CompoTests
 {
 	const string CELL = "send m_prefabItemListViewCell(Clone)000 SelectItem";

@@ -2,7 +2,7 @@ using System.Reflection;
 using Xunit;
 
 // The Laboratory (issues 12, 21): entered from the Menu's lab button as a player does.
-[Collection("InProcess")]
+[Collection("engine")]
 public class LaboratoryTests
 {
 	static readonly string[] ToLab = [.. SaveTests.ToMenu, "send m_goReportButton OnClick", "frames 120"];

@@ -2,12 +2,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The tests that use the game's static state in this process (Player.instance, the PlayerPrefs
-// folder setting, ELANManager's list, the engine's objects) run here, one at a time.
-[CollectionDefinition("InProcess", DisableParallelization = true)]
-public class InProcessCollection { }
-
-[Collection("InProcess")]
+// The save (issue 22): the round trip through a restart, the auto-save gate, the pause.
+[Collection("engine")]
 public class SaveTests
 {
 	// Title -> Menu, as a returning player goes.
@@ -26,6 +22,17 @@ public class SaveTests
 	internal static void StepTo(int step)
 	{
 		while (Player.instance.step < step) Util.ChangeNextStep();
+	}
+
+	// A run whose save is made by the game's own code in this process, at that step.
+	internal static HostRun SavedAt(int step, Action<Player> more = null)
+	{
+		var run = new HostRun();
+		Player p = NewGame(run);
+		StepTo(step);
+		more?.Invoke(p);
+		run.WriteSave(p);
+		return run;
 	}
 
 	[Fact]

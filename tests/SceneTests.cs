@@ -1,23 +1,14 @@
 using UnityEngine;
 using Xunit;
 
-[Collection("InProcess")]
+// The resident scenes (issue 8) and the shared message window and back-home tap (issue 9).
+[Collection("engine")]
 public class SceneTests
 {
-	static HostRun SavedAt(int step, Action<Player> more = null)
-	{
-		var run = new HostRun();
-		Player p = SaveTests.NewGame(run);
-		SaveTests.StepTo(step);
-		more?.Invoke(p);
-		run.WriteSave(p);
-		return run;
-	}
-
 	[Fact]
 	public void TheMenuWaitsInThePoolAndTheBackHomeTapBringsTheSameOneBack()
 	{
-		string output = SavedAt(13).Play([.. SaveTests.ToMenu, "send m_goQuestButton OnClick", "frames 120",
+		string output = SaveTests.SavedAt(13).Play([.. SaveTests.ToMenu, "send m_goQuestButton OnClick", "frames 120",
 			"send Menu OnClick", "send BackHomeButton OnClick", "frames 120", "send __ScenePoolBox/Menu OnClick", "screen"]);
 
 		Assert.Contains("refused: Menu is inactive", output);
@@ -28,7 +19,7 @@ public class SceneTests
 	[Fact]
 	public void AYesNoQuestionAndAnOkMessageAnswerTheShop()
 	{
-		HostRun run = SavedAt(13, p => p.addExCoin(25));
+		HostRun run = SaveTests.SavedAt(13, p => p.addExCoin(25));
 		string output = run.Play([.. SaveTests.ToMenu, "send m_goShopButton OnClick", "frames 120",
 			"send Shop ClickItemHaveUp", "frames 30", "screen", "send m_buttonYes OnClick", "frames 60", "screen", "send m_buttonOK OnClick", "frames 60",
 			"send Shop ClickItemHaveUp", "frames 30", "send m_buttonNo OnClick", "frames 60"]);

@@ -34,7 +34,7 @@ public class StatusTests
 
 	static string ToStatus(HostRun run, params string[] lines)
 	{
-		string[] start = { "frames 240", "send m_goStartButton OnClick", "frames 240", "send Menu ChangeSceneStatus", "frames 120" };
+		string[] start = { "frames 240", "send m_goStartButton OnClick", "frames 240", "send m_goStatusButton OnClick", "frames 120" };
 		return run.Play(start.Concat(lines).ToArray());
 	}
 

@@ -2,7 +2,7 @@ using Xunit;
 
 // The story as a player goes through it (issues 14, 15, 23): the quest tutorial into dungeon 1,
 // the Menu's conversations after a Result, and the ending.
-[Collection("InProcess")]
+[Collection("engine")]
 public class StoryTests
 {
 	// The talk window's tap catcher: active while a talk holds the screen.

@@ -1,19 +1,9 @@
 using Xunit;
 
-[Collection("InProcess")]
+// The Title (issue 11) and the start, new and continued, with the Menu's step gating (issue 15).
+[Collection("engine")]
 public class TitleTests
 {
-	// A save made by the game's own code in this process, at that step.
-	static HostRun SavedAt(int step, Action<Player> more = null)
-	{
-		var run = new HostRun();
-		Player p = SaveTests.NewGame(run);
-		SaveTests.StepTo(step);
-		more?.Invoke(p);
-		run.WriteSave(p);
-		return run;
-	}
-
 	[Fact]
 	public void ANewPlayerStartsInThePrologueAndAReturningOneInTheMenuAtTheSavedStep()
 	{
@@ -21,7 +11,7 @@ public class TitleTests
 		Assert.Contains("DungeonName: Prologue", fresh);
 		Assert.DoesNotContain("m_labelSerialCode", fresh);
 
-		HostRun run = SavedAt(1, p => p.addCharaExp(Const.CHARA_EXP_TABLE[10]));
+		HostRun run = SaveTests.SavedAt(1, p => p.addCharaExp(Const.CHARA_EXP_TABLE[10]));
 		string title = run.Play("frames 240", "screen");
 		string menu = run.Play([.. SaveTests.ToMenu, "screen"]);
 
@@ -33,7 +23,7 @@ public class TitleTests
 	[Fact]
 	public void TheOptionsPersistAfterARestart()
 	{
-		HostRun run = SavedAt(6);
+		HostRun run = SaveTests.SavedAt(6);
 		run.Play("frames 240", "send m_onoffBGM/m_uiOffButton OnClick", "send m_onoffRepeatTalk/m_uiOnButton OnClick", "frames 10");
 		run.Play("frames 240");
 
@@ -46,17 +36,17 @@ public class TitleTests
 	{
 		string[] all = { "m_goQuestButton", "m_goStatusButton", "m_goReportButton", "m_goShopButton" };
 		// Step 1: the Compo tutorial's texts, then only Compo.
-		string compo = SavedAt(1).Play([.. SaveTests.ToMenu, .. Enumerable.Repeat("send Menu OnClick\nframes 30", 12), "send m_buttonOK OnClick", "frames 60",
+		string compo = SaveTests.SavedAt(1).Play([.. SaveTests.ToMenu, .. Enumerable.Repeat("send Menu OnClick\nframes 30", 12), "send m_buttonOK OnClick", "frames 60",
 			.. all.Select(b => "send " + b + " OnClick"), "send m_goCompoButton OnClick", "frames 120", "screen"]);
 		Assert.All(all, b => Assert.Contains("refused: " + b + " is inactive", compo));
 		Assert.Contains("Compo/m_labelAddMat", compo);
 
 		// Step 6: all but the lab, whose collider is off until the lab tutorial.
-		string quest = SavedAt(6).Play([.. SaveTests.ToMenu, "send m_goReportButton OnClick", "send m_goQuestButton OnClick", "frames 120", "screen"]);
+		string quest = SaveTests.SavedAt(6).Play([.. SaveTests.ToMenu, "send m_goReportButton OnClick", "send m_goQuestButton OnClick", "frames 120", "screen"]);
 		Assert.Contains("refused: m_goReportButton's collider is off", quest);
 		Assert.Contains("Quest/m_labelNormalQuest", quest);
 
-		string lab = SavedAt(13).Play([.. SaveTests.ToMenu, "send m_goReportButton OnClick", "frames 120", "screen"]);
+		string lab = SaveTests.SavedAt(13).Play([.. SaveTests.ToMenu, "send m_goReportButton OnClick", "frames 120", "screen"]);
 		Assert.DoesNotContain("refused", lab);
 		Assert.Contains("__MainSceneBox/Laboratory", lab);
 	}

@@ -1,0 +1,183 @@
+using Xunit;
+
+// Exploring: a new game's prologue dungeon, the Quest map's departures, the Dungeon's rooms and
+// battles, and the Result's rewards, played under the host as a player plays them.
+public class NewGameTests
+{
+	[Fact]
+	public void ANewGamePlaysThePrologueAndReachesTheMenuAtStep1()
+	{
+		var run = new HostRun();
+		string screen = run.Play([.. DungeonTests.Start, .. DungeonTests.Taps("Dungeon", 120, DungeonTests.OK), .. DungeonTests.Taps("Result", 8), "send Result ClickOK", "frames 120", "screen"]);
+		Assert.Contains("SceneTitle/Title: メニュー", screen);
+		Player p = run.Save();
+		// Prologue rooms 1-3: 40 coins, 40 exp, the Wooden Sword blueprint, Iron and Herb.
+		Assert.Equal((1, 140, null), (p.step, p.coin, p.getCurrentQuestInv()));
+		Assert.All(p.characters, c => Assert.Equal(40, c.exp));
+		Assert.Equal(new[] { 1, 2 }, p.itemInvs.Select(i => i.id).Order());
+		Assert.Equal(new[] { 1 }, p.equipInvs.Select(e => e.equipId));
+	}
+}
+
+[Collection("engine")]
+public class DungeonTests
+{
+	internal static readonly string[] Start = { "frames 240", "send m_goStartButton OnClick" };
+	static readonly string[] ToQuest = [.. Start, "frames 240", "send m_goQuestButton OnClick", "frames 120"];
+	internal const string OK = "send m_goCommonMessageWindowPref(Clone)/m_buttonOK OnClick";
+	const string YES = "send m_goCommonMessageWindowPref(Clone)/m_buttonYes OnClick";
+
+	// Taps on the screen (paging texts and talks), half a second apart, each with those commands.
+	internal static IEnumerable<string> Taps(string scene, int n, params string[] also)
+	{
+		return Enumerable.Repeat(new[] { "frames 30", "send " + scene + " OnClick" }.Concat(also), n).SelectMany(x => x);
+	}
+
+	// A player past the tutorial: a new game made in this process, moved on to that step, given
+	// that exp and crystals, as the save in the run's PlayerPrefs.
+	static HostRun PastTutorial(int step, int exp, int crystals)
+	{
+		var run = new HostRun();
+		Player p = SaveTests.NewGame(run);
+		SaveTests.StepTo(step);
+		p.addCharaExp(exp);
+		p.addExCoin(crystals);
+		run.WriteSave(p);
+		return run;
+	}
+
+	[Fact]
+	public void DepartingFromTheQuestMapRunsTheDungeonToTheResult()
+	{
+		// Step 7: dungeon 2 has come out (one floor); the party is at level 14.
+		var run = PastTutorial(7, 15000, 0);
+		string screen = run.Play([.. ToQuest, "send QuestPoint2 OnButton", "frames 30", "send Quest OnUArrow", "send Quest OnDeparture", "frames 120",
+			.. Taps("Dungeon", 120), "frames 600", "screen", OK, "frames 30", "send Result ClickOK", "frames 120"]);
+		Assert.Contains("City\\n2 floor can be explored now.", screen);
+		Player p = run.Save();
+		// The prologue moved the step on (7 -> 8), the first floor's end opened the second (-> 9);
+		// City rooms 1-3 give 120 coins and 120 exp.
+		Assert.Equal((9, 220, null), (p.step, p.coin, p.getCurrentQuestInv()));
+		Assert.All(p.characters, c => Assert.Equal(15120, c.exp));
+	}
+
+	[Fact]
+	public void AnInstantReturnWithTooFewCrystalsIsRefused()
+	{
+		// 2 crystals: one floor's instant return costs 3.
+		var run = PastTutorial(7, 0, 2);
+		string screen = run.Play([.. ToQuest, "send QuestPoint2 OnButton", "frames 30", "send Quest OnSpeedDeparture", "frames 30", YES, "frames 30", "screen"]);
+		Assert.Contains("m_labelMessage: Not enough Crystal.\\n\\n Purchase?", screen);
+		Player p = run.Save();
+		Assert.Equal((2, null), (p.exCoin, p.getCurrentQuestInv()));
+	}
+
+	[Fact]
+	public void TheResultCreditsTheRunLevelsUpAndChangesClassAtLevel15()
+	{
+		// Step 13, dungeon 1 long finished; 10 exp short of level 15; an instant return for 3 crystals.
+		var run = PastTutorial(13, Const.CHARA_EXP_TABLE[15] - 10, 3);
+		IEnumerable<string> classChange(string button) => ["frames 120", "send m_goClassChangeWindowPref(Clone) " + button, "frames 60", OK, "frames 60", "send Result ClickLvUpFinish"];
+		run.Play([.. ToQuest, "send QuestPoint1 OnButton", "frames 30", "send Quest OnSpeedDeparture", "frames 30", YES, "frames 30", "send Quest OnDepartureCheckButton", "frames 120",
+			.. Taps("Dungeon", 120), .. Taps("Result", 8),
+			.. classChange("OnClassAButton"), .. classChange("OnClassBButton"), .. classChange("OnClassAButton"), "frames 120", "send Result ClickOK", "frames 120"]);
+		Player p = run.Save();
+		Assert.Equal(new[] { 15, 15, 15 }, p.characters.Select(c => c.level));
+		Assert.Equal(new[] { 10, 20, 10 }, p.characters.Select(c => c.classType));
+		// Polluted Street rooms 1-3: 80 coins, Water x2, the Charm blueprint; a second full run of a
+		// cleared dungeon moves no step and gives no first-clear crystals.
+		Assert.Equal((13, 180, 0, null), (p.step, p.coin, p.exCoin, p.getCurrentQuestInv()));
+		Assert.Equal(new[] { 3, 3 }, p.itemInvs.Select(i => i.id));
+		Assert.Equal(new[] { 2 }, p.equipInvs.Select(e => e.equipId));
+	}
+}
+
+// The battle rules the Dungeon's rooms rest on: DungeonBattleManager simulates a room's whole
+// battle at once from these, and the replay and the floor's outcome read what it recorded.
+[Collection("engine")]
+public class BattleRuleTests
+{
+	public BattleRuleTests()
+	{
+		// A new game's level-1 party (its CSV tables loaded).
+		SaveTests.NewGame(new HostRun());
+	}
+
+	static int EnemyColumn(string tag, int id) => CSVManager.instance.GetDBcsvData("DB - Enemy").GetData2Int(tag, id);
+
+	[Fact]
+	public void DamageIsAttackLessHalfDefenceSpreadByInfect()
+	{
+		BattleManager bm = BattleManager.instance;
+		Assert.Equal(80, bm.normalDamage(100, 40, 0));
+		Assert.Equal(1, bm.normalDamage(10, 40, 0));
+		// infect 20: 100 - 10 .. 100 + 9 percent of 80.
+		var spread = Enumerable.Range(0, 3000).Select(_ => bm.normalDamage(100, 40, 20)).ToHashSet();
+		Assert.Equal((72, 87), (spread.Min(), spread.Max()));
+		// A room's normal hit at the action's power: Norman (atk 10) on a Rat (def 2) at 200%.
+		var norman = new DungeonBattleManager.PlayerActor(0, 999);
+		Assert.Equal(18, DungeonBattleManager.GetElementDamage(norman, new DungeonBattleManager.EnemyActor(0, 1), 0, 200));
+	}
+
+	[Fact]
+	public void ElementDamageOnlyWhenTheAttackElementBeatsTheResistance()
+	{
+		BattleManager bm = BattleManager.instance;
+		Assert.Equal(47, bm.elementDamage(100, 30, 10));
+		Assert.Equal(0, bm.elementDamage(100, 10, 10));
+		Assert.Equal(0, bm.elementDamage(100, 10, 30));
+		Assert.Equal(0, bm.elementDamage(100, 0, -5));
+	}
+
+	[Fact]
+	public void TheEnemyActsByTurnAndEveryoneGetsTheTimeUpActionAtTurn99()
+	{
+		int boss = Enumerable.Range(1, 20).First(i => Enemy.ID(i).type == Const.ENEMY_TYPE_BOSS);
+		foreach (int id in new[] { 1, boss }) {
+			Enemy e = Enemy.ID(id);
+			Assert.Equal(EnemyColumn("action1", id), e.getAction(1).id);
+			Assert.Equal(EnemyColumn("action2", id), e.getAction(2).id);
+			Assert.Equal(EnemyColumn("action1", id), e.getAction(3).id);
+			Assert.Equal(EnemyColumn(id == boss ? "action3" : "action2", id), e.getAction(5).id);
+			Assert.Equal(EnemyColumn(id == boss ? "action3" : "action2", id), e.getAction(10).id);
+			Assert.Equal(Const.ENEMY_TIMEUP_ACTION_ID, e.getAction(Const.QUEST_TIMEUP_TURN).id);
+		}
+	}
+
+	[Fact]
+	public void ARoomIsWonOrLostByTheHpSlots()
+	{
+		Player p = Player.instance;
+		p.mm_battleCharHP = new[] { 0, -3, 0, 5, 0, 0 };
+		Assert.Equal((true, false), (p.IsPlayerLose(), p.IsPlayerWin()));
+		p.mm_battleCharHP = new[] { 0, 0, 1, 0, -2, 0 };
+		Assert.Equal((false, true), (p.IsPlayerLose(), p.IsPlayerWin()));
+	}
+
+	[Fact]
+	public void DrainAndHealAreRecordedAsHealsOnTheActor()
+	{
+		var dbm = new DungeonBattleManager();
+		// Prologue room 3, its boss from turn 5 (a boss turn: it heals itself by the action's pow).
+		dbm.SetBattleHP(999, 999, 999);
+		dbm.CreateBattleData(QuestFloor.ID(3), 5);
+		var feast = dbm.battleRecorder.GetTurnRecorder(5).actorRecorders.Single(a => a.m_sendActor.m_actor.IsEnemyActor());
+		var heal = feast.GetReceiveActorList(0).Single();
+		Assert.Same(feast.m_sendActor.m_actor, heal.m_actor);
+		Assert.Equal((6, 5), (heal.m_damageRecords[0].m_iNum, heal.m_damageRecords[0].m_iType));
+		// Prologue room 2 from turn 2 (the Bat's draining turn): what it drains is healed, one slot later.
+		var drains = new List<DungeonBattleManager.ActorRecorder>();
+		for (int i = 0; i < 300 && drains.Count == 0; i++) {
+			dbm.SetBattleHP(999, 999, 999);
+			dbm.CreateBattleData(QuestFloor.ID(2), 2);
+			drains.AddRange(dbm.battleRecorder.GetTurnRecorder(2).actorRecorders.Where(a => a.m_sendActor.m_actor.GetEnemyActor()?.m_enemy.id == 2));
+		}
+		foreach (var drain in drains) {
+			int damage = drain.GetReceiveActorList(0).Single().m_damageRecords.Single().m_iNum;
+			var healed = drain.GetReceiveActorList(1).Single();
+			Assert.Same(drain.m_sendActor.m_actor, healed.m_actor);
+			Assert.Equal((damage, 5), (healed.m_damageRecords[0].m_iNum, healed.m_damageRecords[0].m_iType));
+		}
+		Assert.NotEmpty(drains);
+	}
+}
