@@ -140,7 +140,7 @@ public static class GameHost
 		case "screen":
 			foreach (var go in HeadlessPlayer.AllObjects.Where(go => go.activeInHierarchy))
 				foreach (var label in go.GetComponents<UILabel>())
-					if (label.enabled && !string.IsNullOrEmpty(label.text)) output.WriteLine(PathOf(go.transform) + ": " + label.text.Replace("\n", "\\n"));
+					if (label.enabled && !string.IsNullOrEmpty(label.text) && Visible(label)) output.WriteLine(PathOf(go.transform) + ": " + label.text.Replace("\n", "\\n"));
 			return true;
 		case "load":
 			Application.LoadLevel(words[1]);
@@ -179,6 +179,15 @@ public static class GameHost
 			return;
 		}
 		output.WriteLine("refused: no field " + field + " on " + name);
+	}
+
+	// What a player can read: a label not faded out, nor shrunk to nothing or in a faded panel above it.
+	static bool Visible(UILabel label)
+	{
+		if (label.alpha <= 0f) return false;
+		for (Transform t = label.transform; t != null; t = t.parent)
+			if (t.localScale.x == 0f || t.localScale.y == 0f || t.gameObject.GetComponents<UIPanel>().Any(p => p.alpha <= 0f)) return false;
+		return true;
 	}
 
 	static string PathOf(Transform t)
