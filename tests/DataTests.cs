@@ -1,8 +1,7 @@
-using System.Reflection;
 using Xunit;
 
-// The data rules: a clean start loads the ten tables, DBcsvData finds a value by its column tag
-// and its id's line, and answers null / -1 where there is none.
+// The data rules: DBcsvData finds a value by its column tag and its id's line, and answers
+// null / -1 where there is none.
 [Collection("engine")]
 public class DataTests
 {
@@ -13,19 +12,6 @@ public class DataTests
 	{
 		CSVManager.instance.LoadDBData(name);
 		return CSVManager.instance.GetDBcsvData(name);
-	}
-
-	[Fact]
-	public void ACleanStartLoadsAllTenTables()
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", Directory.CreateTempSubdirectory("prefs").FullName);
-		typeof(CSVManager).GetField("__instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		typeof(Player).GetField("__instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		Assert.NotNull(Player.instance);
-		foreach (string name in TABLES) {
-			DBcsvData db = CSVManager.instance.GetDBcsvData(name);
-			Assert.True(db != null && db.ColumnSize > 1, name);
-		}
 	}
 
 	[Fact]

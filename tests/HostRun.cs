@@ -1,6 +1,12 @@
 using System.Diagnostics;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.Json;
+using Xunit;
+
+// The tests that run the engine in this process, or make a save with the game's own code here
+// (Player.instance, PLAYERPREFS_DIR), one at a time.
+[CollectionDefinition("engine", DisableParallelization = true)]
+public class EngineCollection { }
 
 // Boots the game as the README does: the host program, typed commands on its standard input,
 // a PlayerPrefs folder of the test's own.

@@ -24,7 +24,7 @@ public class InventoryExampleTests
 	{
 		var button = new GameObject("button").AddComponent<EquipRandomItem>();
 		button.equipment = m_equipment;
-		button.SendMessage("OnClick");
+		button.gameObject.SendMessage("OnClick");
 		Assert.Contains(m_equipment.GetItem(InvBaseItem.Slot.Weapon).baseItem, m_db.items);
 	}
 
@@ -43,7 +43,7 @@ public class InventoryExampleTests
 		weaponSlot.slot = InvBaseItem.Slot.Weapon;
 		// Take the sword, put it on (the axe comes into the hand), put the axe into the bag.
 		foreach (UIItemSlot slot in new UIItemSlot[] { bagSlot, weaponSlot, bagSlot }) {
-			slot.SendMessage("OnClick");
+			slot.gameObject.SendMessage("OnClick");
 			HeadlessPlayer.Frame();
 		}
 		Assert.Same(sword, m_equipment.GetItem(InvBaseItem.Slot.Weapon));

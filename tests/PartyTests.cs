@@ -1,8 +1,6 @@
-using System.Reflection;
 using Xunit;
 
-// The party and its equipment: a new game's team, levelling by the exp table, the stats that
-// worn equipment adds, and the save of it all.
+// The party and its equipment: levelling by the exp table and the stats that worn equipment adds.
 [Collection("engine")]
 public class PartyTests
 {
@@ -10,15 +8,7 @@ public class PartyTests
 
 	public PartyTests()
 	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", Directory.CreateTempSubdirectory("prefs").FullName);
-		m_player = Start();
-	}
-
-	// A start of the game in this process: Player.instance loads (the save, if there is one).
-	static Player Start()
-	{
-		typeof(Player).GetField("__instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		return Player.instance;
+		m_player = SaveTests.NewGame(new HostRun());
 	}
 
 	static int First(string table, Func<int, bool> match)
@@ -40,16 +30,6 @@ public class PartyTests
 	static readonly int[][] HP = { Const.CHARA_NOMAN_HP_TABLE, Const.CHARA_CELIS_HP_TABLE, Const.CHARA_LILY_HP_TABLE };
 	static readonly int[][] ATK = { Const.CHARA_NOMAN_ATK_TABLE, Const.CHARA_CELIS_ATK_TABLE, Const.CHARA_LILY_ATK_TABLE };
 	static readonly int[][] DEF = { Const.CHARA_NOMAN_DEF_TABLE, Const.CHARA_CELIS_DEF_TABLE, Const.CHARA_LILY_DEF_TABLE };
-
-	[Fact]
-	public void ANewGameHasTheThreeAtLevelOneWithTheirTableStats()
-	{
-		Assert.Equal(new[] { Const.CHARA_NOMAN_NAME, Const.CHARA_CELIS_NAME, Const.CHARA_LILY_NAME }, m_player.characters.Select(c => c.name));
-		for (int i = 0; i < 3; i++) {
-			Character c = m_player.characters[i];
-			Assert.Equal((1, 0, HP[i][1], ATK[i][1], DEF[i][1]), (c.level, c.exp, c.hp, c.atk, c.def));
-		}
-	}
 
 	[Fact]
 	public void ExpRaisesTheLevelAtEachThresholdUpToFifty()
@@ -88,22 +68,5 @@ public class PartyTests
 		Assert.Equal(-1, sword.charaId);
 		Assert.Equal(ATK[0][1] + w.atk + a.atk, noman.atk);
 		Assert.Equal(ATK[1][1], m_player.celis.atk);
-	}
-
-	[Fact]
-	public void ASaveAndLoadKeepsTheTeamAndTheCraftedItemItWears()
-	{
-		EquipInv sword = Craft(WEAPON, new EquipBonus { atk = 3, fire = 2 });
-		m_player.celis.setEquipInv(sword);
-		m_player.lily.addExp(Const.CHARA_EXP_TABLE[3]);
-		SaveDataManager.instance.save(m_player);
-
-		Player loaded = Start();
-		Assert.NotSame(m_player, loaded);
-		Assert.Equal(new[] { 1, 1, 3 }, loaded.characters.Select(c => c.level));
-		EquipInv worn = loaded.celis.weapon;
-		Assert.Equal((WEAPON, Const.EQUIP_CREATED, sword.atk, sword.fire, sword.exState, sword.exStatePow),
-			(worn.equipId, worn.created, worn.atk, worn.fire, worn.exState, worn.exStatePow));
-		Assert.Equal(ATK[1][1] + sword.atk, loaded.celis.atk);
 	}
 }

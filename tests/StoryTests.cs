@@ -8,17 +8,6 @@ public class StoryTests
 	// The talk window's tap catcher: active while a talk holds the screen.
 	const string TalkTap = "m_goImageTalkPref(Clone)/m_goCollision";
 
-	// A save made by the game's own code in this process, at that step.
-	static HostRun SavedAt(int step, Action<Player> more = null)
-	{
-		var run = new HostRun();
-		Player p = SaveTests.NewGame(run);
-		SaveTests.StepTo(step);
-		more?.Invoke(p);
-		run.WriteSave(p);
-		return run;
-	}
-
 	// A dungeon plays itself; the taps speed up the battles and page the clear, epilogue and staff roll.
 	static IEnumerable<string> DungeonTaps(int count, bool screens = false)
 	{
@@ -38,7 +27,7 @@ public class StoryTests
 	{
 		// Step 3: "Exploration"; on the map the talk, "Polluted Street", its point; the talk that gives
 		// 3 crystals, then "Return Immediately" spends them (step 4); dungeon 1 with its prologue and epilogue.
-		HostRun run = SavedAt(3);
+		HostRun run = SaveTests.SavedAt(3);
 		string output = run.Play([.. SaveTests.ToMenu, "send m_buttonOK OnClick", "frames 60", "send m_goQuestButton OnClick", "frames 120",
 			"send Quest OnClick", "frames 30", "send m_buttonOK OnClick", "frames 30", "send QuestPoint1 OnButton", "frames 60",
 			"send Quest OnClick", "frames 5", "send Quest OnClick", "frames 30", "send m_buttonOK OnClick", "frames 30",
@@ -55,7 +44,7 @@ public class StoryTests
 	public void AConversationPlaysPageByPageAfterANewFloorAndThenFreesTheMenu()
 	{
 		// Dungeon 2's first floor explored to its end: its Result opens the second floor.
-		HostRun run = SavedAt(8, p => { p.addCharaExp(Const.CHARA_EXP_TABLE[5]); p.addQuest(2, 3).setNowFloor(3); });
+		HostRun run = SaveTests.SavedAt(8, p => { p.addCharaExp(Const.CHARA_EXP_TABLE[5]); p.addQuest(2, 3).setNowFloor(3); });
 		TalkEvent.LoadData();
 		string[] pages = TalkEvent.GetData(2, 1).Select(t => t.strText).ToArray();
 		var lines = new List<string>([.. SaveTests.ToMenu, "send m_goQuestButton OnClick", "frames 120", "send Quest OnDepartureCheckButton", .. DungeonTaps(10),
@@ -90,7 +79,7 @@ public class StoryTests
 	public void TheLastEpilogueRollsTheStaffAndTheStepReaches52()
 	{
 		// Step 50: dungeon 7 explored to its last room.
-		HostRun run = SavedAt(50, p => { p.addCharaExp(Const.CHARA_EXP_TABLE[14]); p.addQuest(7, 24).setNowFloor(23); });
+		HostRun run = SaveTests.SavedAt(50, p => { p.addCharaExp(Const.CHARA_EXP_TABLE[14]); p.addQuest(7, 24).setNowFloor(23); });
 		string output = run.Play([.. SaveTests.ToMenu, "send m_goQuestButton OnClick", "frames 120", "send Quest OnDepartureCheckButton", .. DungeonTaps(40, true)]);
 
 		Assert.Equal(DungeonConst.STAFF_ROLL_TEXT, Shown(output, "__SubSceneBox/MessageSystem/m_prologue/Panel2/EndingLabel"));

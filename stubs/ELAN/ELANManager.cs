@@ -9,7 +9,6 @@ public static class ELANManager
 	public class Notification
 	{
 		public string title;
-		public string message;
 		public long delaySeconds;
 		public bool cancelled;
 	}
@@ -18,7 +17,7 @@ public static class ELANManager
 
 	public static void SendNotification(string title, string message, long delaySeconds)
 	{
-		notifications.Add(new Notification { title = title, message = message, delaySeconds = delaySeconds });
+		notifications.Add(new Notification { title = title, delaySeconds = delaySeconds });
 	}
 
 	public static void CancelAllNotifications()

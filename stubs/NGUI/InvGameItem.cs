@@ -24,15 +24,12 @@ public class InvGameItem
 	public Quality quality = Quality.Plain;
 	public int itemLevel = 1;
 
-	int mId;
 	InvBaseItem mBaseItem;
 
 	public InvGameItem(int id, InvBaseItem baseItem)
 	{
-		mId = id;
 		mBaseItem = baseItem;
 	}
 
-	public int id { get { return mId; } }
 	public InvBaseItem baseItem { get { return mBaseItem; } }
 }

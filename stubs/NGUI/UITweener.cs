@@ -3,7 +3,7 @@
 // a tween runs with the frames (Time.deltaTime, or an unscaled 1/60 s a frame when
 // ignoreTimeScale), waits out its delay, eases by its method, and a Once tween lands exactly on
 // its end (tweenFactor 1 forward, 0 reversed), disables itself and then sends callWhenFinished
-// to eventReceiver with the tween as argument. Loop and PingPong tweens keep going. Play never
+// to eventReceiver with the tween as argument. PingPong tweens keep going. Play never
 // finishes a tween inside the call. Begin reuses and resets the tween on the object.
 using UnityEngine;
 
@@ -22,7 +22,6 @@ public abstract class UITweener : MonoBehaviour
 	public enum Style
 	{
 		Once,
-		Loop,
 		PingPong,
 	}
 
@@ -74,10 +73,6 @@ public abstract class UITweener : MonoBehaviour
 				}
 				return;
 			}
-		}
-		else if (style == Style.Loop)
-		{
-			if (mFactor > 1f || mFactor < 0f) mFactor -= (float)System.Math.Floor(mFactor);
 		}
 		else
 		{

@@ -6,7 +6,6 @@ public class GooglePurchase
 	public enum GooglePurchaseState
 	{
 		Purchased,
-		Canceled
 	}
 
 	public string productId { get; set; }

@@ -1,13 +1,11 @@
 // Stand-in for UnityEngine.Application, written from this game's calls: the scene loads
 // (LoadLevelAdditive, LoadLevelAsync, LoadLevelAdditiveAsync) built from HeadlessPlayer.scenes,
-// isLoadingLevel, targetFrameRate and internetReachability (NotReachable unless a test sets it).
+// isLoadingLevel, targetFrameRate and internetReachability (NotReachable: this machine has no network).
 namespace UnityEngine
 {
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
-		ReachableViaLocalAreaNetwork,
 	}
 
 	public static class Application

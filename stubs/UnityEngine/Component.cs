@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Component, written from this game's calls: gameObject, transform,
-// name, the GetComponent* look-ups (forwarded to the GameObject) and SendMessage.
+// name and the GetComponent* look-ups (forwarded to the GameObject).
 namespace UnityEngine
 {
 	public class Component : Object
@@ -24,9 +24,5 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() where T : Component { return m_gameObject.GetComponentInChildren<T>(); }
 
 		public T[] GetComponentsInChildren<T>() where T : Component { return m_gameObject.GetComponentsInChildren<T>(); }
-
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-
-		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 	}
 }

@@ -6,7 +6,5 @@ namespace UnityEngine
 	{
 		public float x;
 		public float y;
-		public float z;
-		public float w;
 	}
 }
