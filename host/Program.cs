@@ -13,6 +13,8 @@ public static class GameHost
 	static readonly string[] MENU_BUTTONS = { "m_goStatusButton", "m_goQuestButton", "m_goCompoButton", "m_goReportButton", "m_goShopButton" };
 	// What each button's UIButtonMessage sends to the root's SceneManager (no script wires them).
 	static readonly string[] MENU_HANDLERS = { "ChangeSceneStatus", "ChangeSceneQuest", "ChangeSceneCompo", "ChangeSceneLaboratory", "ChangeSceneShop" };
+	// The objects made for the phone services (the store's event listener and the store's manager): no typed command reaches them.
+	static readonly string[] SERVICES = { "InfectionGoogleIABEventListener", "GoogleIABManager" };
 
 	public static void RegisterScenes()
 	{
@@ -34,9 +36,7 @@ public static class GameHost
 			for (int i = 0; i < MENU_BUTTONS.Length; i++) {
 				GameObject button = Child(root, MENU_BUTTONS[i]);
 				button.AddComponent<MenuButton>();
-				UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-				message.target = root;
-				message.functionName = MENU_HANDLERS[i];
+				Button(button, root, MENU_HANDLERS[i]);
 			}
 		};
 		scenes["Quest"] = root => {
@@ -56,6 +56,8 @@ public static class GameHost
 			MainScene<ResultMain>(root);
 			// The treasure table sits in a panel of its own: Start hides the table's parent.
 			root.GetComponent<ResultMain>().m_tableItemList = Child(root, "ItemListPanel/m_tableItemList").AddComponent<UITable>();
+			// A treasure row is pressed through its ResultItem.
+			Child(root, "m_goItemListPrefab").AddComponent<ResultItem>();
 		};
 		scenes["Compo"] = root => {
 			MainScene<CompoMain>(root);
@@ -68,12 +70,20 @@ public static class GameHost
 			// sits in a panel of the show scene (m_goSceneB), not under the scene's root.
 			Child(root, "m_goCompoShow").AddComponent<CompoShow>().m_spriteJin = Child(root, "m_goSceneB/Panel/m_spriteJin").AddComponent<UISprite>();
 		};
-		scenes["Status"] = MainScene<StatusMain>;
+		scenes["Status"] = root => {
+			MainScene<StatusMain>(root);
+			// The page arrows' UIButtonMessages send to the root (no script wires them).
+			Button(Child(root, "LeftArrow"), root, "OnLeftButton");
+			Button(Child(root, "RightArrow"), root, "OnRightButton");
+		};
 		scenes["Shop"] = MainScene<ShopMain>;
 		scenes["Laboratory"] = root => {
 			MainScene<LaboratoryMain>(root);
 			// The star prefab's coin is a prefab too: it must not run (and destroy itself) in the scene.
 			Child(root, "m_prefStar/coin").SetActive(false);
+			// The touch point carries the trigger relay, and the centre's UIButtonMessage sends its press.
+			Child(root, "m_goTouchPoint").AddComponent<TouchCollision>().m_mainLabo = root.GetComponent<LaboratoryMain>();
+			Button(Child(root, "m_goCenter"), root, "OnCenterPress").trigger = UIButtonMessage.Trigger.OnPress;
 		};
 		scenes["Report"] = MainScene<ReportMain>;
 		scenes["DebugEnemyCheck"] = root => root.AddComponent<DebugEnemyCheck>();
@@ -93,6 +103,15 @@ public static class GameHost
 			sprite.AddComponent<UISprite>();
 			sprite.AddComponent<UISpriteAnimation>();
 		}
+	}
+
+	// A button's UIButtonMessage: it sends that to the root.
+	static UIButtonMessage Button(GameObject button, GameObject root, string function)
+	{
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = root;
+		message.functionName = function;
+		return message;
 	}
 
 	// The root's child on that path (made where missing).
@@ -137,6 +156,19 @@ public static class GameHost
 		case "send":
 			Send(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null, output);
 			return true;
+		case "pause":
+		case "resume":
+			// The app goes to the background or comes back; what the phone will show is then listed.
+			foreach (var go in HeadlessPlayer.AllObjects.Where(go => go.activeInHierarchy).ToList()) go.SendMessage("OnApplicationPause", words[0] == "pause");
+			foreach (var note in ELANManager.notifications.Where(n => !n.cancelled)) output.WriteLine("notification in " + note.delaySeconds + " s: " + note.title);
+			return true;
+		case "touch":
+			GameObject touched = Reachable(words[1], output);
+			if (touched != null) HeadlessPlayer.Touch(touched);
+			return true;
+		case "release":
+			HeadlessPlayer.Release();
+			return true;
 		case "screen":
 			foreach (var go in HeadlessPlayer.AllObjects.Where(go => go.activeInHierarchy))
 				foreach (var label in go.GetComponents<UILabel>())
@@ -159,19 +191,37 @@ public static class GameHost
 	// UIButtonMessage sends it (with the object itself where the receiver takes an argument).
 	static void Send(string name, string method, string arg, TextWriter output)
 	{
-		GameObject go = HeadlessPlayer.Find(name);
-		if (go == null) { output.WriteLine("refused: no object " + name); return; }
-		if (!go.activeInHierarchy) { output.WriteLine("refused: " + name + " is inactive"); return; }
-		if (go.GetComponents<Collider>().Any(c => !c.enabled)) { output.WriteLine("refused: " + name + "'s collider is off"); return; }
+		GameObject go = Reachable(name, output);
+		if (go == null) return;
 		HeadlessPlayer.Tap();
 		if (arg == null) go.SendMessage(method, go);
 		else go.SendMessage(method, int.TryParse(arg, out int i) ? (object)i : arg);
+	}
+
+	// The object of that name where a finger can reach it: active, its collider on, not a phone service's.
+	static GameObject Reachable(string name, TextWriter output)
+	{
+		GameObject go = HeadlessPlayer.Find(name);
+		string refusal = go == null ? "no object " + name
+			: Service(go) ? name + " belongs to a phone service"
+			: !go.activeInHierarchy ? name + " is inactive"
+			: go.GetComponents<Collider>().Any(c => !c.enabled) ? name + "'s collider is off" : null;
+		if (refusal == null) return go;
+		output.WriteLine("refused: " + refusal);
+		return null;
+	}
+
+	static bool Service(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent) if (SERVICES.Contains(t.name)) return true;
+		return false;
 	}
 
 	// The inspector's part: a public field of a component on that object.
 	static void Set(string name, string field, string value, TextWriter output)
 	{
 		GameObject go = HeadlessPlayer.Find(name);
+		if (go != null && Service(go)) { output.WriteLine("refused: " + name + " belongs to a phone service"); return; }
 		foreach (var c in go != null ? go.GetComponents<MonoBehaviour>() : new MonoBehaviour[0]) {
 			FieldInfo f = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.Instance);
 			if (f == null) continue;

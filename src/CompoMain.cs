@@ -988,7 +988,7 @@ public class CompoMain : MainSceneBehaviour
 	{
 		switch(m_iRecompoPhase)
 		{
-			// Retry flow: phase 1 opens the Yes/No dialog. Phase 2 advances only on Yes. Phase 3
+			// Retry flow: phase 1 opens the Yes/No dialog. Phase 2 retries on Yes and ends on No. Phase 3
 			// waits for the shop to close and then returns to 0.
 			case 1:
 				SceneManager.messageSystem.commonMessageWindow.SetMessage(CompoConst.CHECK_RETRY_COMPO,520,520);
@@ -1011,7 +1011,7 @@ public class CompoMain : MainSceneBehaviour
 						m_bReCompo = true;
 						ChangeUpdate(UPDATE_TYPE.COMPO_SHOW);
 					}
-				}
+				}else if(SceneManager.messageSystem.commonMessageWindow.isRunning == false)m_iRecompoPhase = 0;
 				break;
 			case 3:		
 				if(thisSceneManager.IsRMShoping() == false){

@@ -154,11 +154,8 @@ public class DungeonMain : MainSceneBehaviour
 		{
 			m_iRetirePhase = 0;
 			
-			if (!Util.IsGameStepTutorialEnd(true))
-			{
-				GameObject goRetire = GameObject.Find("RetireButton");
-				Util.SetDisableButton(goRetire);
-			}
+			GameObject goRetire = GameObject.Find("RetireButton");
+			Util.SetEnableButton(goRetire, Util.IsGameStepTutorialEnd(true));
 		}
 		
 		m_goPrologueObje.SetActive(false);

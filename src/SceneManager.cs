@@ -998,7 +998,7 @@ public class SceneManager : MonoBehaviour
 				}
 				
 				// 研究室実験終わったか
-				if(Util.IsGameStepTutorialEnd()){
+				if(Util.IsGameStepTutorialEnd(true)){
 					// 実験回数を計算
 					System.Int32 iCount = 0;
 					for(int i=0; i<5; i++)

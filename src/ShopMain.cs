@@ -216,10 +216,9 @@ public class ShopMain : MainSceneBehaviour
                     m_phase = PHASE.MESS_WIN3;
                 }
                 else {
-                    // On "No" the OK flag is reset so the same click is not read again, and the
-                    // selection is kept for further editing.
-                    m_list.ReSetOKFlag();
-                    m_phase = PHASE.ITEM_LIST;
+                    // On "No" nothing is sold: the list has already closed, so the selection is dropped.
+                    m_list.ClearSelectItems();
+                    m_phase = PHASE.IGNORE;
                 }
             }
             break;

@@ -11,17 +11,14 @@ public class CompoTests
 	// Iron (ATK 1) and a Herb (HP 2), 5 coins each.
 	static HostRun SaveWith(int coins, int crystals = 0, int compoExp = 0)
 	{
-		var run = new HostRun();
-		Player p = SaveTests.NewGame(run);
-		SaveTests.StepTo(13);
-		p.deleteCoin(p.coin - coins);
-		p.addExCoin(crystals);
-		p.addCompoExp(compoExp);
-		p.addEquip(1);
-		p.addItem(1);
-		p.addItem(2);
-		run.WriteSave(p);
-		return run;
+		return SaveTests.SavedAt(13, p => {
+			p.deleteCoin(p.coin - coins);
+			p.addExCoin(crystals);
+			p.addCompoExp(compoExp);
+			p.addEquip(1);
+			p.addItem(1);
+			p.addItem(2);
+		});
 	}
 
 	// Title, Menu, Compo, "weapon", the blueprint list.
@@ -76,5 +73,18 @@ public class CompoTests
 		Assert.Equal(0, save.exCoin);
 		Assert.Equal((5, 10), (save.mm_iSkillRateUpConsumption, save.mm_iOneRoomReleaseConsumption));
 		Assert.Equal(Const.EQUIP_CREATED, save.equipInvs.Single().created);
+	}
+
+	[Fact]
+	public void ARetryAnsweredNoChargesNothingLater()
+	{
+		HostRun run = SaveWith(100, crystals: 20, compoExp: 95);
+		// Retry, No; then the finished screen's OK and the level-up message's OK.
+		string screen = run.Play([.. ToAdditional, "send Compo OnButtonOK", "frames 60", "send Compo OnButtonOK", "frames 60", "send Compo OnButtonOK", "frames 300",
+			"send Compo OnButtonRetry", "frames 5", "send m_buttonNo OnClick", "frames 30", "send Compo OnButtonOK", "frames 30", "screen", "send m_buttonOK OnClick", "frames 300"]);
+
+		Assert.Contains("m_labelMessage: Crafting LV upgrade!", screen);
+		Player save = run.Save();
+		Assert.Equal((20, 0), (save.exCoin, save.mm_iOneRoomReleaseConsumption));
 	}
 }

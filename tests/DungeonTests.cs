@@ -33,27 +33,20 @@ public class DungeonTests
 		return Enumerable.Repeat(new[] { "frames 30", "send " + scene + " OnClick" }.Concat(also), n).SelectMany(x => x);
 	}
 
-	// A player past the tutorial: a new game made in this process, moved on to that step, given
-	// that exp and crystals, as the save in the run's PlayerPrefs.
-	static HostRun PastTutorial(int step, int exp, int crystals)
-	{
-		var run = new HostRun();
-		Player p = SaveTests.NewGame(run);
-		SaveTests.StepTo(step);
-		p.addCharaExp(exp);
-		p.addExCoin(crystals);
-		run.WriteSave(p);
-		return run;
-	}
-
 	[Fact]
 	public void DepartingFromTheQuestMapRunsTheDungeonToTheResult()
 	{
 		// Step 7: dungeon 2 has come out (one floor); the party is at level 14.
-		var run = PastTutorial(7, 15000, 0);
+		HostRun run = SaveTests.SavedAt(7, p => p.addCharaExp(15000));
 		string screen = run.Play([.. ToQuest, "send QuestPoint2 OnButton", "frames 30", "send Quest OnUArrow", "send Quest OnDeparture", "frames 120",
-			.. Taps("Dungeon", 120), "frames 600", "screen", OK, "frames 30", "send Result ClickOK", "frames 120"]);
+			.. Taps("Dungeon", 120, "screen"), "frames 600", "screen", "send item_01 OnPressed", "frames 30", "screen", OK, "frames 30", "send Result ClickOK", "frames 120"]);
 		Assert.Contains("City\\n2 floor can be explored now.", screen);
+		// The City's talks before its first room and after its last; a treasure row pressed names what it holds.
+		foreach (QuestFloorEvent talk in new[] { QuestFloor.ID(7).beforeEvent, QuestFloor.ID(9).afterEvent }) {
+			Assert.NotEqual(0, talk.talkLength);
+			for (int i = 0; i < talk.talkLength; i++) Assert.Contains("m_balloon: " + talk.getTalk(i)[1], screen);
+		}
+		Assert.Matches(@"m_labelGetItemInfo: \S.* × \d+", screen);
 		Player p = run.Save();
 		// The prologue moved the step on (7 -> 8), the first floor's end opened the second (-> 9);
 		// City rooms 1-3 give 120 coins and 120 exp.
@@ -62,10 +55,27 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void RetireIsOffInTheTutorialAndOnInTheNextDungeonOnceItHasEnded()
+	{
+		// Step 9: dungeon 2's second floor, retire refused; its clear leads to the lab tutorial (step 11),
+		// whose end (step 13) comes in the same run before dungeon 1 and its retire button.
+		HostRun run = SaveTests.SavedAt(9, p => p.addCharaExp(15000));
+		string[] talk = ["send Menu OnClick", "frames 30", "send Menu OnClick", "frames 30"], ok = ["send m_buttonOK OnClick", "frames 10"];
+		string output = run.Play([.. ToQuest, "send QuestPoint2 OnButton", "frames 30", "send Quest OnUArrow", "send Quest OnDeparture", "frames 120", "send RetireButton OnClick",
+			.. Taps("Dungeon", 200), "frames 600", OK, "frames 30", "send Result ClickOK", "frames 240",
+			.. talk, .. talk, .. ok, "send m_goReportButton OnClick", "frames 120", "send BackHomeButton OnClick", .. Enumerable.Repeat(ok, 14).SelectMany(l => l),
+			"send BackHomeButton OnClick", "frames 120", "send Menu OnClick", "frames 2", "send Menu OnClick", "frames 30",
+			"send m_goQuestButton OnClick", "frames 120", "send QuestPoint1 OnButton", "frames 30", "send Quest OnDeparture", "frames 120", "send RetireButton OnClick", "frames 30", "screen"]);
+
+		Assert.Single(output.Split('\n'), l => l == "refused: RetireButton's collider is off");
+		Assert.Contains("m_labelMessage: Quit?", output);
+	}
+
+	[Fact]
 	public void AnInstantReturnWithTooFewCrystalsIsRefused()
 	{
 		// 2 crystals: one floor's instant return costs 3.
-		var run = PastTutorial(7, 0, 2);
+		HostRun run = SaveTests.SavedAt(7, p => p.addExCoin(2));
 		string screen = run.Play([.. ToQuest, "send QuestPoint2 OnButton", "frames 30", "send Quest OnSpeedDeparture", "frames 30", YES, "frames 30", "screen"]);
 		Assert.Contains("m_labelMessage: Not enough Crystal.\\n\\n Purchase?", screen);
 		Player p = run.Save();
@@ -76,7 +86,7 @@ public class DungeonTests
 	public void TheResultCreditsTheRunLevelsUpAndChangesClassAtLevel15()
 	{
 		// Step 13, dungeon 1 long finished; 10 exp short of level 15; an instant return for 3 crystals.
-		var run = PastTutorial(13, Const.CHARA_EXP_TABLE[15] - 10, 3);
+		HostRun run = SaveTests.SavedAt(13, p => { p.addCharaExp(Const.CHARA_EXP_TABLE[15] - 10); p.addExCoin(3); });
 		IEnumerable<string> classChange(string button) => ["frames 120", "send m_goClassChangeWindowPref(Clone) " + button, "frames 60", OK, "frames 60", "send Result ClickLvUpFinish"];
 		run.Play([.. ToQuest, "send QuestPoint1 OnButton", "frames 30", "send Quest OnSpeedDeparture", "frames 30", YES, "frames 30", "send Quest OnDepartureCheckButton", "frames 120",
 			.. Taps("Dungeon", 120), .. Taps("Result", 8),

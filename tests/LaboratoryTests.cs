@@ -1,23 +1,24 @@
 using System.Reflection;
 using Xunit;
 
-// The Laboratory (issues 12, 21): entered from the Menu's lab button as a player does.
+// The Laboratory (issues 12, 21, 30): entered from the Menu's lab button as a player does, the
+// stars and labs touched with the finger.
 [Collection("engine")]
 public class LaboratoryTests
 {
 	static readonly string[] ToLab = [.. SaveTests.ToMenu, "send m_goReportButton OnClick", "frames 120"];
 	static readonly string[] Stars = ["Metal", "Plant", "Liquid", "Gem", "Virus"];
 
-	// A save made by the game's own code in this process: at that step, the last star that long ago.
-	static HostRun SavedAt(int step, double minutesAgo, Action<Player> more = null)
+	// A save past the tutorial: the last star that long ago.
+	static HostRun SavedAt(double minutesAgo, Action<Player> more = null)
 	{
-		var run = new HostRun();
-		Player p = SaveTests.NewGame(run);
-		SaveTests.StepTo(step);
-		more?.Invoke(p);
-		SetLastTwinkle(p, minutesAgo);
-		run.WriteSave(p);
-		return run;
+		return SaveTests.SavedAt(13, p => { more?.Invoke(p); SetLastTwinkle(p, minutesAgo); });
+	}
+
+	// The finger pressed on the centre, moved onto that lab (or none) and lifted.
+	static string[] PickLab(string lab)
+	{
+		return ["touch m_goCenter", "frames 10", .. lab == null ? new string[0] : ["touch " + lab, "frames 10"], "release", "frames 30"];
 	}
 
 	static void SetLastTwinkle(Player p, double minutesAgo)
@@ -31,7 +32,7 @@ public class LaboratoryTests
 	public void StarsBuildUpOneEveryFiveMinutesUpToEachLabsRoom()
 	{
 		// 17 minutes: three stars, wherever there is room (two a lab at level 1).
-		HostRun run = SavedAt(13, 17);
+		HostRun run = SavedAt(17);
 		run.Play(ToLab);
 		Player back = run.Save();
 		Assert.Equal(3, Twinkles(back).Sum());
@@ -49,9 +50,9 @@ public class LaboratoryTests
 	public void TenStarsInARowGiveTheComboItemAndTheGoalsPayOnce()
 	{
 		// An hour away: the ten stars of the five labs at level 1, tapped in a row, the last a virus star.
-		HostRun run = SavedAt(13, 60);
-		var taps = Stars.SelectMany(s => new[] { "send Star" + s + "0 OnTouch_", "send Star" + s + "1 OnTouch_", "frames 2" });
-		string screen = run.Play([.. ToLab, .. taps, "screen", "send SpecialStarVirus0 OnTouch_", "frames 30", "screen"]);
+		HostRun run = SavedAt(60);
+		var sweep = Stars.SelectMany(s => new[] { "touch Star" + s + "0", "frames 1", "touch Star" + s + "1", "frames 1" });
+		string screen = run.Play([.. ToLab, .. sweep, "release", "frames 2", "screen", "touch SpecialStarVirus0", "frames 30", "release", "screen"]);
 
 		Assert.Contains("m_labelCombo: 10 Combo", screen);
 		// Six coins a star; the combo goals at 5 and 10 pay 5 crystals each, the item goal 3.
@@ -66,15 +67,19 @@ public class LaboratoryTests
 	[Fact]
 	public void AFedSteelRaisesTheMetalResearchToLevel2()
 	{
-		// Steel is worth 20, the exp of level 2.
-		HostRun run = SavedAt(13, 0, p => p.addItem(6));
-		string screen = run.Play([.. ToLab, "send Laboratory OnSelectElement 0", "frames 30",
-			"send m_prefabItemListViewCell(Clone)000 SelectItem", "send ItemSelectView OnOKButton", "frames 60", "screen"]);
+		// Steel is worth 20, the exp of level 2; the stars of an hour wait.
+		HostRun run = SavedAt(60, p => p.addItem(6));
+		Assert.DoesNotContain("MetalList", run.Play([.. ToLab, .. PickLab(null), "screen"]));
+		// The metal lab's list, the Steel; with the level-up message open a star is not collected.
+		string screen = run.Play([.. ToLab, .. PickLab("m_goMetalLab"), "screen",
+			"send m_prefabItemListViewCell(Clone)000 SelectItem", "send ItemSelectView OnOKButton", "frames 60", "screen", "touch StarMetal0", "frames 30", "release"]);
 
+		Assert.DoesNotContain("refused", screen);
+		Assert.Contains("Label-Caption: MetalList", screen);
 		Assert.Contains("m_labelMessage: Metal Research Level up!\\n\\nLv1 -> Lv2", screen);
 		Assert.Contains("m_goMetalLab/labelMatLv: Lv2", screen);
 		Player back = run.Save();
-		Assert.Equal((2, 20), (back.getResearchLevel(0), back.getResearchExp(0)));
+		Assert.Equal((2, 20, 100), (back.getResearchLevel(0), back.getResearchExp(0), back.coin));
 		Assert.Empty(back.getItemInvs(0));
 	}
 
@@ -83,7 +88,7 @@ public class LaboratoryTests
 	{
 		string[] talk = ["send Menu OnClick", "frames 30", "send Menu OnClick", "frames 30"];
 		string[] ok = ["send m_buttonOK OnClick", "frames 10"];
-		HostRun run = SavedAt(11, 0);
+		HostRun run = SaveTests.SavedAt(11);
 		string screen = run.Play([.. SaveTests.ToMenu, .. talk, .. talk, .. ok, "send m_goReportButton OnClick", "frames 120",
 			"send BackHomeButton OnClick", .. Enumerable.Repeat(ok, 13).SelectMany(l => l), "screen", .. ok,
 			"send BackHomeButton OnClick", "frames 120", "send Menu OnClick", "frames 2", "screen", "send Menu OnClick", "frames 30"]);

@@ -85,7 +85,7 @@ public class SaveTests
 	{
 		var run = new HostRun();
 		Player p = NewGame(run);
-		StepTo(12);
+		StepTo(13);
 		QuestInv quest = p.addQuest(1, 3);
 		// The data's quests take no time: this one ends in ten minutes.
 		typeof(QuestInv).GetField("_endTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(quest, DateTime.Now.AddMinutes(10));
@@ -107,6 +107,14 @@ public class SaveTests
 		Assert.Equal(2, ELANManager.notifications.Count);
 		Assert.All(ELANManager.notifications, n => Assert.True(n.cancelled));
 		scene.SetActive(false);
+	}
+
+	[Fact]
+	public void PausedThePhoneListsTheNotificationAndBackItIsCleared()
+	{
+		string output = SavedAt(13).Play([.. ToMenu, "pause", "resume"]);
+		Assert.Single(output.Split('\n'), l => l.StartsWith("notification"));
+		Assert.Contains("notification in " + 300 * 5 * Const.RESEARCH_POINT_CAPACITY[1] + " s: " + Const.NOTIFICATION_LABOMAX_SUBJECT, output);
 	}
 
 	[Fact]

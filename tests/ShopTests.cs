@@ -3,36 +3,18 @@ using Xunit;
 
 // The Shop (issue 20): sales and storage expansion played through the host from a save past the
 // tutorial; crystal crediting in this process, with the store stand-in set up to pay.
-// The saves are made in this process (Player.instance, PLAYERPREFS_DIR) and one test runs the
-// engine here: the engine's collection, one test at a time.
 [Collection("engine")]
 public class ShopTests
 {
 	// From the title to the Shop as a player goes: the start button, the Menu's shop button.
 	static readonly string[] TO_SHOP = { "frames 240", "send m_goStartButton OnClick", "frames 120", "send m_goShopButton OnClick", "frames 120" };
 
-	// A player past the tutorial (step 13), made by the game's own code in the run's PlayerPrefs
-	// folder; the test adds what it needs and saves with Save(p).
-	static Player PastTutorial(HostRun run)
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", run.PrefsDir);
-		Player p = Player.instance;
-		p.init();
-		while (p.step < 13) Util.ChangeNextStep();
-		return p;
-	}
-
-	static void Save(Player p) { SaveDataManager.instance.save(p); }
-
 	static string[] Then(params string[] lines) { return TO_SHOP.Concat(lines).ToArray(); }
 
 	[Fact]
 	public void SellingConsumablesPaysTenPercentAndRemovesThem()
 	{
-		var run = new HostRun();
-		Player p = PastTutorial(run);
-		p.addItem(7, 3);	// Rare Herb, price 20: sells for 2
-		Save(p);
+		HostRun run = SaveTests.SavedAt(13, p => p.addItem(7, 3));	// Rare Herb, price 20: sells for 2
 		run.Play(Then("send Shop ClickItemSell", "frames 30",
 			"send m_prefabItemListViewCell(Clone)000 SelectItem", "frames 20",
 			"send ItemSelectView OnSelectCountUpPress", "send ItemSelectView OnSelectCountUpRelease",
@@ -45,14 +27,25 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ASaleAnsweredNoSellsNothingLater()
+	{
+		HostRun run = SaveTests.SavedAt(13, p => { p.addItem(7, 3); p.addExCoin(20); });
+		// Sell, Confirm, No; then "Expand Consumables", No: the idle frames after it.
+		run.Play(Then("send Shop ClickItemSell", "frames 30", "send m_prefabItemListViewCell(Clone)000 SelectItem", "frames 20",
+			"send ItemSelectView OnSelectCountUpPress", "send ItemSelectView OnSelectCountUpRelease", "send ItemSelectView OnSelectCountOK", "frames 20",
+			"send ItemSelectView OnOKButton", "frames 30", "send m_buttonOK OnClick", "frames 30", "send m_buttonNo OnClick", "frames 30", "send Shop ClickItemHaveUp", "frames 30", "send m_buttonNo OnClick", "frames 60"));
+		Player saved = run.Save();
+		Assert.Equal((100, 3), (saved.coin, saved.itemInvs.Count(i => i.id == 7)));
+	}
+
+	[Fact]
 	public void SellingEquipmentOffersOnlyWhatIsNotWorn()
 	{
-		var run = new HostRun();
-		Player p = PastTutorial(run);
-		p.addEquip(1);
-		p.setCharaEquipInv(0, p.compoEquip(1, new EquipBonus()));	// a Wooden Sword Norman wears
-		p.addEquip(3);	// Iron Sword, price 30: sells for 3
-		Save(p);
+		HostRun run = SaveTests.SavedAt(13, p => {
+			p.addEquip(1);
+			p.setCharaEquipInv(0, p.compoEquip(1, new EquipBonus()));	// a Wooden Sword Norman wears
+			p.addEquip(3);	// Iron Sword, price 30: sells for 3
+		});
 		string screen = run.Play(Then("send Shop ClickWeaponSell", "frames 30", "screen",
 			"send m_prefabItemListViewCell(Clone)000 SelectItem", "frames 20", "send ItemSelectView OnOKButton", "frames 30",
 			"send m_buttonOK OnClick", "frames 30", "send m_buttonYes OnClick", "frames 30", "send m_buttonOK OnClick", "frames 60"));
@@ -65,11 +58,7 @@ public class ShopTests
 	[Fact]
 	public void AnExpansionAtTheCapIsRefused()
 	{
-		var run = new HostRun();
-		Player p = PastTutorial(run);
-		p.addExCoin(20);
-		p.itemMax = 300;
-		Save(p);
+		HostRun run = SaveTests.SavedAt(13, p => { p.addExCoin(20); p.itemMax = 300; });
 		string screen = run.Play(Then("send Shop ClickItemHaveUp", "frames 30", "screen", "send m_buttonOK OnClick", "frames 30"));
 		Assert.Contains("maximum storage space of your Consumables Inventory", screen);
 		Player saved = run.Save();
@@ -77,13 +66,23 @@ public class ShopTests
 		Assert.Equal(20, saved.exCoin);
 	}
 
+	[Fact]
+	public void NoTypedCommandReachesTheStoresListener()
+	{
+		HostRun run = SaveTests.SavedAt(13, p => p.addExCoin(5));
+		string output = run.Play(Then("send InfectionGoogleIABEventListener billingSupportedEvent", "send Shop ClickExCoinBuy", "frames 30",
+			"send InfectionGoogleIABEventListener purchaseSucceededEvent", "set InfectionGoogleIABEventListener enabled false", "frames 60"));
+		Assert.Equal(3, output.Split('\n').Count(l => l == "refused: InfectionGoogleIABEventListener belongs to a phone service"));
+		Assert.Equal(5, run.Save().exCoin);
+	}
+
 	// In this process: the engine, the store listener and SceneManager's crystal shop as the game
 	// joins them, the store stand-in set up here to pay (then to fail) for the 60-crystal pack.
 	[Fact]
 	public void APaidPackIsCreditedOnceAndAFailedPurchaseNotAtAll()
 	{
-		Player p = PastTutorial(new HostRun());
-		Save(p);
+		SaveTests.SavedAt(13);
+		Player p = Player.instance;
 		var packs = Const.STORE_PRODUCT_ID.Select((id, i) => new GoogleSkuInfo { productId = id, title = "Crystal", description = "", price = "¥" + SceneManager.m_RMDataList[i].m_iRM });
 		GoogleIAB.TestSetUp(true, packs, purchaseSucceeds: true, consumeSucceeds: true);
 		try {

@@ -1,5 +1,3 @@
-using System.Reflection;
-using UnityEngine;
 using Xunit;
 
 // Status (issue 19): equipping in the Status scene, reached from the Menu as a player does.
@@ -8,28 +6,17 @@ public class StatusTests
 {
 	const string CELL = "m_prefabItemListViewCell(Clone)00";
 
-	// A new game made in this process by the game's own code, its PlayerPrefs in the run's folder.
-	static Player NewGame(HostRun run)
-	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", run.PrefsDir);
-		typeof(Player).GetField("__instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		return Player.instance;
-	}
-
 	// A save past the tutorial with crafted weapons (equip id, wearer or -1).
 	static HostRun SaveWith(bool exploring, params (int id, int wearer)[] weapons)
 	{
-		var run = new HostRun();
-		Player p = NewGame(run);
-		while (p.step < (int)Const.GAME_STEP.TUTORIAL_END + 1) Util.ChangeNextStep();
-		foreach (var (id, wearer) in weapons) {
-			p.addEquip(id);
-			EquipInv inv = p.compoEquip(id, new EquipBonus());
-			if (wearer >= 0) p.characters[wearer].setEquipInv(inv);
-		}
-		if (exploring) p.addQuest(1, 3);
-		run.WriteSave(p);
-		return run;
+		return SaveTests.SavedAt((int)Const.GAME_STEP.TUTORIAL_END + 1, p => {
+			foreach (var (id, wearer) in weapons) {
+				p.addEquip(id);
+				EquipInv inv = p.compoEquip(id, new EquipBonus());
+				if (wearer >= 0) p.characters[wearer].setEquipInv(inv);
+			}
+			if (exploring) p.addQuest(1, 3);
+		});
 	}
 
 	static string ToStatus(HostRun run, params string[] lines)
@@ -43,12 +30,21 @@ public class StatusTests
 	{
 		HostRun run = SaveWith(false, (1, 1), (3, -1));
 		// The list: the blank entry (she wears a weapon), then the unworn Iron Sword.
-		string screen = ToStatus(run, "send Status OnRightButton", "frames 60", "send Status Button1", "frames 60",
+		string screen = ToStatus(run, "send RightArrow OnClick", "frames 60", "send Status Button1", "frames 60",
 			"send " + CELL + "1 SelectItem", "frames 60", "send Status OnEquipChangeYes", "frames 60", "screen");
 		Assert.Contains("CharStatus2/CharParam/ParamCell4/value: 22 ( 12 )", screen);
 		Player save = run.Save();
 		Assert.Equal(1, save.equipInvs.Find(e => e.equipId == 3).charaId);
 		Assert.Equal(-1, save.equipInvs.Find(e => e.equipId == 1).charaId);
+	}
+
+	[Fact]
+	public void TheArrowsPageTheThreeAndStopAtTheEnds()
+	{
+		string output = ToStatus(SaveWith(false), "send LeftArrow OnClick", "send RightArrow OnClick", "frames 60", "send RightArrow OnClick", "frames 60",
+			"send RightArrow OnClick", "send LeftArrow OnClick", "frames 60", "screen");
+		Assert.Equal(["refused: LeftArrow is inactive", "refused: RightArrow is inactive"], output.Split('\n').Where(l => l.StartsWith("refused")));
+		Assert.Contains("CharStatus3/ClassCaption", output);
 	}
 
 	[Fact]
@@ -77,7 +73,7 @@ public class StatusTests
 	[Fact]
 	public void EquippingAWornWeaponTakesItFromItsWearer()
 	{
-		Player p = NewGame(new HostRun());
+		Player p = SaveTests.NewGame(new HostRun());
 		p.addEquip(3);
 		EquipInv sword = p.compoEquip(3, new EquipBonus { atk = 2 });
 		int normanAtk = p.noman.atk, celisAtk = p.celis.atk;

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.GameObject, written from this game's calls: name, tag, the active
 // state (SetActive, activeSelf, activeInHierarchy), the component list (AddComponent and the
 // GetComponent* look-ups), SendMessage, and the static Find / FindGameObjectsWithTag.
-// GetComponent<T>() on an object without a T adds one (a blank placeholder); Find gives a blank
+// GetComponent<T>() on an object without a T adds one (a blank placeholder), except on the object
+// whose collider a trigger event is about (the game asks what it is); Find gives a blank
 // placeholder root where no active object has the name.
 using System;
 using System.Collections.Generic;
@@ -69,7 +70,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && !m_destroyed && HeadlessPlayer.CanPlaceholder(type)) c = HeadlessPlayer.CreateComponent(this, type);
+			if (c == null && !m_destroyed && !ReferenceEquals(this, HeadlessPlayer.s_triggerOther) && HeadlessPlayer.CanPlaceholder(type)) c = HeadlessPlayer.CreateComponent(this, type);
 			return c;
 		}
 

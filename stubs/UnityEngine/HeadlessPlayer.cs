@@ -2,7 +2,8 @@
 // registry, the lifecycle (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy found
 // by name, private ones too, the most derived declaration), SendMessage and coroutines, Destroy
 // at the end of the frame, Instantiate's deep clone, scene loads from the scene table, and the
-// blank placeholders that stand for scene and prefab content that is not in the repository.
+// blank placeholders that stand for scene and prefab content that is not in the repository, and
+// the finger: the trigger events between the collider it is on and the game's trigger receivers.
 // The public members are the hooks the host uses; the rest is internal to the stand-ins.
 using System;
 using System.Collections;
@@ -29,6 +30,11 @@ namespace UnityEngine
 		static int s_fillDepth;
 		static bool s_inFrame;
 		static bool s_tapPending;
+		static GameObject s_fingerOn;
+		static GameObject s_pressed;
+		static Collider s_contact;
+		// The object whose collider a trigger event is about: it answers only what it has.
+		internal static GameObject s_triggerOther;
 
 		sealed class PendingLoad
 		{
@@ -76,6 +82,7 @@ namespace UnityEngine
 
 				foreach (MonoBehaviour mb in list)
 					if (mb.m_started && Runs(mb)) Call(mb, "LateUpdate");
+				Triggers();
 
 				ProcessDestroys();
 				foreach (PendingLoad l in s_loads.ToArray())
@@ -110,6 +117,63 @@ namespace UnityEngine
 
 		// The mouse goes down for the next frame.
 		public static void Tap() { s_tapPending = true; }
+
+		// The finger goes down on that object (the object gets OnPress(true), as NGUI's camera
+		// sends it), or, already down, moves onto it.
+		public static void Touch(GameObject go)
+		{
+			if (s_pressed == null)
+			{
+				s_tapPending = Input.s_mouseHeld = true;
+				s_pressed = go;
+				go.SendMessage("OnPress", true);
+			}
+			s_fingerOn = go;
+		}
+
+		// The finger is lifted: the object it went down on gets OnPress(false).
+		public static void Release()
+		{
+			if (s_pressed != null) s_pressed.SendMessage("OnPress", false);
+			s_pressed = s_fingerOn = null;
+			Input.s_mouseHeld = false;
+		}
+
+		// ---- the finger's trigger events -----------------------------------------------------
+
+		// There is no geometry: the collider the finger is on touches the game's trigger receivers
+		// (the touch point the game keeps under the finger). As the physics step after the frame's
+		// scripts: OnTriggerEnter when the finger comes onto a collider, OnTriggerStay while it
+		// stays, OnTriggerExit when it leaves it or is lifted.
+		static void Triggers()
+		{
+			Collider contact = (s_fingerOn != null && s_fingerOn.activeInHierarchy) ? s_fingerOn.GetComponent<Collider>() : null;
+			if (contact != null && !contact.enabled) contact = null;
+			if (contact != s_contact)
+			{
+				if (s_contact != null && !s_contact.m_destroyed) SendTrigger("OnTriggerExit", s_contact);
+				if (contact != null) SendTrigger("OnTriggerEnter", contact);
+			}
+			else if (contact != null) SendTrigger("OnTriggerStay", contact);
+			s_contact = contact;
+		}
+
+		static void SendTrigger(string name, Collider other)
+		{
+			s_triggerOther = other.gameObject;
+			try
+			{
+				foreach (MonoBehaviour mb in Behaviours())
+				{
+					MethodInfo m = FindMethods(mb.GetType(), name).one;
+					if (m != null && Runs(mb)) Invoke(mb, m, new object[] { other });
+				}
+			}
+			finally
+			{
+				s_triggerOther = null;
+			}
+		}
 
 		// ---- registry and look-ups ------------------------------------------------------------
 

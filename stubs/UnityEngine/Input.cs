@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Input, written from this game's calls: the mouse button is down only
-// in the frame after HeadlessPlayer.Tap(); no touches, no keys, the mouse at zero.
+// Stand-in for UnityEngine.Input, written from this game's calls: the mouse button goes down in
+// the frame after HeadlessPlayer.Tap() or Touch(), and stays held while the finger is down (until
+// Release); no touches, no keys, the mouse at zero.
 namespace UnityEngine
 {
 	public enum KeyCode
@@ -17,10 +18,11 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static bool s_mouseDown;
+		internal static bool s_mouseHeld;
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_mouseDown; }
 
-		public static bool GetMouseButton(int button) { return button == 0 && s_mouseDown; }
+		public static bool GetMouseButton(int button) { return button == 0 && (s_mouseDown || s_mouseHeld); }
 
 		public static int touchCount { get { return 0; } }
 
