@@ -142,7 +142,7 @@ public static class GameHost
 			}
 			output.Flush();
 		}
-		foreach (var go in HeadlessPlayer.AllObjects.Where(go => go.activeInHierarchy).ToList()) go.SendMessage("OnApplicationQuit");
+		Broadcast("OnApplicationQuit", null);
 		output.Flush();
 	}
 
@@ -159,7 +159,7 @@ public static class GameHost
 		case "pause":
 		case "resume":
 			// The app goes to the background or comes back; what the phone will show is then listed.
-			foreach (var go in HeadlessPlayer.AllObjects.Where(go => go.activeInHierarchy).ToList()) go.SendMessage("OnApplicationPause", words[0] == "pause");
+			Broadcast("OnApplicationPause", words[0] == "pause");
 			foreach (var note in ELANManager.notifications.Where(n => !n.cancelled)) output.WriteLine("notification in " + note.delaySeconds + " s: " + note.title);
 			return true;
 		case "touch":
@@ -215,6 +215,12 @@ public static class GameHost
 	{
 		for (Transform t = go.transform; t != null; t = t.parent) if (SERVICES.Contains(t.name)) return true;
 		return false;
+	}
+
+	// What the Unity player tells every active object (the app quits, pauses or comes back).
+	static void Broadcast(string message, object value)
+	{
+		foreach (var go in HeadlessPlayer.AllObjects.Where(go => go.activeInHierarchy).ToList()) go.SendMessage(message, value);
 	}
 
 	// The inspector's part: a public field of a component on that object.

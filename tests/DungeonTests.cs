@@ -60,11 +60,9 @@ public class DungeonTests
 		// Step 9: dungeon 2's second floor, retire refused; its clear leads to the lab tutorial (step 11),
 		// whose end (step 13) comes in the same run before dungeon 1 and its retire button.
 		HostRun run = SaveTests.SavedAt(9, p => p.addCharaExp(15000));
-		string[] talk = ["send Menu OnClick", "frames 30", "send Menu OnClick", "frames 30"], ok = ["send m_buttonOK OnClick", "frames 10"];
 		string output = run.Play([.. ToQuest, "send QuestPoint2 OnButton", "frames 30", "send Quest OnUArrow", "send Quest OnDeparture", "frames 120", "send RetireButton OnClick",
 			.. Taps("Dungeon", 200), "frames 600", OK, "frames 30", "send Result ClickOK", "frames 240",
-			.. talk, .. talk, .. ok, "send m_goReportButton OnClick", "frames 120", "send BackHomeButton OnClick", .. Enumerable.Repeat(ok, 14).SelectMany(l => l),
-			"send BackHomeButton OnClick", "frames 120", "send Menu OnClick", "frames 2", "send Menu OnClick", "frames 30",
+			.. LaboratoryTests.LabTutorial,
 			"send m_goQuestButton OnClick", "frames 120", "send QuestPoint1 OnButton", "frames 30", "send Quest OnDeparture", "frames 120", "send RetireButton OnClick", "frames 30", "screen"]);
 
 		Assert.Single(output.Split('\n'), l => l == "refused: RetireButton's collider is off");

@@ -8,6 +8,13 @@ public class LaboratoryTests
 {
 	static readonly string[] ToLab = [.. SaveTests.ToMenu, "send m_goReportButton OnClick", "frames 120"];
 	static readonly string[] Stars = ["Metal", "Plant", "Liquid", "Gem", "Virus"];
+	static readonly string[] Talk = ["send Menu OnClick", "frames 30", "send Menu OnClick", "frames 30"], Ok = ["send m_buttonOK OnClick", "frames 10"];
+
+	// From the Menu at step 11: its talk, the lab, the lab tutorial's messages (screen at its last),
+	// back home, the Menu's end text (screen) and step 13.
+	internal static readonly string[] LabTutorial = [.. Talk, .. Talk, .. Ok, "send m_goReportButton OnClick", "frames 120",
+		"send BackHomeButton OnClick", .. Enumerable.Repeat(Ok, 13).SelectMany(l => l), "screen", .. Ok,
+		"send BackHomeButton OnClick", "frames 120", "send Menu OnClick", "frames 2", "screen", "send Menu OnClick", "frames 30"];
 
 	// A save past the tutorial: the last star that long ago.
 	static HostRun SavedAt(double minutesAgo, Action<Player> more = null)
@@ -86,12 +93,8 @@ public class LaboratoryTests
 	[Fact]
 	public void TheLabTutorialPlaysItsTextsAndTheMenuEndsTheTutorial()
 	{
-		string[] talk = ["send Menu OnClick", "frames 30", "send Menu OnClick", "frames 30"];
-		string[] ok = ["send m_buttonOK OnClick", "frames 10"];
 		HostRun run = SaveTests.SavedAt(11);
-		string screen = run.Play([.. SaveTests.ToMenu, .. talk, .. talk, .. ok, "send m_goReportButton OnClick", "frames 120",
-			"send BackHomeButton OnClick", .. Enumerable.Repeat(ok, 13).SelectMany(l => l), "screen", .. ok,
-			"send BackHomeButton OnClick", "frames 120", "send Menu OnClick", "frames 2", "screen", "send Menu OnClick", "frames 30"]);
+		string screen = run.Play([.. SaveTests.ToMenu, .. LabTutorial]);
 
 		Assert.Contains("refused: BackHomeButton is inactive", screen);
 		Assert.Contains("m_labelMessage: " + Const.TUTORIAL_TEXT_SET[(int)Const.TUTORIAL_TEXT_ID.LABO_9].strText, screen);

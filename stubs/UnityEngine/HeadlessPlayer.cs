@@ -31,7 +31,8 @@ namespace UnityEngine
 		static bool s_inFrame;
 		static bool s_tapPending;
 		static GameObject s_fingerOn;
-		static GameObject s_pressed;
+		// The object the finger went down on; null while it is lifted.
+		internal static GameObject s_pressed;
 		static Collider s_contact;
 		// The object whose collider a trigger event is about: it answers only what it has.
 		internal static GameObject s_triggerOther;
@@ -124,7 +125,7 @@ namespace UnityEngine
 		{
 			if (s_pressed == null)
 			{
-				s_tapPending = Input.s_mouseHeld = true;
+				s_tapPending = true;
 				s_pressed = go;
 				go.SendMessage("OnPress", true);
 			}
@@ -136,7 +137,6 @@ namespace UnityEngine
 		{
 			if (s_pressed != null) s_pressed.SendMessage("OnPress", false);
 			s_pressed = s_fingerOn = null;
-			Input.s_mouseHeld = false;
 		}
 
 		// ---- the finger's trigger events -----------------------------------------------------

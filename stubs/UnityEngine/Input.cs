@@ -18,11 +18,10 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static bool s_mouseDown;
-		internal static bool s_mouseHeld;
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_mouseDown; }
 
-		public static bool GetMouseButton(int button) { return button == 0 && (s_mouseDown || s_mouseHeld); }
+		public static bool GetMouseButton(int button) { return button == 0 && (s_mouseDown || HeadlessPlayer.s_pressed != null); }
 
 		public static int touchCount { get { return 0; } }
 
