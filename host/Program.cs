@@ -79,6 +79,9 @@ public static class GameHost
 		scenes["Shop"] = MainScene<ShopMain>;
 		scenes["Laboratory"] = root => {
 			MainScene<LaboratoryMain>(root);
+			// LaboData tells its lab by its object's name: the five labs carry those names.
+			LaboratoryMain labo = root.GetComponent<LaboratoryMain>();
+			(labo.m_goMetalLab, labo.m_goPlantLab, labo.m_goLiquidLab, labo.m_goJewelLab, labo.m_goVirusLab) = (Child(root, "MetalLabo"), Child(root, "PlantLabo"), Child(root, "LiquidLabo"), Child(root, "JewelLabo"), Child(root, "VirusLabo"));
 			// The star prefab's coin is a prefab too: it must not run (and destroy itself) in the scene.
 			Child(root, "m_prefStar/coin").SetActive(false);
 			// The touch point carries the trigger relay, and the centre's UIButtonMessage sends its press.

@@ -72,22 +72,23 @@ public class LaboratoryTests
 	}
 
 	[Fact]
-	public void AFedSteelRaisesTheMetalResearchToLevel2()
+	public void AFedRubyRaisesTheGemResearchToLevel2()
 	{
-		// Steel is worth 20, the exp of level 2; the stars of an hour wait.
-		HostRun run = SavedAt(60, p => p.addItem(6));
-		Assert.DoesNotContain("MetalList", run.Play([.. ToLab, .. PickLab(null), "screen"]));
-		// The metal lab's list, the Steel; with the level-up message open a star is not collected.
-		string screen = run.Play([.. ToLab, .. PickLab("m_goMetalLab"), "screen",
-			"send m_prefabItemListViewCell(Clone)000 SelectItem", "send ItemSelectView OnOKButton", "frames 60", "screen", "touch StarMetal0", "frames 30", "release"]);
+		// A Ruby is worth 20, the exp of level 2; the stars of an hour wait.
+		HostRun run = SavedAt(60, p => p.addItem(9));
+		Assert.DoesNotContain("GemList", run.Play([.. ToLab, .. PickLab(null), "screen"]));
+		// The gem lab's list, the Ruby; with the level-up message open a star is not collected.
+		string screen = run.Play([.. ToLab, .. PickLab("JewelLabo"), "screen",
+			"send m_prefabItemListViewCell(Clone)000 SelectItem", "send ItemSelectView OnOKButton", "frames 60", "screen", "touch StarGem0", "frames 30", "release"]);
 
 		Assert.DoesNotContain("refused", screen);
-		Assert.Contains("Label-Caption: MetalList", screen);
-		Assert.Contains("m_labelMessage: Metal Research Level up!\\n\\nLv1 -> Lv2", screen);
-		Assert.Contains("m_goMetalLab/labelMatLv: Lv2", screen);
+		Assert.Contains("Label-Caption: GemList", screen);
+		Assert.Contains("m_labelMessage: Gem Research Level up!\\n\\nLv1 -> Lv2", screen);
+		Assert.Contains("JewelLabo/labelMatLv: Lv2", screen);
 		Player back = run.Save();
-		Assert.Equal((2, 20, 100), (back.getResearchLevel(0), back.getResearchExp(0), back.coin));
-		Assert.Empty(back.getItemInvs(0));
+		int gem = Const.ITEM_TYPE_JEWEL;
+		Assert.Equal((2, 20, 100), (back.getResearchLevel(gem), back.getResearchExp(gem), back.coin));
+		Assert.Empty(back.getItemInvs(gem));
 	}
 
 	[Fact]
