@@ -65,7 +65,7 @@ public class CSVData
 	{
 		if (m_strList != null &&
 		    this.ColumnSize > iColumn &&
-		    this.RowSize > iRow) {
+		    this.RowSize > iRow && m_strList[iColumn].Count > iRow) {
 			return m_strList[iColumn][iRow];
 		}
 		return null;

@@ -26,7 +26,7 @@ public class MaterialSkill {
 
     public static MaterialSkill ID(int i){
         if(__instance.Count == 0){
-            __instance.Add(Const.ITEM_BLANK_ID,	new MaterialSkill());
+            __instance.Add(Const.MATERIAL_SKILL_BLANK_ID,	new MaterialSkill());
             __instance[Const.MATERIAL_SKILL_BLANK_ID].loading(Const.MATERIAL_SKILL_BLANK_ID);
         }
         if(!__instance.ContainsKey(i)){
@@ -114,6 +114,9 @@ public class MaterialSkill {
         }
 
         List<MaterialSkill>	skill_list = new List<MaterialSkill>(MaterialSkill.__instance.Values);
+        // The cache holds rows in the order they were first fetched; the last match below must be
+        // the highest id.
+        skill_list.Sort((a, b) => a.id - b.id);
 
         List<MaterialSkill>	enableList = skill_list.FindAll(x => {
             return

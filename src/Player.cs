@@ -282,18 +282,18 @@ public class Player {
 
         Debug.Log("prev:mm_iNowSpecialTwinkleCount:" + __instance.mm_iNowSpecialTwinkleCount);
         // Moves the special-twinkle grid of saves that lack it, or have fewer than 25 cells, into
-        // a 5x6 grid. Cells are copied in flat order to [i / 6, i % 6], so [1, 0] of an old 4x5
-        // grid (flat 5) lands at [0, 5]. New cells start at 0.
+        // a 5x6 grid. Each cell keeps its [type, rarity], so [1, 0] of an old 4x5 grid stays at
+        // [1, 0]. New cells start at 0.
         if (__instance.mm_iNowSpecialTwinkleCount == null || __instance.mm_iNowSpecialTwinkleCount.Length < 25)
         {
             int[,] backup = __instance.mm_iNowSpecialTwinkleCount;
             __instance.mm_iNowSpecialTwinkleCount = new int[5, 6];
-            for (int i = 0; i < mm_iNowSpecialTwinkleCount.Length; ++i)
+            for (int i = 0; i < __instance.mm_iNowSpecialTwinkleCount.Length; ++i)
             {
                 int buf = 0;
-                if (backup != null && i < backup.Length)
+                if (backup != null && i / 6 < backup.GetLength(0) && i % 6 < backup.GetLength(1))
                 {
-                    buf = backup[i / backup.GetLength(1), i % backup.GetLength(1)];
+                    buf = backup[i / 6, i % 6];
                 }
                 __instance.mm_iNowSpecialTwinkleCount[i / 6, i % 6] = buf;
             }
@@ -562,7 +562,7 @@ public class Player {
 
         saving(true);
 
-        return _equipInvs[i];
+        return i != -1 ? _equipInvs[i] : EquipInv.getBlank();
     }
 
     //作成済み防具の再作成

@@ -297,8 +297,9 @@ public class Util
          if (anim)
          {
             // Clearing the prefix makes the next PlaySpriteAnim call restart with any name instead
-            // of returning early.
+            // of returning early; that call enables the animation again.
             anim.namePrefix = string.Empty;
+            anim.enabled = false;
          }
       }
    }
@@ -1975,9 +1976,15 @@ public class Util
    */
    public static List<int> ShuffleListInt(List<int> list)
    {
-      // This sorts the given list in place with a random comparer and returns the same list
-      // instance.
-      list.Sort(CompareShuffleInt);
+      // This shuffles the given list in place, each order equally likely, and returns the same
+      // list instance.
+      for (int i = list.Count - 1; i > 0; --i)
+      {
+         int j = UnityEngine.Random.Range(0, i + 1);
+         int tmp = list[i];
+         list[i] = list[j];
+         list[j] = tmp;
+      }
       return list;
    }
 

@@ -128,6 +128,15 @@ public class BattleRuleTests
 	}
 
 	[Fact]
+	public void TheBattleOrderShuffleGivesEachOrderAlike()
+	{
+		// 6000 shuffles of three: each of the six orders about 1000 times.
+		var counts = Enumerable.Range(0, 6000).GroupBy(_ => string.Join(",", Util.ShuffleListInt(new List<int> { 0, 1, 2 }))).Select(g => g.Count()).ToList();
+		Assert.Equal(6, counts.Count);
+		Assert.All(counts, n => Assert.InRange(n, 850, 1150));
+	}
+
+	[Fact]
 	public void ElementDamageOnlyWhenTheAttackElementBeatsTheResistance()
 	{
 		BattleManager bm = BattleManager.instance;

@@ -72,6 +72,16 @@ public class LaboratoryTests
 	}
 
 	[Fact]
+	public void TheResearchUnlocksItsHighestSkillWhicheverRowWasReadFirst()
+	{
+		Player p = SaveTests.NewGame(new HostRun());
+		p.addResearchExp(Const.ITEM_TYPE_METAL, Const.RESEARCH_EXP_TABLE[5]);
+		MaterialSkill.__instance.Clear();
+		MaterialSkill.ID(2);
+		Assert.Equal(("Secure II", 2), (p.getMaterialSkill(0).name, p.getMaterialSkill(0).id));
+	}
+
+	[Fact]
 	public void AFedRubyRaisesTheGemResearchToLevel2()
 	{
 		// A Ruby is worth 20, the exp of level 2; the stars of an hour wait.

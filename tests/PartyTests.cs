@@ -45,6 +45,7 @@ public class PartyTests
 		Assert.Equal(4, lily.level);
 		Assert.Equal(Const.CHARA_LEVEL_MAX - 4, lily.addExp(100000000));
 		Assert.Equal((Const.CHARA_LEVEL_MAX, HP[2][Const.CHARA_LEVEL_MAX]), (lily.level, lily.hp));
+		Assert.True(lily.hp > HP[2][Const.CHARA_LEVEL_MAX - 1]);
 	}
 
 	[Fact]
@@ -53,6 +54,8 @@ public class PartyTests
 		int herb = First("DB - Item", i => Item.ID(i).atk > 0);
 		EquipInv sword = Craft(WEAPON, new EquipBonus { atk = 3 }, herb);
 		EquipInv charm = Craft(ACCE, new EquipBonus { def = 2 });
+		// With no blueprint of it left, crafting gives the blank entry.
+		Assert.Same(EquipInv.getBlank(), m_player.compoEquip(ACCE, new EquipBonus()));
 		Character noman = m_player.noman;
 		noman.setEquipInv(sword);
 		noman.setEquipInv(charm);

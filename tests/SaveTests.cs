@@ -130,6 +130,7 @@ public class SaveTests
 
 		Player p = NewGame(run);
 
-		for (int i = 0; i < 30; i++) Assert.Equal(i < 20 ? i + 1 : 0, p.GetSpecialTwinkle(i / 6, i % 6));
+		// Each count keeps its [type, rarity]; the new cells start at 0.
+		for (int i = 0; i < 30; i++) Assert.Equal(i / 6 < 4 && i % 6 < 5 ? i / 6 * 5 + i % 6 + 1 : 0, p.GetSpecialTwinkle(i / 6, i % 6));
 	}
 }
