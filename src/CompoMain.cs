@@ -1176,8 +1176,8 @@ public class CompoMain : MainSceneBehaviour
 			else m_goCompoShow.BeginRecompo();
 
 			// Level 1 and level 2 map to the low and high multiplier constants. Any other level,
-			// including 0, gives 1.0, a neutral factor. A retry reuses the levels from the last
-			// confirmation.
+			// including 0, gives 1.0, a neutral factor. A retry reuses the levels of the craft it
+			// retries.
 			float exBonus = m_iExBonus == 1 ? Const.COMPO_ADD_SPECIAL_LOW: m_iExBonus == 2? Const.COMPO_ADD_SPECIAL_HIGH:1.0f;
 			float powBonus = m_iPowBonus == 1 ? Const.COMPO_ADD_SPECIAL_LOW: m_iPowBonus == 2? Const.COMPO_ADD_SPECIAL_HIGH:1.0f;
 
@@ -1342,11 +1342,14 @@ public class CompoMain : MainSceneBehaviour
 		}else if(m_update == CompoAdditionalUpdate)
 		{
 			// The skill check and crystal confirmation are shown only when this percent is above
-			// zero; otherwise crafting starts at once.
+			// zero; otherwise crafting starts at once, with no crystal levels and as a new craft.
 			if(CompoManager.instance.getExPowPercent(Const.EQUIP_EX_POW_MIN) > 0)
 			{
 				ChangeUpdate(UPDATE_TYPE.SKILL_CHECK);
 			}else{
+				m_iPowBonus = 0 ;
+				m_iExBonus = 0;
+				m_bReCompo = false;
 				ChangeUpdate(UPDATE_TYPE.COMPO_SHOW);
 			}
 		}else if(m_update == CompoSkillCheckUpdate)
@@ -1447,9 +1450,9 @@ public class CompoMain : MainSceneBehaviour
 				_num = 0;
 				cell = m_list.AddEquipInv(_inv, true, false);
 				prev = _inv;
-				// GetNeedCoin already includes the current base's price, so a replacement is
-				// checked against that price plus its own.
-				if( _inv.price + GetNeedCoin() > _player.coin )
+				// GetNeedCoin already includes the current base's price, which a replacement
+				// takes the place of, so that price is taken off before its own is added.
+				if( _inv.price + GetNeedCoin() - (inv != null ? inv.price : 0) > _player.coin )
 				{
 					cell.SetCoinOver();
 				}

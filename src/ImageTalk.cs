@@ -152,6 +152,9 @@ public class ImageTalk : MonoBehaviour
 					Util.PlaySEofMessage();
 
 				fTextLength += (Time.deltaTime / fTimeScale) * TEXT_SPEED;
+				// A slow frame reveals no further than the next stop character, so typing pauses there.
+				int iStopPos = m_strText.IndexOf(cStopChar, iTextLength);
+				if (iStopPos != -1 && fTextLength > iStopPos + 1) fTextLength = iStopPos + 1;
 			}
 		}
 	}
@@ -167,9 +170,9 @@ public class ImageTalk : MonoBehaviour
 	// 文章が終わっているかを調べる
 	public bool IsSentenceEnd()
 	{
-		// The appended " ▼" can make the label longer than the text. A pause mid-text keeps this
-		// false.
-		if (m_labelText && ( m_strText != null && m_labelText.text.Length >= m_strText.Length))
+		// The label must hold the whole text; the appended " ▼" does not count, so a pause mid-text
+		// keeps this false.
+		if (m_labelText && ( m_strText != null && m_labelText.text.StartsWith(m_strText, StringComparison.Ordinal)))
 		{
 			return true;
 		}

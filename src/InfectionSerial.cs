@@ -132,7 +132,7 @@ public class InfectionSerial {
 
 	    //フラグ生成
 	    bool is_check_serial = (s.Length == 13);			//文字数13ケタ
-	    is_check_serial = (is_check_serial) ? (hex(s) != 0) : is_check_serial;	//全部0じゃない
+	    is_check_serial = (is_check_serial) ? (long.TryParse(s, System.Globalization.NumberStyles.AllowHexSpecifier, null, out long serial_num) && serial_num != 0) : is_check_serial;	//16進数で全部0じゃない
 
 	    char[] repair_code_char_arry = s.ToCharArray();
 

@@ -38,7 +38,7 @@ public class MenuMain : MainSceneBehaviour {
 		// same list.
 		if (m_initInterfaces == null)
 		{
-			string compName = "IReusable";
+			System.Type compName = typeof(IReusable);
 			m_initInterfaces = new List<IReusable>();
 			m_initInterfaces.Add((IReusable)(this.m_goStatusButton.GetComponent(compName) as IReusable));
 			m_initInterfaces.Add((IReusable)(this.m_goQuestButton.GetComponent(compName) as IReusable));

@@ -38,7 +38,7 @@ public class QuestFloorEvent {
 	/// </summary>
 	public void loading(int i)
 	{
-		if(i == Const.TREASURE_BLANK_ID)
+		if(i == Const.QUEST_FLOOR_EVENT_BLANK_ID)
 		{
 			__instance[i]._id = Const.QUEST_FLOOR_EVENT_BLANK_ID;
 			__instance[i]._type = 0;

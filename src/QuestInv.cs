@@ -74,10 +74,10 @@ public class QuestInv{
 	public int endFloor{get{return _endFloor;}}
 	/// <summary>
 	/// This is the remaining floors minus the floors still locked by time, using ceiling division.
-	/// Example: end 5, now 1, time 60, nextTime 130 gives 5-1-3 = 1. A zero quest.time skips the
-	/// division.
+	/// Example: end 5, now 1, time 60, nextTime 130 gives 5-1-3 = 1. Once the end time has passed
+	/// no floor is locked. A zero quest.time skips the division.
 	/// </summary>
-	public int nextFloor{get{return (quest.time != 0) ? _endFloor-_nowFloor-(nextTime+quest.time-1)/quest.time : _endFloor-_nowFloor;}}
+	public int nextFloor{get{return (quest.time != 0) ? _endFloor-_nowFloor-(Math.Max(nextTime, 0)+quest.time-1)/quest.time : _endFloor-_nowFloor;}}
 	
 	/// <summary>
 	/// 시간 관련

@@ -44,6 +44,8 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     private float m_fFadeoutTime = 0.0f;
 
+    private TweenVolume m_tweenBGMFadein;
+
     private void Awake()
     {
         // VolumeをPlayerPrefsから取る
@@ -87,7 +89,8 @@ public class SoundManager : MonoBehaviour
         BGMsource.mute = volume.BGMMute;
         foreach (var source in SEsources) source.mute = volume.SEMute;
         foreach (var source in VoiceSources) source.mute = volume.VoiceMute;
-        BGMsource.volume = volume.BGM;
+        // The BGM volume is left to the fade-in while it runs.
+        if (m_tweenBGMFadein == null || !m_tweenBGMFadein.enabled) BGMsource.volume = volume.BGM;
         foreach (var source in VoiceSources) source.volume = volume.Voice;
 		if(bChange)
 		{
@@ -139,7 +142,7 @@ public class SoundManager : MonoBehaviour
 		BGMsource.time = 0;
 		BGMsource.volume = 0;
 		
-		Util.UITweenerPreBegin<TweenVolume>( TweenVolume.Begin( BGMsource.gameObject, fFadeTime, volume.BGM ) );
+		m_tweenBGMFadein = Util.UITweenerPreBegin<TweenVolume>( TweenVolume.Begin( BGMsource.gameObject, fFadeTime, volume.BGM ) );
 		BGMsource.Play();
     }
 

@@ -143,7 +143,7 @@ public class TreasureBox : MonoBehaviour {
 			}
 			
 			m_spriteNotOpen.spriteName = "Treasure" + iTreasureType + "_0";
-			m_spriteOpened.spriteName  = "Treasure" + iTreasureType + "_0";
+			m_spriteOpened.spriteName  = "Treasure" + iTreasureType + "_1";
 			
 			TweenAlpha.Begin(m_taTreasureOpened.gameObject, 0.3f, 0).ignoreTimeScale = false;
 			TweenAlpha.Begin(m_taTreasureNotOpen.gameObject, 0.3f, 1).ignoreTimeScale = false;

@@ -98,6 +98,23 @@ public class DungeonTests
 		Assert.Equal(new[] { 3, 3 }, p.itemInvs.Select(i => i.id));
 		Assert.Equal(new[] { 2 }, p.equipInvs.Select(e => e.equipId));
 	}
+
+	[Fact]
+	public void FloorsOpenedByTheClockNeverOutnumberThoseLeft()
+	{
+		QuestInv quest = SaveTests.NewGame(new HostRun()).addQuest(3, 9);
+		for (int i = 0; i < 20; i++) quest.UnlockNextFloor();
+		Assert.Equal(9, quest.nextFloor);
+	}
+
+	[Fact]
+	public void ATreasureChestShowsItsOpenedFrame()
+	{
+		SaveTests.NewGame(new HostRun()).addQuest(1, 3);
+		TreasureBox box = new UnityEngine.GameObject("box").AddComponent<TreasureBox>().Begin(1);
+		Assert.Equal("Treasure1_1", box.transform.Find("TreasurBox/TreasureBoxOpened").GetComponent<UISprite>().spriteName);
+		box.gameObject.SetActive(false);
+	}
 }
 
 // The battle rules the Dungeon's rooms rest on: DungeonBattleManager simulates a room's whole

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 // The story as a player goes through it (issues 14, 15, 23): the quest tutorial into dungeon 1,
@@ -85,5 +86,18 @@ public class StoryTests
 		Assert.Equal(DungeonConst.STAFF_ROLL_TEXT, Shown(output, "__SubSceneBox/MessageSystem/m_prologue/Panel2/EndingLabel"));
 		Player back = run.Save();
 		Assert.Equal((52, 10), (back.step, back.exCoin));
+	}
+
+	[Fact]
+	public void TypingPausedAtAStopWithCharactersLeftHasNotEnded()
+	{
+		Time.timeScale = 1;
+		ImageTalk talk = new GameObject("talk").AddComponent<ImageTalk>();
+		HeadlessPlayer.Frame();
+		talk.StartText("ab。cd", "Norman");
+		for (int i = 0; i < 30; i++) HeadlessPlayer.Frame();
+		Assert.Equal("ab。 ▼", talk.m_labelText.text);
+		Assert.False(talk.IsSentenceEnd());
+		talk.gameObject.SetActive(false);
 	}
 }

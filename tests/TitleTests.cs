@@ -50,4 +50,11 @@ public class TitleTests
 		Assert.DoesNotContain("refused", lab);
 		Assert.Contains("__MainSceneBox/Laboratory", lab);
 	}
+
+	[Fact]
+	public void ASerialWithANonHexCharacterFailsTheCheck()
+	{
+		Assert.False(InfectionSerial.check_infection_serial("1234-5678-9ABCG"));
+		Assert.True(InfectionSerial.check_infection_serial(InfectionSerial.create_infection_serial("headless-device")));
+	}
 }

@@ -74,20 +74,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		// Matches the class name, a base class name or an implemented interface name.
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-			{
-				if (c.m_destroyed) continue;
-				for (Type t = c.GetType(); t != null; t = t.BaseType)
-					if (t.Name == type) return c;
-				foreach (Type i in c.GetType().GetInterfaces())
-					if (i.Name == type) return c;
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T>() where T : Component
 		{
 			List<T> list = new List<T>();
