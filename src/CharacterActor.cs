@@ -7,21 +7,21 @@ using System.Collections.Generic;
 public class CharacterActor : BattleActor
 {
 	/// <summary>
-	/// Several suffixes share one sprite set: walk, second attack and joy use _IDLE, and near-down
-	/// uses _DOWN. IsSettingAnimation compares only the prefix, so it cannot tell those states
-	/// apart, and IsIdle is also true during the down animation.
+	/// Several suffixes share one sprite set: walk and joy use _IDLE, second attack uses _ATTACK,
+	/// and near-down uses _DOWN. IsSettingAnimation compares only the prefix, so it cannot tell
+	/// those states apart, and IsIdle is also true during the down animation.
 	/// </summary>
 	const string			ANIM_SUFFIX_IDLE			= "_IDLE";
 	const string			ANIM_SUFFIX_WALK			= "_IDLE";
 	const string			ANIM_SUFFIX_ATTACK			= "_ATTACK";
-	const string			ANIM_SUFFIX_ATTACK2			= "_IDLE";
+	const string			ANIM_SUFFIX_ATTACK2			= "_ATTACK";
 	const string			ANIM_SUFFIX_DAMAGE			= "_DAMAGE";
 	const string			ANIM_SUFFIX_DEAD			= "_DOWN";
 	const string			ANIM_SUFFIX_JOY				= "_IDLE";
 	const string			ANIM_SUFFIX_NEARDOWN		= "_DOWN";
 
 	const int				ANIM_FPS					= 6;
-	const int 				ANIM_FPS_HI 				= 1;
+	const int 				ANIM_FPS_HI 				= ANIM_FPS * 3;
 
 	const float				FLASH_ONCE_TIME				= 0.03f;
     const float FLASH_TIME = 0.4f;
@@ -322,13 +322,13 @@ public class CharacterActor : BattleActor
 	//-----------------------------------------------------------------------
 	private void Attack2Action()
 	{
-        if (!IsSettingAnimation(ANIM_SUFFIX_IDLE))
+        if (!IsSettingAnimation(ANIM_SUFFIX_ATTACK2))
         {
 			// Jumps to the attack point without a tween, then back once the non-looping run stops.
 			transform.localPosition = m_v3AttackMovePoint;
             SetAnimationAttack2();
         }
-		if ( ! IsRunningAnimation(ANIM_SUFFIX_IDLE) )
+		if ( ! IsRunningAnimation(ANIM_SUFFIX_ATTACK2) )
 		{
 			transform.localPosition = m_v3NowPosition;
 			BeginIdle();
@@ -1056,9 +1056,9 @@ public class CharacterActor : BattleActor
                     //元素番号
                     int[] elements = new int[] { 0, 1, 2, 3, 4 };
 
-					// Read from slot 0 on each pass. Only this copy is cleared inside the loop, so
+					// Read from this hit's slot. Only this copy is cleared inside the loop, so
 					// m_bPlusDamage keeps its value.
-					bool isPlusDamageFlag = m_bPlusDamage[0];
+					bool isPlusDamageFlag = m_bPlusDamage[m_iAttackCount];
 
                     for (int i = 0; i < m_targetActor.Count; ++i) //攻撃回数
                     {
@@ -1094,10 +1094,10 @@ public class CharacterActor : BattleActor
                             //割合HPによって、ダメージ計算時に倍増値が変わる
                             float[] fRates = new float[] { 1, 1.15f, 1.3f };
                             int iRateNum = 0;
-                            // The tier depends on remaining HP over hp. A ratio of at most 1% uses
-                            // 1.3, at most 50% uses 1.15, and anything above uses 1. Example: 30
-                            // of 100 is 30, so 1.15 applies.
-                            float fRate = ((float)m_iNowHP / (float)hp);
+                            // The tier depends on remaining HP over maxHP. A ratio of at most 1%
+                            // uses 1.3, at most 50% uses 1.15, and anything above uses 1. Example:
+                            // 30 of 100 is 30, so 1.15 applies.
+                            float fRate = ((float)m_iNowHP / (float)maxHP);
                             if (fRate * 100 <= 1.0f)
                             {
                                 iRateNum = 2;
@@ -1361,7 +1361,7 @@ public class CharacterActor : BattleActor
                             //割合HPによって、ダメージ計算時に倍増値が変わる
                             float[] fRates = new float[] { 1, 1.15f, 1.3f };
                             int iRateNum = 0;
-                            float fRate = ((float)m_iNowHP / (float)hp);
+                            float fRate = ((float)m_iNowHP / (float)maxHP);
                             if (fRate * 100 <= 1.0f)
                             {
                                 iRateNum = 2;
@@ -1779,7 +1779,7 @@ public class CharacterActor : BattleActor
                             if (i < 3)
                             {
 
-                                if (conductor.GetEnemyCount() > i && m_actorRecorder.m_iRestHPs[i] != conductor.GetChar(i).hp)
+                                if (conductor.GetCharCount() > i && m_actorRecorder.m_iRestHPs[i] != conductor.GetChar(i).hp)
                                 {
                                     Debug.Log(m_actorRecorder.m_iRestHPs[i] + ":" + conductor.GetChar(i).hp);
                                     conductor.GetChar(i).ForceChangeHP(m_actorRecorder.m_iRestHPs[i]);

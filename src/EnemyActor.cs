@@ -693,7 +693,7 @@ public class EnemyActor : BattleActor
 
 				// ダメージ処理
 				conductor.textMan.DrawOneElementDamage( iDamageNum, iElement, fTranNumX, fTranNumY, DamageNumAction.BOUND_DUR.LEFT );
-				Vector3 effectPos = GetEffectPos();
+				Vector3 effectPos = m_targetActor[i].GetEffectPos();
 				conductor.BeginAttackEffect( effectPos.x, effectPos.y,
 						(AttackEffect.ELEMENT)iElement, 0, i==0 );
 

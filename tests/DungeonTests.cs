@@ -1,3 +1,5 @@
+using System.Reflection;
+using UnityEngine;
 using Xunit;
 
 // Exploring: a new game's prologue dungeon, the Quest map's departures, the Dungeon's rooms and
@@ -213,5 +215,58 @@ public class BattleRuleTests
 			Assert.Equal((damage, 5), (healed.m_damageRecords[0].m_iNum, healed.m_damageRecords[0].m_iType));
 		}
 		Assert.NotEmpty(drains);
+	}
+
+	// A party member's live attack (rolled as it goes, not replayed) on Tower room 3's Dragon, in
+	// this process: the Dungeon scene's conductor and party (its DungeonMain and SceneManager off,
+	// the root in a box as SceneManager keeps it). Returns the Dragon's HP lost and the skill names called.
+	static (int, int) LiveAttack(int id, Action<Player> set)
+	{
+		Player.instance.addQuest(7, 3);
+		set(Player.instance);
+		GameHost.RegisterScenes();
+		Application.LoadLevel("Dungeon");
+		Application.LoadLevelAdditive("MessageSystem");
+		GameObject root = HeadlessPlayer.Find("Dungeon");
+		root.GetComponent<DungeonMain>().enabled = root.GetComponent<SceneManager>().enabled = false;
+		root.transform.parent = new GameObject("__MainSceneBox").transform;
+		BattleConductor bc = root.GetComponent<BattleConductor>();
+		HeadlessPlayer.Frame();
+		bc.Prep(QuestFloor.ID(24));
+		bc.GetChar(id).SetAttackFunc(bc);
+		HeadlessPlayer.Frame();
+		int names = bc.GetChar(id).m_skillNameDraws.Count;
+		for (int f = 0; f < 1200 && bc.m_funcBattleList.Count > 0; f++) HeadlessPlayer.Frame();
+		EnemyActor dragon = bc.GetEnemy(0);
+		foreach (GameObject go in HeadlessPlayer.AllObjects.Where(go => go.transform.parent == null).ToList()) UnityEngine.Object.Destroy(go);
+		HeadlessPlayer.Frame();
+		return (dragon.maxHP - dragon.hp, names);
+	}
+
+	[Fact]
+	public void LilysClassSkillRaisesHerHitAtHalfHpOrLess()
+	{
+		// Level 15, her intermediate class A, 30 of 63 HP: 26 ATK on the Dragon's 10 DEF, 21 x 1.15.
+		var (lost, _) = LiveAttack(2, p => { p.addCharaExp(Const.CHARA_EXP_TABLE[15]); p.lily.classType = (int)Const.CLASS_TYPE.INTERMEDIATE_CLASS_TYPEA; p.mm_battleCharHP[2] = 30; });
+		Assert.Equal(24, lost);
+	}
+
+	[Fact]
+	public void EachHitOfADoubleAttackTakesItsOwnPlusDamageRoll()
+	{
+		// Norman's weapon and charm: Multi-strike 60% each (two hits always), the weapon's Hunt 45% a hit.
+		void wear(Player p, int equipId, int element)
+		{
+			p.addEquip(equipId);
+			EquipInv e = p.compoEquip(equipId, new EquipBonus());
+			foreach (var (field, value) in new[] { ("_exState", Const.EQUIP_EX_STATE_ATK), ("_exStatePow", 4), ("_exElement", element), ("_exElementPow", 3) })
+				typeof(EquipInv).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(e, value);
+			p.setCharaEquipInv(0, e);
+		}
+		// Until one roll of the two comes up (a name for the double attack, one for the Hunt): one hit more.
+		int lost = 0, names = 0;
+		for (int i = 0; i < 30 && names != 2; i++)
+			(lost, names) = LiveAttack(0, p => { wear(p, 1, Const.EQUIP_EX_ELEMENT_FIRE); wear(p, 2, 0); });
+		Assert.Equal((2, 3 * BattleManager.instance.normalDamage(Player.instance.noman.atk, Enemy.ID(13).def, 0)), (names, lost));
 	}
 }
