@@ -1450,9 +1450,9 @@ public class CompoMain : MainSceneBehaviour
 				_num = 0;
 				cell = m_list.AddEquipInv(_inv, true, false);
 				prev = _inv;
-				// GetNeedCoin already includes the current base's price, which a replacement
-				// takes the place of, so that price is taken off before its own is added.
-				if( _inv.price + GetNeedCoin() - (inv != null ? inv.price : 0) > _player.coin )
+				// Choosing a base clears the material slots, so a replacement costs only its own
+				// price; GetNeedCoin's base and materials are not added to it.
+				if( _inv.price > _player.coin )
 				{
 					cell.SetCoinOver();
 				}
