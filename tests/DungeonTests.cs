@@ -217,13 +217,14 @@ public class BattleRuleTests
 		Assert.NotEmpty(drains);
 	}
 
-	// A party member's live attack (rolled as it goes, not replayed) on Tower room 3's Dragon, in
+	// A new game's party member's live attack (rolled as it goes, not replayed) on Tower room 3's Dragon, in
 	// this process: the Dungeon scene's conductor and party (its DungeonMain and SceneManager off,
 	// the root in a box as SceneManager keeps it). Returns the Dragon's HP lost and the skill names called.
 	static (int, int) LiveAttack(int id, Action<Player> set)
 	{
-		Player.instance.addQuest(7, 3);
-		set(Player.instance);
+		Player p = SaveTests.NewGame(new HostRun());
+		p.addQuest(7, 3);
+		set(p);
 		GameHost.RegisterScenes();
 		Application.LoadLevel("Dungeon");
 		Application.LoadLevelAdditive("MessageSystem");
