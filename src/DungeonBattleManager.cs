@@ -214,7 +214,7 @@ public class DungeonBattleManager
 			BattleAction(send as EnemyActor);
 		}
 	}
-	void BattleAction(PlayerActor send,bool bCounter){
+	void BattleAction(PlayerActor send,bool bCounter,BattleActor counterTarget = null){
 		if(IsPlayerWin()){
 			return;
 		}
@@ -231,7 +231,11 @@ public class DungeonBattleManager
 		// down. GetTarget needs at least one living enemy, which this check ensures.
 		while(attackCount >0 && !IsPlayerWin()){
 			int damage = 0;
-			target = GetTarget(send);
+			// A counter strikes back at the enemy that attacked, while it stands.
+			target = counterTarget != null && counterTarget.IsAlive() ? counterTarget : GetTarget(send);
+			// Lily's double damage is rolled once a hit and doubles every element of it.
+			bool bLilyDouble = Util.HaveClassSkill(2,Const.CLASS_TYPE.HIGH_CLASS_TYPEX)
+				&& send.m_charactor == Player.instance.lily && Util.CheckProbabilityHit(20);
 
 			ReceiveActor ra = new ReceiveActor(target);
 			string debug = string.Empty;
@@ -261,9 +265,7 @@ public class DungeonBattleManager
 					iDamage = Mathf.RoundToInt(iDamage * lilySkillRate);
 				}
 
-				if(Util.HaveClassSkill(2,Const.CLASS_TYPE.HIGH_CLASS_TYPEX)
-					&& send.m_charactor == Player.instance.lily
-					&& Util.CheckProbabilityHit(20)){
+				if(bLilyDouble){
 					iDamage = Mathf.RoundToInt(iDamage * 2);
 				}
 				
@@ -480,7 +482,7 @@ public class DungeonBattleManager
 		while(counterAttacker.Count != 0){
 			if(counterAttacker[0].IsAlive()){
 				if(counterAttacker[0] is PlayerActor){
-					BattleAction(counterAttacker[0] as PlayerActor,true);
+					BattleAction(counterAttacker[0] as PlayerActor,true,send);
 				}
 			}
 			counterAttacker.RemoveAt(0);

@@ -244,6 +244,60 @@ public class BattleRuleTests
 		return (dragon.maxHP - dragon.hp, names);
 	}
 
+	// Crafts that blueprint for Norman with these skills (the state's power at 4).
+	static void Wear(Player p, int equipId, int state, int element, int elementPow)
+	{
+		p.addEquip(equipId);
+		EquipInv e = p.compoEquip(equipId, new EquipBonus());
+		foreach (var (field, value) in new[] { ("_exState", state), ("_exStatePow", 4), ("_exElement", element), ("_exElementPow", elementPow) })
+			typeof(EquipInv).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(e, value);
+		p.setCharaEquipInv(0, e);
+	}
+
+	[Fact]
+	public void ACounterStrikesBackAtTheEnemyThatAttacked()
+	{
+		// Norman at level 30 with Strike back 60%, in Tower room 2 (three enemies).
+		Player p = SaveTests.NewGame(new HostRun());
+		p.addCharaExp(Const.CHARA_EXP_TABLE[30]);
+		Wear(p, 1, 0, DungeonConst.SKILL_COUNTER_ATTACK_ELEMENT, 4);
+		var dbm = new DungeonBattleManager();
+		int counters = 0;
+		for (int i = 0; i < 100; i++) {
+			dbm.SetBattleHP(999, 999, 999);
+			dbm.CreateBattleData(QuestFloor.ID(23));
+			foreach (var turn in dbm.battleRecorder.m_turnRecorders)
+				foreach (var (before, counter) in turn.actorRecorders.Zip(turn.actorRecorders.Skip(1)).Where(t => !t.First.m_bCounter && t.Second.m_bCounter)) {
+					Assert.Same(before.m_sendActor.m_actor, counter.GetReceiveActorList(0)[0].m_actor);
+					counters++;
+				}
+		}
+		Assert.True(counters > 0);
+	}
+
+	[Fact]
+	public void LilysDoubleDamageDoublesEveryElementOfAHit()
+	{
+		// Lily at level 35 in her high class X (after B), 40 fire, on Tower room 3's Dragon.
+		Player p = SaveTests.NewGame(new HostRun());
+		p.addCharaExp(Const.CHARA_EXP_TABLE[35]);
+		p.lily.classType = (int)Const.CLASS_TYPE.HIGH_CLASS_TYPEX + (int)Const.CLASS_TYPE.INTERMEDIATE_CLASS_TYPEB;
+		p.addEquip(1);
+		p.setCharaEquipInv(2, p.compoEquip(1, new EquipBonus { fire = 40 }));
+		var dbm = new DungeonBattleManager();
+		var hits = new HashSet<(int, int)>();
+		for (int i = 0; i < 30; i++) {
+			dbm.SetBattleHP(999, 999, 999);
+			dbm.CreateBattleData(QuestFloor.ID(24));
+			hits.UnionWith(dbm.battleRecorder.m_turnRecorders.SelectMany(t => t.actorRecorders)
+				.Where(a => (a.m_sendActor.m_actor as DungeonBattleManager.PlayerActor)?.m_charactor == p.lily)
+				.Select(a => a.GetReceiveActorList(0)[0].m_damageRecords).Select(r => (r[0].m_iNum, r[1].m_iNum)));
+		}
+		// Her plain hit and the same hit doubled, never one part alone.
+		var (atk, fire) = hits.Min();
+		Assert.Equal(new[] { (atk, fire), (2 * atk, 2 * fire) }, hits.Order());
+	}
+
 	[Fact]
 	public void LilysClassSkillRaisesHerHitAtHalfHpOrLess()
 	{
@@ -256,14 +310,7 @@ public class BattleRuleTests
 	public void EachHitOfADoubleAttackTakesItsOwnPlusDamageRoll()
 	{
 		// Norman's weapon and charm: Multi-strike 60% each (two hits always), the weapon's Hunt 45% a hit.
-		void wear(Player p, int equipId, int element)
-		{
-			p.addEquip(equipId);
-			EquipInv e = p.compoEquip(equipId, new EquipBonus());
-			foreach (var (field, value) in new[] { ("_exState", Const.EQUIP_EX_STATE_ATK), ("_exStatePow", 4), ("_exElement", element), ("_exElementPow", 3) })
-				typeof(EquipInv).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(e, value);
-			p.setCharaEquipInv(0, e);
-		}
+		void wear(Player p, int equipId, int element) => Wear(p, equipId, Const.EQUIP_EX_STATE_ATK, element, 3);
 		// Until one roll of the two comes up (a name for the double attack, one for the Hunt): one hit more.
 		int lost = 0, names = 0;
 		for (int i = 0; i < 30 && names != 2; i++)
