@@ -323,14 +323,9 @@ public class DungeonBattleManager
 				targetList.Add(m_battleEnemys[i]);
 			}
 		}
-		// A Fisher-Yates shuffle gives a uniform random order. For player 1 with this skill,
-		// CompareTarget then puts the lowest HP ratio first.
-		for(int i = targetList.Count - 1; i > 0; i--){
-			int j = Random.Range(0, i + 1);
-			BattleActor temp = targetList[i];
-			targetList[i] = targetList[j];
-			targetList[j] = temp;
-		}
+		// A uniform random order. For player 1 with this skill, CompareTarget then puts the lowest
+		// HP ratio first.
+		Util.ShuffleList(targetList);
 		if(send == m_battlePlayers[1]&& Util.HaveClassSkill(1,Const.CLASS_TYPE.ELEMENTARY_CLASS)){
 			targetList.Sort(CompareTarget);
 		}

@@ -1976,12 +1976,17 @@ public class Util
    */
    public static List<int> ShuffleListInt(List<int> list)
    {
-      // This shuffles the given list in place, each order equally likely, and returns the same
-      // list instance.
+      return ShuffleList(list);
+   }
+
+   // Shuffles the given list in place, each order equally likely, and returns the same list
+   // instance.
+   public static List<T> ShuffleList<T>(List<T> list)
+   {
       for (int i = list.Count - 1; i > 0; --i)
       {
          int j = UnityEngine.Random.Range(0, i + 1);
-         int tmp = list[i];
+         T tmp = list[i];
          list[i] = list[j];
          list[j] = tmp;
       }

@@ -310,11 +310,10 @@ public class BattleRuleTests
 	public void EachHitOfADoubleAttackTakesItsOwnPlusDamageRoll()
 	{
 		// Norman's weapon and charm: Multi-strike 60% each (two hits always), the weapon's Hunt 45% a hit.
-		void wear(Player p, int equipId, int element) => Wear(p, equipId, Const.EQUIP_EX_STATE_ATK, element, 3);
 		// Until one roll of the two comes up (a name for the double attack, one for the Hunt): one hit more.
 		int lost = 0, names = 0;
 		for (int i = 0; i < 30 && names != 2; i++)
-			(lost, names) = LiveAttack(0, p => { wear(p, 1, Const.EQUIP_EX_ELEMENT_FIRE); wear(p, 2, 0); });
+			(lost, names) = LiveAttack(0, p => { Wear(p, 1, Const.EQUIP_EX_STATE_ATK, Const.EQUIP_EX_ELEMENT_FIRE, 3); Wear(p, 2, Const.EQUIP_EX_STATE_ATK, 0, 3); });
 		Assert.Equal((2, 3 * BattleManager.instance.normalDamage(Player.instance.noman.atk, Enemy.ID(13).def, 0)), (names, lost));
 	}
 }
