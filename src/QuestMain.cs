@@ -35,8 +35,8 @@ public class QuestMain : MainSceneBehaviour {
 	///QuestInfo入場演出
 	TweenScale m_infoTweenScale;
 	///QuestDeparture入場演出
-	TweenScale m_depaureTweenScale;
-	GameObject m_depaureCheckButton;
+	TweenScale m_departureTweenScale;
+	GameObject m_departureCheckButton;
 	///QuestPoint
 	private GameObject[] m_questPoint = new GameObject[7];
 	///行けるフロアの上限
@@ -44,7 +44,7 @@ public class QuestMain : MainSceneBehaviour {
 	///行きたいフロア
 	private int m_iGoFloor;
 	///分
-	private int m_iminutu;
+	private int m_iMinutesPerFloor;
 	///帰還
 	private DateTime m_dateTimeGetBack;
 	///出発先
@@ -56,7 +56,7 @@ public class QuestMain : MainSceneBehaviour {
 	/// <summary>
 	///  即時帰還チェックに使う
 	/// </summary>
-	private bool m_bSpeedDepature ;
+	private bool m_bSpeedDeparture ;
 	///最大SP
 	private int m_iMaxSP;
 	///残りSP
@@ -115,7 +115,7 @@ public class QuestMain : MainSceneBehaviour {
 		m_iTutorialPhase = 0;
 
 		m_phase = PHASE.DUNGEON_SELECT;
-		m_bSpeedDepature = false;
+		m_bSpeedDeparture = false;
 		
 		// These lookups are cached, so Reinitialize does not search the scene again.
 		if(m_selectTweenScale == null){
@@ -126,12 +126,12 @@ public class QuestMain : MainSceneBehaviour {
 			m_infoTweenScale = GameObject.Find("QuestInfo").GetComponent<TweenScale>();
 			
 		}
-		if(m_depaureTweenScale == null){
-			m_depaureTweenScale = GameObject.Find("QuestDeparture").GetComponent<TweenScale>();
+		if(m_departureTweenScale == null){
+			m_departureTweenScale = GameObject.Find("QuestDeparture").GetComponent<TweenScale>();
 			
 		}
-		if(m_depaureCheckButton == null){
-			m_depaureCheckButton = m_depaureTweenScale.transform.FindChild("CheckButton").gameObject;
+		if(m_departureCheckButton == null){
+			m_departureCheckButton = m_departureTweenScale.transform.FindChild("CheckButton").gameObject;
 		}
 		
 		if(m_spriteFog == null){
@@ -444,7 +444,7 @@ public class QuestMain : MainSceneBehaviour {
 			// This polls the Yes/No window opened by OnSpeedDeparture. Nothing happens while it is
 			// open, Yes spends coins, and any other result clears the flag so the window is not
 			// polled again.
-			if(m_bSpeedDepature){
+			if(m_bSpeedDeparture){
 				if ( SceneManager.messageSystem.commonMessageWindow.isRunning ){
 				}
 				else if ( SceneManager.messageSystem.commonMessageWindow.IsSelectResultYES() ) {
@@ -455,7 +455,7 @@ public class QuestMain : MainSceneBehaviour {
 						// flag is cleared so this branch does not repeat every frame.
 						thisSceneManager.SuggestRMShopList();
 
-						m_bSpeedDepature = false;
+						m_bSpeedDeparture = false;
 					}
 					else {
 						// The second argument is floors times 3, matching the three rooms per
@@ -472,15 +472,15 @@ public class QuestMain : MainSceneBehaviour {
 					}
 				}
 				else{
-					m_bSpeedDepature = false;
+					m_bSpeedDeparture = false;
 				}
 			}
 			else{
 				// Total time is minutes per floor times floors; 30 minutes at floor 4 gives 120.
 				// This is recomputed every frame, so the finish time follows the clock and the
 				// arrow buttons.
-				int iTime = m_iminutu * m_iGoFloor;
-				m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iminutu * m_iGoFloor);
+				int iTime = m_iMinutesPerFloor * m_iGoFloor;
+				m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iMinutesPerFloor * m_iGoFloor);
 				UILabel m_labelQuestFloor = m_infoTweenScale.transform.Find("QuestFloor").GetComponentInChildren<UILabel>();
 				UILabel m_labelQuestTimer = m_infoTweenScale.transform.Find("QuestTimer").GetComponentInChildren<UILabel>();
 				if(m_labelQuestFloor != null){
@@ -496,12 +496,12 @@ public class QuestMain : MainSceneBehaviour {
 			
 		break;
 		case PHASE.DEPARTURE:
-			int iTime2 = m_iminutu * m_iGoFloor;
-			m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iminutu * m_iGoFloor);
-			UILabel labelPhase1 = m_depaureTweenScale.transform.Find("Label1").GetComponentInChildren<UILabel>();
-			UILabel labelPhase2 = m_depaureTweenScale.transform.Find("Label2").GetComponentInChildren<UILabel>();
-			UILabel labelPhase3 = m_depaureTweenScale.transform.Find("Label3").GetComponentInChildren<UILabel>();
-			UISprite spritePase6 = m_depaureTweenScale.transform.Find("Information").GetComponentInChildren<UISprite>();
+			int iTime2 = m_iMinutesPerFloor * m_iGoFloor;
+			m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iMinutesPerFloor * m_iGoFloor);
+			UILabel labelPhase1 = m_departureTweenScale.transform.Find("Label1").GetComponentInChildren<UILabel>();
+			UILabel labelPhase2 = m_departureTweenScale.transform.Find("Label2").GetComponentInChildren<UILabel>();
+			UILabel labelPhase3 = m_departureTweenScale.transform.Find("Label3").GetComponentInChildren<UILabel>();
+			UISprite spritePase6 = m_departureTweenScale.transform.Find("Information").GetComponentInChildren<UISprite>();
 			spritePase6.spriteName = "CommonPanel";
 
 			if ( labelPhase1 != null ) {
@@ -517,18 +517,18 @@ public class QuestMain : MainSceneBehaviour {
 			// A nonzero next floor means the run has begun, so the screen leaves for the dungeon
 			// scene without waiting for input.
 			if(_player.getCurrentQuestInv().nextFloor != 0){
-				Util.PlayUITweenReverse(m_depaureTweenScale, false);
+				Util.PlayUITweenReverse(m_departureTweenScale, false);
 
 				thisSceneManager.ChangeSceneDungeon();
 			}
 		break;
 		case PHASE.STILL_DUNGEON:
-			int iTime3 = m_iminutu * m_iGoFloor;
-			m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iminutu * m_iGoFloor);
-			UILabel labelPhase4 = m_depaureTweenScale.transform.Find("Label1").GetComponentInChildren<UILabel>();
-			UILabel labelPhase5 = m_depaureTweenScale.transform.Find("Label2").GetComponentInChildren<UILabel>();
-			UILabel labelPhase6 = m_depaureTweenScale.transform.Find("Label3").GetComponentInChildren<UILabel>();
-			UISprite spritePase7 = m_depaureTweenScale.transform.Find("Information").GetComponentInChildren<UISprite>();
+			int iTime3 = m_iMinutesPerFloor * m_iGoFloor;
+			m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iMinutesPerFloor * m_iGoFloor);
+			UILabel labelPhase4 = m_departureTweenScale.transform.Find("Label1").GetComponentInChildren<UILabel>();
+			UILabel labelPhase5 = m_departureTweenScale.transform.Find("Label2").GetComponentInChildren<UILabel>();
+			UILabel labelPhase6 = m_departureTweenScale.transform.Find("Label3").GetComponentInChildren<UILabel>();
+			UISprite spritePase7 = m_departureTweenScale.transform.Find("Information").GetComponentInChildren<UISprite>();
 			spritePase7.spriteName = "CommonPanel";
 
 			if ( labelPhase4 != null ) {
@@ -543,12 +543,12 @@ public class QuestMain : MainSceneBehaviour {
 			
 		break;
 		case PHASE.GET_BACK:
-			int iTime4 = m_iminutu * m_iGoFloor;
-			m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iminutu * m_iGoFloor);
-			UILabel labelPhase7 = m_depaureTweenScale.transform.Find("Label1").GetComponentInChildren<UILabel>();
-			UILabel labelPhase8 = m_depaureTweenScale.transform.Find("Label2").GetComponentInChildren<UILabel>();
-			UILabel labelPhase9 = m_depaureTweenScale.transform.Find("Label3").GetComponentInChildren<UILabel>();
-			UISprite spritePase8 = m_depaureTweenScale.transform.Find("Information").GetComponentInChildren<UISprite>();
+			int iTime4 = m_iMinutesPerFloor * m_iGoFloor;
+			m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iMinutesPerFloor * m_iGoFloor);
+			UILabel labelPhase7 = m_departureTweenScale.transform.Find("Label1").GetComponentInChildren<UILabel>();
+			UILabel labelPhase8 = m_departureTweenScale.transform.Find("Label2").GetComponentInChildren<UILabel>();
+			UILabel labelPhase9 = m_departureTweenScale.transform.Find("Label3").GetComponentInChildren<UILabel>();
+			UISprite spritePase8 = m_departureTweenScale.transform.Find("Information").GetComponentInChildren<UISprite>();
 			spritePase8.spriteName = "QuestFinishPanel";
 
 
@@ -693,7 +693,7 @@ public class QuestMain : MainSceneBehaviour {
 		
 		Util.PlaySEofDecision();
 
-		Util.PlayUITweenReverse( m_depaureTweenScale, false );
+		Util.PlayUITweenReverse( m_departureTweenScale, false );
 		SceneManager.messageSystem.BeginBlackout( 0.15f, false );
 
 		// From DEPARTURE the player returns to the menu. In other phases the tween and the 0.15 s
@@ -721,7 +721,7 @@ public class QuestMain : MainSceneBehaviour {
 		
 		// Integer division truncates, so a quest.time of 600 gives 10 * 3 = 30 minutes per floor,
 		// and any value under 60 gives 0.
-		m_iminutu = (quest.time / 60)* 3;
+		m_iMinutesPerFloor = (quest.time / 60)* 3;
 		m_iGoFloor =  1;
 
 		m_iSelectedQuestId = quest.id;
@@ -735,7 +735,7 @@ public class QuestMain : MainSceneBehaviour {
 	void OnSkillOK () {
 		_player.addQuest(m_iSelectedQuestId, m_iGoFloor * 3);
 
-		if ( m_bSpeedDepature ) {
+		if ( m_bSpeedDeparture ) {
 			Player.instance.mm_iBlinkBackConsumption += m_iNeedEXCoin ;
 			_player.deleteExCoin( m_iNeedEXCoin );
 			SceneManager.messageSystem.commonInfoBar.UpdateInfoBar();
@@ -757,7 +757,7 @@ public class QuestMain : MainSceneBehaviour {
 	}
 
 	void OnSpeedDeparture(){
-		m_bSpeedDepature = true;
+		m_bSpeedDeparture = true;
 		// The instant-return price is 3 coins per floor, so floor 4 costs 12. It overwrites the
 		// starting value of 3, and the Update handler and OnSkillOK charge whatever was set here.
 		m_iNeedEXCoin = m_iGoFloor * 3;
@@ -789,7 +789,7 @@ public class QuestMain : MainSceneBehaviour {
 
 			Util.PlayUITweenForward(m_selectTweenScale, false);
 			Util.PlayUITweenReverse(m_infoTweenScale, false);
-			Util.PlayUITweenReverse(m_depaureTweenScale, false);
+			Util.PlayUITweenReverse(m_departureTweenScale, false);
 			
 			Util.UITweenerPreBegin( TweenScale.Begin( m_goAddSkill, 0.2f, Vector3.zero ) );
 
@@ -800,7 +800,7 @@ public class QuestMain : MainSceneBehaviour {
 
 			Util.PlayUITweenReverse(m_selectTweenScale, false);
 			Util.PlayUITweenForward(m_infoTweenScale, false);
-			Util.PlayUITweenReverse(m_depaureTweenScale, false);
+			Util.PlayUITweenReverse(m_departureTweenScale, false);
 
 			Util.UITweenerPreBegin( TweenScale.Begin( m_goAddSkill, 0.2f, Vector3.zero ) );
 
@@ -811,7 +811,7 @@ public class QuestMain : MainSceneBehaviour {
 
 			Util.PlayUITweenReverse(m_selectTweenScale, false);
 			Util.PlayUITweenReverse(m_infoTweenScale, false);
-			Util.PlayUITweenReverse(m_depaureTweenScale, false);
+			Util.PlayUITweenReverse(m_departureTweenScale, false);
 			
 			Util.UITweenerPreBegin( TweenScale.Begin( m_goAddSkill, 0.2f, Vector3.one ) );
 		break;
@@ -820,9 +820,9 @@ public class QuestMain : MainSceneBehaviour {
 
 			Util.PlayUITweenReverse(m_selectTweenScale, false);
 			Util.PlayUITweenReverse(m_infoTweenScale, false);
-			Util.PlayUITweenForward(m_depaureTweenScale, false);
+			Util.PlayUITweenForward(m_departureTweenScale, false);
 
-			m_depaureCheckButton.SetActive(true);
+			m_departureCheckButton.SetActive(true);
 
 			Util.UITweenerPreBegin( TweenScale.Begin( m_goAddSkill, 0.2f, Vector3.zero ) );
 			break;
@@ -831,12 +831,12 @@ public class QuestMain : MainSceneBehaviour {
 
 			Util.PlayUITweenReverse(m_selectTweenScale, false);
 			Util.PlayUITweenReverse(m_infoTweenScale, false);
-			Util.PlayUITweenForward(m_depaureTweenScale, false);
+			Util.PlayUITweenForward(m_departureTweenScale, false);
 
 			// Turning the button off and on again makes Unity send OnDisable and OnEnable to its
 			// components.
-			m_depaureCheckButton.SetActive(false);
-			m_depaureCheckButton.SetActive(true);
+			m_departureCheckButton.SetActive(false);
+			m_departureCheckButton.SetActive(true);
 			
 			Util.UITweenerPreBegin( TweenScale.Begin( m_goAddSkill, 0.2f, Vector3.zero ) );
 			break;
@@ -846,9 +846,9 @@ public class QuestMain : MainSceneBehaviour {
 
 			Util.PlayUITweenReverse(m_selectTweenScale, false);
 			Util.PlayUITweenReverse(m_infoTweenScale, false);
-			Util.PlayUITweenForward(m_depaureTweenScale, false);
+			Util.PlayUITweenForward(m_departureTweenScale, false);
 			
-			m_depaureCheckButton.SetActive(true);
+			m_departureCheckButton.SetActive(true);
 
 			Util.UITweenerPreBegin( TweenScale.Begin( m_goAddSkill, 0.2f, Vector3.zero ) );
 			break;
@@ -907,7 +907,7 @@ public class QuestMain : MainSceneBehaviour {
 
 		Util.PlayUITweenForward( m_selectTweenScale, true );
 		Util.PlayUITweenForward( m_infoTweenScale, true );
-		Util.PlayUITweenForward( m_depaureTweenScale, true );
+		Util.PlayUITweenForward( m_departureTweenScale, true );
 
 		m_goMapFade.SetActive( false );
 
