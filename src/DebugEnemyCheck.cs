@@ -65,7 +65,7 @@ public class DebugEnemyCheck : MonoBehaviour {
 		//エネミースキル１
 		EnemyAction act = enemy.getAction(1);			//アクションデータ取得
 		// An id of 0 means the slot has no action.
-		if(act.id != 0)
+		if(act.id != Const.ENEMY_ACTION_BLANK_ID)
 		{
 			labelSkillName1.text = act.name;			//スキル名称
 			// A type outside 0-4 sets no prefix, so only count, target and element are appended.
@@ -122,7 +122,7 @@ public class DebugEnemyCheck : MonoBehaviour {
 		//エネミースキル２
 		int act1Id = act.id;
 		act = enemy.getAction(2);						//アクションデータ取得
-		if(act.id != 0 && act1Id != act.id)
+		if(act.id != Const.ENEMY_ACTION_BLANK_ID && act1Id != act.id)
 		{
 			labelSkillName2.text = act.name;			//スキル名称
 			switch(act.type)
@@ -178,7 +178,7 @@ public class DebugEnemyCheck : MonoBehaviour {
 		int act2Id = act.id;
 		// The third slot reads action 5, not 3.
 		act = enemy.getAction(5);						//アクションデータ取得
-		if(act.id != 0 && act1Id != act.id && act2Id != act.id)
+		if(act.id != Const.ENEMY_ACTION_BLANK_ID && act1Id != act.id && act2Id != act.id)
 		{
 			labelSkillName3.text = act.name;			//スキル名称
 			switch(act.type)

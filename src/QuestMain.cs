@@ -311,7 +311,7 @@ public class QuestMain : MainSceneBehaviour {
 			m_labelAddSkill.text = string.Empty;
 			// An id of 0 means the slot has no skill yet. The next skill's name is shown in grey
 			// through an NGUI colour tag, and the slot cannot be toggled.
-			if(mat.id == 0 ){
+			if(mat.id == Const.MATERIAL_SKILL_BLANK_ID ){
 				m_bActiveSkill[i] = false;
 				mat = _player.getNextMaterialSkill(i);
 				m_labelAddSkill.text = "[777777]";
@@ -356,48 +356,39 @@ public class QuestMain : MainSceneBehaviour {
 	}
 
 	void OnSkill1(){
-		int Num = 0;
-		SetSkill(Num);
+		SetSkill(0);
 	}
 	
 	void OnSkill2(){
-		int Num = 1;
-		SetSkill(Num);
+		SetSkill(1);
 	}
 	
 	void OnSkill3(){
-		int Num = 2;
-		SetSkill(Num);
+		SetSkill(2);
 	}
 	
 	void OnSkill4(){
-		int Num = 3;
-		SetSkill(Num);
+		SetSkill(3);
 	}
 	
 	void OnSkill5(){
-		int Num = 4;
-		SetSkill(Num);
+		SetSkill(4);
 	}
 	
 	void OnSkill6(){
-		int Num = 5;
-		SetSkill(Num);
+		SetSkill(5);
 	}
 	
 	void OnSkill7(){
-		int Num = 6;
-		SetSkill(Num);
+		SetSkill(6);
 	}
 	
 	void OnSkill8(){
-		int Num = 7;
-		SetSkill(Num);
+		SetSkill(7);
 	}
 	
 	void OnSkill9(){
-		int Num = 8;
-		SetSkill(Num);
+		SetSkill(8);
 	}
 	
 	/// <summary>
@@ -496,7 +487,6 @@ public class QuestMain : MainSceneBehaviour {
 			
 		break;
 		case PHASE.DEPARTURE:
-			int iTime2 = m_iMinutesPerFloor * m_iGoFloor;
 			m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iMinutesPerFloor * m_iGoFloor);
 			UILabel labelPhase1 = m_departureTweenScale.transform.Find("Label1").GetComponentInChildren<UILabel>();
 			UILabel labelPhase2 = m_departureTweenScale.transform.Find("Label2").GetComponentInChildren<UILabel>();
@@ -523,7 +513,6 @@ public class QuestMain : MainSceneBehaviour {
 			}
 		break;
 		case PHASE.STILL_DUNGEON:
-			int iTime3 = m_iMinutesPerFloor * m_iGoFloor;
 			m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iMinutesPerFloor * m_iGoFloor);
 			UILabel labelPhase4 = m_departureTweenScale.transform.Find("Label1").GetComponentInChildren<UILabel>();
 			UILabel labelPhase5 = m_departureTweenScale.transform.Find("Label2").GetComponentInChildren<UILabel>();
@@ -543,7 +532,6 @@ public class QuestMain : MainSceneBehaviour {
 			
 		break;
 		case PHASE.GET_BACK:
-			int iTime4 = m_iMinutesPerFloor * m_iGoFloor;
 			m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iMinutesPerFloor * m_iGoFloor);
 			UILabel labelPhase7 = m_departureTweenScale.transform.Find("Label1").GetComponentInChildren<UILabel>();
 			UILabel labelPhase8 = m_departureTweenScale.transform.Find("Label2").GetComponentInChildren<UILabel>();
