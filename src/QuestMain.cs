@@ -254,28 +254,28 @@ public class QuestMain : MainSceneBehaviour {
 
 	void ChangeAddSkill()
 	{
-		int m_iCountCheckBox = 0;
-		bool []obj = new bool [4];
+		int iSlot = 0;
+		bool []bShowSlot = new bool [4];
 		// Selected skills fill the four info slots in skill-index order, and slots left unfilled
 		// are hidden below.
 		for(int i = 0 ; i < 9 ; i ++){
 			if(m_bAddSkill[i])
 			{
-				obj[m_iCountCheckBox] = true;
+				bShowSlot[iSlot] = true;
 				MaterialSkill mat = _player.getMaterialSkill(i);
-				UILabel labelSkillName = m_goSettingSkill[m_iCountCheckBox].transform.FindChild("SkillName/Label").GetComponent<UILabel>();//スキル情報のラベル
-				UILabel labelSkillInfo = m_goSettingSkill[m_iCountCheckBox].transform.FindChild("SkillInfo/Label").GetComponent<UILabel>();//スキル情報のラベル
-				UILabel labelSkillSP = m_goSettingSkill[m_iCountCheckBox].transform.FindChild("SPLabel").GetComponent<UILabel>();//情報のラベル
+				UILabel labelSkillName = m_goSettingSkill[iSlot].transform.FindChild("SkillName/Label").GetComponent<UILabel>();//スキル情報のラベル
+				UILabel labelSkillInfo = m_goSettingSkill[iSlot].transform.FindChild("SkillInfo/Label").GetComponent<UILabel>();//スキル情報のラベル
+				UILabel labelSkillSP = m_goSettingSkill[iSlot].transform.FindChild("SPLabel").GetComponent<UILabel>();//情報のラベル
 
 				labelSkillName.text = mat.name;					
 				labelSkillInfo.text = mat.captionOnPow;					
 				labelSkillSP.text = "SP " +  mat.sp;
-				m_iCountCheckBox ++;
+				iSlot ++;
 			}
 		}
 
-		for(int i = 0 ; i < obj.Length; i ++){
-			m_goSettingSkill[i].SetActive(obj[i]);
+		for(int i = 0 ; i < bShowSlot.Length; i ++){
+			m_goSettingSkill[i].SetActive(bShowSlot[i]);
 		}
 		
 		m_labelSP.text = string.Format("SP {0}／最大SP {1}",m_iRestSP,m_iMaxSP);// スキル詳細画面のSP
@@ -297,27 +297,27 @@ public class QuestMain : MainSceneBehaviour {
 		Util.UITweenerPreBegin( TweenScale.Begin( m_goAddSkill, 0.00001f, Vector3.zero ) );
 
 		for(int i = 0 ; i < 9 ; i ++){
-			GameObject m_goAddSkillWindow = m_goAddSkill.transform.FindChild("SkillAddWindow/Skill" + (i + 1)).gameObject;
-			m_spriteAddSkill[i] = m_goAddSkillWindow.GetComponent<UISprite>();
+			GameObject goAddSkillWindow = m_goAddSkill.transform.FindChild("SkillAddWindow/Skill" + (i + 1)).gameObject;
+			m_spriteAddSkill[i] = goAddSkillWindow.GetComponent<UISprite>();
 
-			UILabel m_labelAddSkill = m_goAddSkillWindow.transform.FindChild("Label").GetComponent<UILabel>();
-			m_spriteAddSkill[i] = m_goAddSkillWindow.transform.FindChild("Sprite").GetComponent<UISprite>();
+			UILabel labelAddSkill = goAddSkillWindow.transform.FindChild("Label").GetComponent<UILabel>();
+			m_spriteAddSkill[i] = goAddSkillWindow.transform.FindChild("Sprite").GetComponent<UISprite>();
 			
 			MaterialSkill mat = _player.getMaterialSkill(i);
 			
 			m_bActiveSkill[i] = true;
 			m_bAddSkill[i] = false;
 
-			m_labelAddSkill.text = string.Empty;
+			labelAddSkill.text = string.Empty;
 			// An id of 0 means the slot has no skill yet. The next skill's name is shown in grey
 			// through an NGUI colour tag, and the slot cannot be toggled.
 			if(mat.id == Const.MATERIAL_SKILL_BLANK_ID ){
 				m_bActiveSkill[i] = false;
 				mat = _player.getNextMaterialSkill(i);
-				m_labelAddSkill.text = "[777777]";
+				labelAddSkill.text = "[777777]";
 			}
 
-			m_labelAddSkill.text += mat.name;
+			labelAddSkill.text += mat.name;
 		}
 
 		m_iMaxSP = _player.spMax;
@@ -472,11 +472,11 @@ public class QuestMain : MainSceneBehaviour {
 				// arrow buttons.
 				int iTime = m_iMinutesPerFloor * m_iGoFloor;
 				m_dateTimeGetBack = DateTime.Now.AddMinutes(m_iMinutesPerFloor * m_iGoFloor);
-				UILabel m_labelQuestFloor = m_infoTweenScale.transform.Find("QuestFloor").GetComponentInChildren<UILabel>();
-				UILabel m_labelQuestTimer = m_infoTweenScale.transform.Find("QuestTimer").GetComponentInChildren<UILabel>();
-				if(m_labelQuestFloor != null){
-					m_labelQuestFloor.text = string.Format("Floor[FF0000]{0}[-] / {1}",m_iGoFloor ,m_iMaxFloor);
-					m_labelQuestTimer.text = string.Format("Total spending time[FF0000]{0}[-]mins\n Will be complete at{1}",iTime , ChangeTimeText(m_dateTimeGetBack, false));
+				UILabel labelQuestFloor = m_infoTweenScale.transform.Find("QuestFloor").GetComponentInChildren<UILabel>();
+				UILabel labelQuestTimer = m_infoTweenScale.transform.Find("QuestTimer").GetComponentInChildren<UILabel>();
+				if(labelQuestFloor != null){
+					labelQuestFloor.text = string.Format("Floor[FF0000]{0}[-] / {1}",m_iGoFloor ,m_iMaxFloor);
+					labelQuestTimer.text = string.Format("Total spending time[FF0000]{0}[-]mins\n Will be complete at{1}",iTime , ChangeTimeText(m_dateTimeGetBack, false));
 				}
 			}
 
@@ -699,11 +699,11 @@ public class QuestMain : MainSceneBehaviour {
 	
 	private void QuestInfoSetup(Quest quest){
 
-		UILabel m_labelInfo = m_infoTweenScale.transform.Find("Infomation").GetComponentInChildren<UILabel>();//ダンジョン情報のラベル
-		UILabel m_labelQuestTitle = m_infoTweenScale.transform.Find("QuestTitle").GetComponentInChildren<UILabel>();
+		UILabel labelInfo = m_infoTweenScale.transform.Find("Infomation").GetComponentInChildren<UILabel>();//ダンジョン情報のラベル
+		UILabel labelQuestTitle = m_infoTweenScale.transform.Find("QuestTitle").GetComponentInChildren<UILabel>();
 		
-		m_labelInfo.text = quest.caption;
-		m_labelQuestTitle.text = quest.name;
+		labelInfo.text = quest.caption;
+		labelQuestTitle.text = quest.name;
 		
 		m_iMaxFloor =  Util.GetGoFloor(quest.id);
 		
@@ -916,17 +916,17 @@ public class QuestMain : MainSceneBehaviour {
 	public static string ChangeTimeText(DateTime date, bool bMSOnly = false)
 	{
 		string strTime = string.Empty;
-		int m_iYear = date.Year;
-		int m_iMonth = date.Month;
-		int m_iDay = date.Day;
-		int m_iHour = date.Hour;
-		int m_iMinute = date.Minute;
+		int iYear = date.Year;
+		int iMonth = date.Month;
+		int iDay = date.Day;
+		int iHour = date.Hour;
+		int iMinute = date.Minute;
 		
 		if ( bMSOnly ) {
-			strTime = string.Format( "{0:D2}:{1:D2}", m_iHour, m_iMinute );
+			strTime = string.Format( "{0:D2}:{1:D2}", iHour, iMinute );
 		}
 		else {
-			strTime = string.Format("{0:D4}/{1:D2}/{2:D2} {3:D2}:{4:D2}",m_iYear,m_iMonth,m_iDay,m_iHour,m_iMinute);
+			strTime = string.Format("{0:D4}/{1:D2}/{2:D2} {3:D2}:{4:D2}",iYear,iMonth,iDay,iHour,iMinute);
 		}
 		
 		return strTime;
