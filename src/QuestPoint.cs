@@ -11,7 +11,7 @@ public class QuestPoint : MonoBehaviour
 	public GameObject m_goQestArrowBase;	// ↑の親
 	private GameObject m_goQuestArrow;
 	private GameObject m_goNewIcon;			// 「New」の絵
-	private bool m_bInScrean = true;		// 画面内に入っているか
+	private bool m_bInScreen = true;		// 画面内に入っているか
 
 
 	#region implementation
@@ -23,7 +23,7 @@ public class QuestPoint : MonoBehaviour
 		// Near-zero duration hides the arrow at once, so it starts invisible until the marker is
 		// found off screen.
 		Util.UITweenerPreBegin( TweenAlpha.Begin( m_goQuestArrow, 0.00001f, 0.0f ) );
-		m_goNewIcon = ((Transform)this.transform.FindChild ("New")).gameObject;
+		m_goNewIcon = this.transform.FindChild ("New").gameObject;
 	}
 
 	/// <summary> クエストポイントを表示しない情報にする </summary>
@@ -57,19 +57,19 @@ public class QuestPoint : MonoBehaviour
 		float fY = this.transform.parent.localPosition.y + this.transform.localPosition.y + 50.0f;
 		if ( (Mathf.Abs( fX ) < 420.0f ) && (Mathf.Abs( fY ) < 430.0f ) ){
 			// 写っているので画面外矢印を消す
-			if ( m_bInScrean == false ){
-				m_bInScrean = true;
+			if ( m_bInScreen == false ){
+				m_bInScreen = true;
 				Util.UITweenerPreBegin( TweenAlpha.Begin( m_goQuestArrow, 0.2f, 0.0f ) );
 			}
 		}else{
 			// 写ってないので画面外矢印を見せる
-			if ( m_bInScrean == true ){
-				m_bInScrean = false;
+			if ( m_bInScreen == true ){
+				m_bInScreen = false;
 				Util.UITweenerPreBegin( TweenAlpha.Begin( m_goQuestArrow, 0.2f, 1.0f ) );
 			}
 		}
 		// 見えていないなら矢印を位置合わせ
-		if( ( m_bInScrean == false )&&( m_goQuestArrow != null ) ){
+		if( ( m_bInScreen == false )&&( m_goQuestArrow != null ) ){
 			// Angle from straight down to the marker direction, negated on the other side so the
 			// arrow turns both ways.
 			float angle = Vector3.Angle( Vector3.down,  this.transform.position.normalized );
