@@ -38,13 +38,13 @@ public class MenuMain : MainSceneBehaviour {
 		// same list.
 		if (m_initInterfaces == null)
 		{
-			System.Type compName = typeof(IReusable);
+			System.Type compType = typeof(IReusable);
 			m_initInterfaces = new List<IReusable>();
-			m_initInterfaces.Add((IReusable)(this.m_goStatusButton.GetComponent(compName) as IReusable));
-			m_initInterfaces.Add((IReusable)(this.m_goQuestButton.GetComponent(compName) as IReusable));
-			m_initInterfaces.Add((IReusable)(this.m_goCompoButton.GetComponent(compName) as IReusable));
-			m_initInterfaces.Add((IReusable)(this.m_goReportButton.GetComponent(compName) as IReusable));
-			m_initInterfaces.Add((IReusable)(this.m_goShopButton.GetComponent(compName) as IReusable));
+			m_initInterfaces.Add(this.m_goStatusButton.GetComponent(compType) as IReusable);
+			m_initInterfaces.Add(this.m_goQuestButton.GetComponent(compType) as IReusable);
+			m_initInterfaces.Add(this.m_goCompoButton.GetComponent(compType) as IReusable);
+			m_initInterfaces.Add(this.m_goReportButton.GetComponent(compType) as IReusable);
+			m_initInterfaces.Add(this.m_goShopButton.GetComponent(compType) as IReusable);
 		}
 
 		Initialize ();
