@@ -41,7 +41,7 @@ public class MessageSystem : MonoBehaviour {
 
     private Vector3 vPos = Vector3.zero;
     private float fFadeTime = 3.0f;
-    private float fProloguFadeTime = 1.0f;
+    private float fPrologueFadeTime = 1.0f;
 
     // -------------------------------------
     // 変数
@@ -126,7 +126,7 @@ public class MessageSystem : MonoBehaviour {
     void Update () {
         // Runs before the prologue handling, so every click spawns a ripple, including the click
         // that advances the prologue or the staff roll.
-        if ( Util.IsClick() ) BegenTapEffect ();
+        if ( Util.IsClick() ) BeginTapEffect ();
 
         if ( m_iProloguePhase != (int)PHASE.WAIT && m_prologue.activeSelf ) UpdatePrologue ();
 
@@ -236,7 +236,7 @@ public class MessageSystem : MonoBehaviour {
     {
         // 画面の大きさをハードコーディング
         bool bOver = false;
-        // The limits are the full 640x960 screen size, while AdjustBallooninWScrean clamps to half
+        // The limits are the full 640x960 screen size, while AdjustBalloonInScreen clamps to half
         // of these values around the centre.
         if ( m_balloonSprite.transform.localScale.x > 640 || m_balloonSprite.transform.localScale.y > 960 ) bOver = true;
         return bOver;
@@ -246,7 +246,7 @@ public class MessageSystem : MonoBehaviour {
     /// フキダシを画面内に収める処理
     /// </summary>
     /// <param name="bDirLeft"></param>
-    private void AdjustBallooninWScrean ( bool bDirLeft) {
+    private void AdjustBalloonInScreen ( bool bDirLeft) {
         // フキダシの左上(-x)と右下(+x)の座標を求める
         float left = m_balloon.transform.localPosition.x + m_balloonSprite.transform.localPosition.x;
         // For a left-facing balloon, the sprite offset extends to the right of the anchor. For a
@@ -264,24 +264,24 @@ public class MessageSystem : MonoBehaviour {
         float bottom = top + m_balloonSprite.transform.localScale.y;
 
         // 画面の大きさをハードコーディング
-        float screenHalfX = 640.0f;
-        float screenHalfY = 960.0f;
-        // Despite the names, screenHalfX and screenHalfY hold full sizes, so the bounds are ±320
+        float screenWidth = 640.0f;
+        float screenHeight = 960.0f;
+        // screenWidth and screenHeight hold full sizes, so the bounds are ±320
         // and ±480. Only one side is corrected per axis, so a balloon wider than the screen stays
         // off the right edge.
-        if ( left < -screenHalfX/2) {
+        if ( left < -screenWidth/2) {
             // 左が画面外ならば、画面内に収まるように調整
-            Util.AddPosX ( m_balloon.transform, -screenHalfX / 2 - left);
-        } else if ( right > screenHalfX/2 ){
+            Util.AddPosX ( m_balloon.transform, -screenWidth / 2 - left);
+        } else if ( right > screenWidth/2 ){
             // 右が画面外ならば、画面内に収まるように調整
-            Util.AddPosX ( m_balloon.transform, screenHalfX/2 - right);
+            Util.AddPosX ( m_balloon.transform, screenWidth/2 - right);
         }
 
-        if ( top < -screenHalfY/2 ) {
+        if ( top < -screenHeight/2 ) {
             // 上が画面外ならば、画面内に収まるように調整
-            Util.AddPosY ( m_balloon.transform, -screenHalfY/2 - top);
-        } else if ( bottom > screenHalfY/2 ) {
-            Util.AddPosY ( m_balloon.transform, screenHalfY/2 - bottom);
+            Util.AddPosY ( m_balloon.transform, -screenHeight/2 - top);
+        } else if ( bottom > screenHeight/2 ) {
+            Util.AddPosY ( m_balloon.transform, screenHeight/2 - bottom);
             // 下が画面外ならば、画面内に収まるように調整
         }
     }
@@ -338,7 +338,7 @@ public class MessageSystem : MonoBehaviour {
         } else {
             // キャプション表示
             Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueCapLabel.gameObject, 0.0f, new Color ( 0.0f, 0.0f, 0.0f, 0.0f )));
-            TweenColor aTweenColor = Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueCapLabel.gameObject, fProloguFadeTime, new Color ( 1.0f, 1.0f, 1.0f, 1.0f )));
+            TweenColor aTweenColor = Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueCapLabel.gameObject, fPrologueFadeTime, new Color ( 1.0f, 1.0f, 1.0f, 1.0f )));
             aTweenColor.eventReceiver = this.gameObject;
             aTweenColor.callWhenFinished = "PrologueTitle";
         }
@@ -360,7 +360,7 @@ public class MessageSystem : MonoBehaviour {
         } else {
             // タイトル表示
             Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueTitleLabel.gameObject, 0.0f, new Color ( 0.0f, 0.0f, 0.0f, 0.0f )));
-            TweenColor aTweenColor = Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueTitleLabel.gameObject, fProloguFadeTime, new Color ( 1.0f, 1.0f, 1.0f, 1.0f )));
+            TweenColor aTweenColor = Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueTitleLabel.gameObject, fPrologueFadeTime, new Color ( 1.0f, 1.0f, 1.0f, 1.0f )));
             aTweenColor.eventReceiver = this.gameObject;
             aTweenColor.callWhenFinished = "PrologueEnd";
         }
@@ -385,10 +385,10 @@ public class MessageSystem : MonoBehaviour {
         // Phase 5 stops the phase-4 tap check from firing again while the fade-out runs.
         m_iProloguePhase = 5;
 
-        Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueCapLabel.gameObject, fProloguFadeTime, new Color ( 0.0f, 0.0f, 0.0f, 0.0f )));
-        Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueTitleLabel.gameObject, fProloguFadeTime, new Color ( 0.0f, 0.0f, 0.0f, 0.0f )));
+        Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueCapLabel.gameObject, fPrologueFadeTime, new Color ( 0.0f, 0.0f, 0.0f, 0.0f )));
+        Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueTitleLabel.gameObject, fPrologueFadeTime, new Color ( 0.0f, 0.0f, 0.0f, 0.0f )));
 
-        TweenColor aTweenColor = Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueLabel.gameObject, fProloguFadeTime, new Color ( 0.0f, 0.0f, 0.0f, 0.0f )));
+        TweenColor aTweenColor = Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin ( m_prologueLabel.gameObject, fPrologueFadeTime, new Color ( 0.0f, 0.0f, 0.0f, 0.0f )));
         aTweenColor.eventReceiver = this.gameObject;
         aTweenColor.callWhenFinished = "PrologueEnd";
     }
@@ -455,13 +455,13 @@ public class MessageSystem : MonoBehaviour {
 
         // The ending reuses the prologue panel. Its labels were disabled above, and these fades
         // clear leftover colour before the first text and image.
-        Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin(m_prologueTitleLabel.gameObject, fProloguFadeTime, new Color(0.0f, 0.0f, 0.0f, 0.0f)));
+        Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin(m_prologueTitleLabel.gameObject, fPrologueFadeTime, new Color(0.0f, 0.0f, 0.0f, 0.0f)));
 
-        TweenColor aTweenColor = Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin(m_endingLabel.gameObject, fProloguFadeTime, new Color(0.0f, 0.0f, 0.0f, 0.0f)));
+        TweenColor aTweenColor = Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin(m_endingLabel.gameObject, fPrologueFadeTime, new Color(0.0f, 0.0f, 0.0f, 0.0f)));
         aTweenColor.eventReceiver = this.gameObject;
         aTweenColor.callWhenFinished = "NextEndingTex";
 
-        TweenColor bTweenColor = Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin(m_spriteEnding.gameObject, fProloguFadeTime, new Color(0.0f, 0.0f, 0.0f, 0.0f)));
+        TweenColor bTweenColor = Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin(m_spriteEnding.gameObject, fPrologueFadeTime, new Color(0.0f, 0.0f, 0.0f, 0.0f)));
         bTweenColor.eventReceiver = this.gameObject;
         bTweenColor.callWhenFinished = "NextEndingImage";
 
@@ -586,7 +586,7 @@ public class MessageSystem : MonoBehaviour {
         Util.SetPosX(m_balloonSprite.transform, -64.0f );
 
         // 必要ならフキダシ位置を調整
-        AdjustBallooninWScrean ( bDirLeft );
+        AdjustBalloonInScreen ( bDirLeft );
 
         // A negative x scale mirrors the whole balloon for right-facing speech. The label was
         // pre-rotated 180° so its text still reads correctly.
@@ -841,7 +841,7 @@ public class MessageSystem : MonoBehaviour {
         m_listTutorialArrowPos.Add ( new Vector3 ( x, y ) );
     }
 
-    public void BegenTapEffect () {
+    public void BeginTapEffect () {
         GameObject aGO = ((GameObject)Instantiate ( m_goTapEffectPref ));
         Util.SetParent( aGO, m_goTapEffectBase);
         Vector3 aGOVector3 = Util.GetUIMousePoint ();
