@@ -190,7 +190,7 @@ public class BattleTalkTest : MonoBehaviour
 			m_goCharPoint.Clear();
 		}
 		else {
-			m_goCharPoint = new List<GameObject>();;
+			m_goCharPoint = new List<GameObject>();
 		}
 
 		//メモリ確保
@@ -201,7 +201,7 @@ public class BattleTalkTest : MonoBehaviour
 			m_charActor.Clear();
 		}
 		else {
-			m_charActor = new List<CharacterActor>();;
+			m_charActor = new List<CharacterActor>();
 		}
 
 		// char と char UIの作成
@@ -231,7 +231,7 @@ public class BattleTalkTest : MonoBehaviour
 			m_goEnemyPoint.Clear();
 		}
 		else {
-			m_goEnemyPoint = new List<GameObject>();;
+			m_goEnemyPoint = new List<GameObject>();
 		}
 
 		//メモリ確保
@@ -242,7 +242,7 @@ public class BattleTalkTest : MonoBehaviour
 			m_enemyActor.Clear();
 		}
 		else {
-			m_enemyActor = new List<EnemyActor  >();;
+			m_enemyActor = new List<EnemyActor  >();
 		}
 	}
 
@@ -301,29 +301,29 @@ public class BattleTalkTest : MonoBehaviour
 			int talkTarget     = (int)m_event.getTalk(会話番号)[0];
 			string talkContent = (string)m_event.getTalk(会話番号)[1];
 			talkContent = talkContent.Replace("\\n","\n");
-			Vector3 ballonPos;
+			Vector3 balloonPos;
 			// Targets 0-2 are ally slots and 3-5 enemy slots, both indexed by talkTarget%3; allies
 			// get a left balloon.
 			if(talkTarget/3==0) {
-				ballonPos = m_charActor[talkTarget%3].transform.position;
+				balloonPos = m_charActor[talkTarget%3].transform.position;
 			}
 			else {
-				ballonPos = m_enemyActor[talkTarget%3].transform.position;
+				balloonPos = m_enemyActor[talkTarget%3].transform.position;
 			}
 			// Scaled by 480 and raised 128, plus 100 for enemies or 60 for allies: an ally at
 			// (0.5, 0.2) lands at (240, 284).
-			ballonPos.x*=480;
-			ballonPos.y*=480;
-			ballonPos.y+=128;
+			balloonPos.x*=480;
+			balloonPos.y*=480;
+			balloonPos.y+=128;
 			if(talkTarget/3!=0) {
-				ballonPos.y+=100;
+				balloonPos.y+=100;
 			}
 			else {
-				ballonPos.y+=60;
+				balloonPos.y+=60;
 			}
-			ballonPos.z=-1f;
+			balloonPos.z=-1f;
 			bool bLeft = talkTarget/3==0;
-			messageSystem.StartBalloon( talkContent , ballonPos, bLeft );
+			messageSystem.StartBalloon( talkContent , balloonPos, bLeft );
 			m_iActionPhase ++;
 			m_fActionTimer = 0;
 			// WAIT

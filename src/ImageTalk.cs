@@ -205,7 +205,7 @@ public class ImageTalk : MonoBehaviour
 			}
 			else
 			{
-				fTextLength = (float)iJumpPos;
+				fTextLength = iJumpPos;
 			}
 		}
 	}

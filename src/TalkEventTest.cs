@@ -13,7 +13,7 @@ public class TalkEventTest : MonoBehaviour {
 	public float				fStartTime = -0.5f;
 	public string				本文 = string.Empty;
 	public string				名前 = string.Empty;
-	private ImageTalk			_it = null;
+	private ImageTalk			_imageTalk = null;
 	public float				_time;
 
 	void Start () {
@@ -34,7 +34,7 @@ public class TalkEventTest : MonoBehaviour {
 				TalkEvent.floor			= floorNum;
 				TalkEvent.textPageNum	= 0;
 				TalkEvent.isEvent		= true;
-				_it						= SceneManager.messageSystem.imageTalk;
+				_imageTalk				= SceneManager.messageSystem.imageTalk;
 			}
 			会話開始 = false;
 			_会話開始 = true;
@@ -48,8 +48,8 @@ public class TalkEventTest : MonoBehaviour {
 			if( TalkEvent.isEvent ){
 				TalkEvent.EventUpdate();
 
-				if( 連続再生 && _it ){
-					if ( _it.IsSentenceEnd() ){
+				if( 連続再生 && _imageTalk ){
+					if ( _imageTalk.IsSentenceEnd() ){
 						_time += Time.deltaTime;
 						if ( _time > fGapTime ){
 							_time = 0;
@@ -58,7 +58,7 @@ public class TalkEventTest : MonoBehaviour {
 					}else{
 						// Finishes the sentence at once, so the gap timer counts only once the
 						// page is fully shown.
-						_it.EndSentence( true );
+						_imageTalk.EndSentence( true );
 					}
 				}
 			}else{
