@@ -64,13 +64,13 @@ public class LoadingMain : MonoBehaviour {
 	void LogUpdate() {
 		log.text = string.Empty;
 		for (int i = 0; i < scenes.Length; i++) {
-			string tmp = scenes[i].strSceneName;
-			tmp += " : ";
-			tmp += (scenes[i].iProgress == 100) ? "完了" : scenes[i].iProgress + "%%";
-			tmp += " : ";
-			tmp += scenes[i].fLoadTime * 1000 + "ms";
+			string strLine = scenes[i].strSceneName;
+			strLine += " : ";
+			strLine += (scenes[i].iProgress == 100) ? "完了" : scenes[i].iProgress + "%%";
+			strLine += " : ";
+			strLine += scenes[i].fLoadTime * 1000 + "ms";
 
-			log.text += tmp + "\n";
+			log.text += strLine + "\n";
 		}
 		log.text += "総経過時間 : " + fTime * 1000 + "ms" + "\n";
 

@@ -459,14 +459,14 @@ public class SceneManager : MonoBehaviour
 		if(m_bChangeSceneable){
 			
 			// 常駐可能なメインシーンと子シーンを捨てる
-			foreach(var key in residentMainScene.Values){
-				key.Hide();
+			foreach(var residentScene in residentMainScene.Values){
+				residentScene.Hide();
 			}
 			
 			
 			// ローカルシーンを捨てる
-			foreach(var key in instantScene){
-				key.Suicide();
+			foreach(var localScene in instantScene){
+				localScene.Suicide();
 			}
 			instantScene.Clear();
 
