@@ -1001,7 +1001,7 @@ public class SceneManager : MonoBehaviour
 				if(Util.IsGameStepTutorialEnd(true)){
 					// 実験回数を計算
 					System.Int32 iCount = 0;
-					for(int i=0; i<5; i++)
+					for(int i=0; i<Const.ITEM_TYPE_MAX; i++)
 					{
 						// 今のレベル
 						int lvl = Player.instance.getResearchLevel(i);
