@@ -8,9 +8,9 @@ public class Lily : Character {
     public Lily(int level = 0, int exp = 0) : base (level, exp) {
 
         // Id 2 matches Lily's slot in Player's character list.
-        _id = 2;
-        _name = "Lily";
-        _caption = "A girl contracted a demonic disease. Surprisingly reliable in her age, she is willing to sacrifice herself to defend her own family.";
+        _id = Const.CHARA_LILY_ID;
+        _name = Const.CHARA_LILY_NAME;
+        _caption = Const.CHARA_LILY_CAPTION;
 
         updateStatus();
 

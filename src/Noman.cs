@@ -8,9 +8,9 @@ public class Noman : Character {
     public Noman(int level = 0, int exp = 0) : base (level, exp) {
 
         // Id 0 matches Noman's slot in Player's character list.
-        _id = 0;
-        _name = "Norman";
-        _caption = "He is one of the few researchers specialized in demonizing. As Lily and Celis' father, he has been traveled around the world for a way to cure Lily's disease.";
+        _id = Const.CHARA_NOMAN_ID;
+        _name = Const.CHARA_NOMAN_NAME;
+        _caption = Const.CHARA_NOMAN_CAPTION;
 
         updateStatus();
 

@@ -578,17 +578,17 @@ public class Player {
     //各インベントリの各インスタンス取得
     public	Character	noman {
         get {
-            return _characters[0];
+            return _characters[Const.CHARA_NOMAN_ID];
         }
     }
     public	Character	celis {
         get {
-            return _characters[1];
+            return _characters[Const.CHARA_CELIS_ID];
         }
     }
     public	Character	lily {
         get {
-            return _characters[2];
+            return _characters[Const.CHARA_LILY_ID];
         }
     }
     public	List<Character>	characters {
