@@ -30,7 +30,7 @@ public class EquipInv : BaseInv {
 
 	//----------------
 	//コンストラクタ
-	public EquipInv(int equipId = 0, int charaId = -1, int created = 0) {
+	public EquipInv(int equipId = 0, int charaId = Const.CHARA_NONE_ID, int created = 0) {
 		_equipId = equipId;
 		_charaId = charaId;
 		_created = created;
@@ -44,7 +44,7 @@ public class EquipInv : BaseInv {
 	/// </summary>
 	public static new EquipInv getBlank() {
 		if (_blank == null) {
-			_blank = new EquipInv(Const.EQUIP_BLANK_ID, -1, Const.EQUIP_NOT_CREATED);
+			_blank = new EquipInv(Const.EQUIP_BLANK_ID, Const.CHARA_NONE_ID, Const.EQUIP_NOT_CREATED);
 		}
 		return _blank;
 	}
@@ -72,7 +72,7 @@ public class EquipInv : BaseInv {
 		}
 		set {
 			_charaId = value;
-			if (value != -1) {
+			if (value != Const.CHARA_NONE_ID) {
 				_equipped = true;
 			}
 		}

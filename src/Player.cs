@@ -474,7 +474,7 @@ public class Player {
     public	void	addEquip(int	id, int	num = 1) {
         for (int i = 0; i < num; i++) {
             // charaId -1 marks equipment worn by no character.
-            _equipInvs.Add(new EquipInv(id, -1, 0));
+            _equipInvs.Add(new EquipInv(id, Const.CHARA_NONE_ID, Const.EQUIP_NOT_CREATED));
         }
     }
 
@@ -526,7 +526,7 @@ public class Player {
         // the save still runs.
         if (i != -1 && eInv.created == Const.EQUIP_CREATED) {
             if(j != -1){
-                _equipInvs[j].charaId = -1;
+                _equipInvs[j].charaId = Const.CHARA_NONE_ID;
             }
             _equipInvs[i].charaId = id;
         } else {
@@ -538,7 +538,7 @@ public class Player {
         int i = _equipInvs.IndexOf(getCharaEquipInv(id, type));
 
         if (i != -1) {
-            _equipInvs[i].charaId = -1;
+            _equipInvs[i].charaId = Const.CHARA_NONE_ID;
         } else {
         }
         saving();
@@ -716,7 +716,7 @@ public class Player {
         // Level caps at 30, and COMPO_EXP_TABLE[n] is the total exp needed for level n, so the
         // table needs index 30. Example: level 1 with exp at or past table[2] and table[3] rises
         // to 3 and returns 2.
-        while (_compoLevel < 30 && _compoExp >= Const.COMPO_EXP_TABLE[_compoLevel + 1]) {
+        while (_compoLevel < Const.COMPO_LEVEL_MAX && _compoExp >= Const.COMPO_EXP_TABLE[_compoLevel + 1]) {
             level_up_count++;
             _compoLevel += 1;
 

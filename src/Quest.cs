@@ -44,7 +44,7 @@ public class Quest
 			__instance[i]._type = 0;
 			__instance[i]._name = Const.QUEST_BLANK_NAME;
 			__instance[i]._caption = string.Empty;
-			__instance[i]._maxFloor = 3;
+			__instance[i]._maxFloor = Const.QUEST_BLANK_FLOOR_NUM;
 			__instance[i]._time = 0;
 			
 			for( int ii = 0; ii < Const.QUEST_FLOOR_MAX; ii++)

@@ -54,7 +54,7 @@ public class ResearchInv {
 		int levelUp = 0;
 		// Exp is cumulative, and several levels can be gained in one call. Because of the cap at
 		// 30, RESEARCH_EXP_TABLE must reach index 30.
-		while(_level < 30  && _exp >= Const.RESEARCH_EXP_TABLE[_level+1]) 
+		while(_level < Const.RESEARCH_LEVEL_MAX  && _exp >= Const.RESEARCH_EXP_TABLE[_level+1]) 
 		{
 			levelUp++;
 			_level++;

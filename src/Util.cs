@@ -1600,7 +1600,7 @@ public class Util
       // The near-zero duration makes the colour change immediate while still going through
       // TweenColor. The collider switch stops disabled buttons from receiving touches, and objects
       // without a collider only change colour.
-      Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin(go, 0.00001f, bFlag ? Color.white : Color.gray));
+      Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin(go, Const.NEAR_ZERO, bFlag ? Color.white : Color.gray));
 
       if (go.GetComponent<Collider>() != null)
       {
@@ -2008,9 +2008,9 @@ public class Util
       int iRate = 0;
       // Only the character that is Player.instance.celis gets a flat 20 points added to the skill
       // rolls below, and only while character 1 holds the HIGH_CLASS_TYPEY class.
-      if ((character == Player.instance.celis) && HaveClassSkill(1, Const.CLASS_TYPE.HIGH_CLASS_TYPEY))
+      if ((character == Player.instance.celis) && HaveClassSkill(Const.CHARA_CELIS_ID, Const.CLASS_TYPE.HIGH_CLASS_TYPEY))
       {
-         iRate = 20;
+         iRate = Const.RATE_CELIS_SKILLEMIT_UP;
       }
       return iRate;
    }
