@@ -120,13 +120,13 @@ public class CSVData
 		// line's last field; LF-only lines need a trailing comma or lose that field.
 		strTmp = strTmp.Replace("\r\n", ",\n");
 		//改行ごとに区切る
-		string[] strList1 = strTmp.Split(new char[]{'\n'});
-		foreach(string str1 in strList1) {
+		string[] strLines = strTmp.Split(new char[]{'\n'});
+		foreach(string strLine in strLines) {
 			bool bCross = false;
-			System.Text.StringBuilder str2 = new System.Text.StringBuilder();
-			List<string> strList3 = new List<string>();
-			Debug.Log (str1);
-			foreach(char c in str1) {
+			System.Text.StringBuilder sbField = new System.Text.StringBuilder();
+			List<string> strFields = new List<string>();
+			Debug.Log (strLine);
+			foreach(char c in strLine) {
 				// Quotes toggle bCross so separators inside them stay in the field; every quote is
 				// then stripped, e.g. the LF line "a,b",c, gives a,b and c.
 				if(c=='"') {
@@ -135,24 +135,24 @@ public class CSVData
 				if(c==cParse && !bCross) {
 					// ダブルコーテーションを除去する
 					int n = 0;
-					while(n < str2.Length) {
-						if(str2[n]=='"') {
-							str2.Remove(n, 1);
+					while(n < sbField.Length) {
+						if(sbField[n]=='"') {
+							sbField.Remove(n, 1);
 						}
 						else {
 							n++;
 						}
 					}
-					strList3.Add(str2.ToString());
+					strFields.Add(sbField.ToString());
 					//今の文章は終了したのでクリア
-					str2.Length = 0;
+					sbField.Length = 0;
 				}
 				else {
-					str2.Append(c);
+					sbField.Append(c);
 				}
 			}
 			//１行読み終わったら追加
-			strList.Add(strList3);
+			strList.Add(strFields);
 		}
 		return strList;
 	}
