@@ -919,13 +919,11 @@ public class Util
    {
       // compoLevel indexes the table directly, so it must stay within COMPO_EXBONUS_PARAM and
       // COMPO_EXBONUS_COUNT.
-      int iAdd = Const.COMPO_EXBONUS_PARAM[Player.instance.compoLevel];
-      return iAdd;
+      return Const.COMPO_EXBONUS_PARAM[Player.instance.compoLevel];
    }
    public static int GetCompoAddCount()
    {
-      int iAdd = Const.COMPO_EXBONUS_COUNT[Player.instance.compoLevel];
-      return iAdd;
+      return Const.COMPO_EXBONUS_COUNT[Player.instance.compoLevel];
    }
 
    /** 
@@ -1040,19 +1038,19 @@ public class Util
       pos.x -= 0.5f;
       pos.y -= 0.5f;
 
-      // qdwg is height over width. At 2:3 or taller (qdwg >= 1.5) the width is fixed at 640 units
-      // and the height grows. Otherwise the height is fixed at 960 units and the width grows.
-      // Example: a 640x1136 screen gives qdwg 1.775, so its top-right corner maps to (320, 568). A
-      // 768x1024 screen gives qdwg 1.333, so its top-right corner maps to (360, 480).
-      float qdwg = ((float)y / (float)x);
-      if (qdwg >= 960.0f / 640.0f)
+      // fAspect is height over width. At 2:3 or taller (fAspect >= 1.5) the width is fixed at 640
+      // units and the height grows. Otherwise the height is fixed at 960 units and the width grows.
+      // Example: a 640x1136 screen gives fAspect 1.775, so its top-right corner maps to (320, 568).
+      // A 768x1024 screen gives fAspect 1.333, so its top-right corner maps to (360, 480).
+      float fAspect = (y / x);
+      if (fAspect >= 960.0f / 640.0f)
       {
          pos.x *= 640.0f;
-         pos.y *= 640.0f * qdwg;
+         pos.y *= 640.0f * fAspect;
       }
       else
       {
-         pos.x *= 960.0f / qdwg;
+         pos.x *= 960.0f / fAspect;
          pos.y *= 960.0f;
       }
       return pos;
@@ -1082,15 +1080,15 @@ public class Util
       pos.y -= 0.5f;
 
       // This is the same scaling as in GetUIMousePoint, and the two must stay in step.
-      float qdwg = ((float)y / (float)x);
-      if (qdwg >= 960.0f / 640.0f)
+      float fAspect = (y / x);
+      if (fAspect >= 960.0f / 640.0f)
       {
          pos.x *= 640.0f;
-         pos.y *= 640.0f * qdwg;
+         pos.y *= 640.0f * fAspect;
       }
       else
       {
-         pos.x *= 960.0f / qdwg;
+         pos.x *= 960.0f / fAspect;
          pos.y *= 960.0f;
       }
 
@@ -1372,8 +1370,8 @@ public class Util
             // The floor limit rises by one for each step past the dungeon's advent step, clamped
             // to 1..DUNGEON_FLOOR_MAX. Example: advent step 20, player step 23 and a max of 10
             // give floor 3. Once the dungeon's end step is reached, the limit is the max.
-            int iDiff = (int)Const.DUNGEON_ADVENT_STEP[iNum];
-            iFloor = Mathf.Clamp((int)(Player.instance.step - iDiff), 1, iFloorMax);
+            int iDiff = Const.DUNGEON_ADVENT_STEP[iNum];
+            iFloor = Mathf.Clamp(Player.instance.step - iDiff, 1, iFloorMax);
          }
       }
       return iFloor;
@@ -1516,18 +1514,18 @@ public class Util
       Player player = Player.instance;
       string str = "Material ";
 
-      int equipInvNum = 0;
-      int equipMax = 0;
+      int itemInvNum = 0;
+      int itemMax = 0;
       if (player != null)
       {
-         equipInvNum = player.itemInvs.Count;
-         equipMax = player.itemMax;
+         itemInvNum = player.itemInvs.Count;
+         itemMax = player.itemMax;
       }
 
-      str += ((equipInvNum > equipMax) && (((int)(Time.time * 2) % 2) == 0)) ? "[FF0000]" : "[-]";
-      str += equipInvNum;
+      str += ((itemInvNum > itemMax) && (((int)(Time.time * 2) % 2) == 0)) ? "[FF0000]" : "[-]";
+      str += itemInvNum;
       str += "[-]/";
-      str += equipMax;
+      str += itemMax;
       return str;
    }
 
@@ -2122,9 +2120,7 @@ public class Util
 
    public static string InsertNewLine(string inString, UILabel label, float fWidth)
    {
-      string strRet = string.Empty;
-      strRet =inString;
-      return strRet;
+      return inString;
    }
 
    public static float CalcCharLength(char c, UILabel label)
