@@ -113,14 +113,14 @@ public class Const
 	public const	string	CSV_FOLDER_PATH		= "Assets/Resources/";
 
 	/* キャラクター顔固定用敵ステップ */
-	private	const	bool	TLAK_RIGHT			= true;
+	private	const	bool	TALK_RIGHT			= true;
 	/// <summary>
-	/// TLAK_LEFT and TLAK_NON are both false, so bTalkRight can't tell a left-side speaker from the
+	/// TALK_LEFT and TALK_NON are both false, so bTalkRight can't tell a left-side speaker from the
 	/// narrator. In the set, the narrator lines are the ones with character id -1, the value of
 	/// CHARA_NONE_ID.
 	/// </summary>
-	private	const	bool	TLAK_LEFT			= false;
-	private	const	bool	TLAK_NON			= false;
+	private	const	bool	TALK_LEFT			= false;
+	private	const	bool	TALK_NON			= false;
 
 	/// <summary>
 	/// FACE_NON and FACE_1 are both 0; FACE_n maps to n - 1.
@@ -555,77 +555,77 @@ public class Const
 
 	static private TUTORIAL_TEXT[] _TUTORIAL_TEXT_SET = new TUTORIAL_TEXT[] 
 	{
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"Tip\n\n All actions in Battle Map\n will be performed by character[D02010] automatically[-].\n\n You can speed up the battles\n by simply tap anywhere\n on exploration screen."),	//チュートリアル案内文：クエスト
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"Tip\n\n All actions in Battle Map\n will be performed by character[D02010] automatically[-].\n\n You can speed up the battles\n by simply tap anywhere\n on exploration screen."),	//チュートリアル案内文：クエスト
 
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"Why is it has to be now? This is the worst timing for Lily's demonic disease to seizure."),	//チュートリアル導入（ノーマン）：クエスト
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"For carry on as quick as possible, we better make some new Equipment."),	//チュートリアル導入（セリス）：クエスト
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"Why is it has to be now? This is the worst timing for Lily's demonic disease to seizure."),	//チュートリアル導入（ノーマン）：クエスト
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"For carry on as quick as possible, we better make some new Equipment."),	//チュートリアル導入（セリス）：クエスト
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"\n Please select[D02010] \"Crafting\" \n\n."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"\n Please select[D02010] \"Crafting\" \n\n."),
 
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"Materials of weapons or ornaments cannot be equipped or used directly."),	//チュートリアル導入（ノーマン）：調合
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"However, you can make Equipment by combining Consumables such as Metals or Plants."),	//導入（セリス）：調合
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"Let's try to make a weapon now."),	//チュートリアル導入（ノーマン）：調合
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"Materials of weapons or ornaments cannot be equipped or used directly."),	//チュートリアル導入（ノーマン）：調合
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"However, you can make Equipment by combining Consumables such as Metals or Plants."),	//導入（セリス）：調合
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"Let's try to make a weapon now."),	//チュートリアル導入（ノーマン）：調合
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"First, select\n\n Materials for the weapon."),	//チュートリアル案内文：調合素材選択
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"First, select\n\n Materials for the weapon."),	//チュートリアル案内文：調合素材選択
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"You can get\n\n the Materials of Wooden Sword\n by combining\n\n \"Metal\" and \"Plant\"."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"You can get\n\n the Materials of Wooden Sword\n by combining\n\n \"Metal\" and \"Plant\"."),
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"Select\n\n \"Metal\" ."),
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"Select\n\n \"Plant\" ."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"Select\n\n \"Metal\" ."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"Select\n\n \"Plant\" ."),
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"Now you are ready to make a\n\n Wooden Sword. \n\n[2030C0]You can also combine Materials\n directly instead of Consumables."),	//チュートリアル案内文：武器完成報告
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"In this screen, you can foresee the result of Crafting,\n\n and confirm the abilities after its done, \n\n you may also reinforce abilities as you like."),	//チュートリアル案内文：ステータス発現率案内  マージン広さに注意
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"In this screen, you can increase the success rate\n\n to redouble your Skills\n\n by combining Crystals. \n\n[2030C0]But we aren't going to use Crystal\n this time."),	//チュートリアル案内文：発現率案内
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"So the weapon is done!"),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"Now you are ready to make a\n\n Wooden Sword. \n\n[2030C0]You can also combine Materials\n directly instead of Consumables."),	//チュートリアル案内文：武器完成報告
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"In this screen, you can foresee the result of Crafting,\n\n and confirm the abilities after its done, \n\n you may also reinforce abilities as you like."),	//チュートリアル案内文：ステータス発現率案内  マージン広さに注意
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"In this screen, you can increase the success rate\n\n to redouble your Skills\n\n by combining Crystals. \n\n[2030C0]But we aren't going to use Crystal\n this time."),	//チュートリアル案内文：発現率案内
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"So the weapon is done!"),
 
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"Wonderful, it will be much easier as long as we got this weapon."),	//チュートリアル導入（ノーマン）
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"Now let's equip it."),	//チュートリアル導入（セリス）
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"Wonderful, it will be much easier as long as we got this weapon."),	//チュートリアル導入（ノーマン）
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"Now let's equip it."),	//チュートリアル導入（セリス）
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"\n Please select[D02010] \"Character Info\" \n\n."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"\n Please select[D02010] \"Character Info\" \n\n."),
 
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"Equip me with the weapon you just made."),	//チュートリアル導入（セリス）
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"Equip me with the weapon you just made."),	//チュートリアル導入（セリス）
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"\n Select[D02010] \"Weapon\" \n\nPlease equip me with\n Wooden Sword."),	//チュートリアル案内文：装備
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"\n Select[D02010] \"Weapon\" \n\nPlease equip me with\n Wooden Sword."),	//チュートリアル案内文：装備
 
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"All right, we are now ready to move on to the next area. Let's get to it."),	//チュートリアル導入（ノーマン）
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"All right, we are now ready to move on to the next area. Let's get to it."),	//チュートリアル導入（ノーマン）
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"\n Please select[D02010] \"Exploration\" \n\n."),
-
-
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"Crossing the next polluted street will be the city."),	//チュートリアル導入（セリス）
-
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"\n Please select[D02010] \"Polluted Street\" \n\n."),
-
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"I'm beginning to worry about Lily. Let's use this Crystal and quickly move forward. \n"),	//チュートリアル導入（ノーマン）
-
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"\n Got 3 Crystals. Select \"Return Immediately\"\n\n\n\n Please use Crystals\n\n Begin exploration."),	//チュートリアル案内文：結晶
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"\n Please select[D02010] \"Exploration\" \n\n."),
 
 
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"We can get some rare and magical Consumables in this city which won't get from somewhere else."),	//チュートリアル導入（ノーマン）：マップ情報へ戻る
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,	"This also will be a good chance to use looted Consumables to perform some researches about demonize occurrence."),	//チュートリアル導入（セリス）：マップ情報へ戻る
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"Crossing the next polluted street will be the city."),	//チュートリアル導入（セリス）
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"\n Please select[D02010] \"Research\"\n\n."),
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"About Research\n\n Get the Coins which Crafting will need\n\n You will get Crystals\n\n when reaching some particular level points."),
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"Tap screen\n\n when \"Research Result\" appears\n\n and you\n\n will get Coins."),	//チュートリアル案内文：研究案内
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"\n Please select[D02010] \"Polluted Street\" \n\n."),
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"Research Result\n\n will keep on increasing\n\n even when the game is not activated."),
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"I'm beginning to worry about Lily. Let's use this Crystal and quickly move forward. \n"),	//チュートリアル導入（ノーマン）
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"Go check it\n\n whenever you have time."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"\n Got 3 Crystals. Select \"Return Immediately\"\n\n\n\n Please use Crystals\n\n Begin exploration."),	//チュートリアル案内文：結晶
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"You can get all kinds of prizes\n\n by tapping\n\n \"Research Result\"\n\n continuously."),
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"You can increase the prize amount of \"Research Result\"\n\n by using Consumable\n\n to upgrade \"Research Level\"."),
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"You can upgrade \"Research Level\"\n\n by using\n\n various Consumables\n\n which you may get from exploration."),
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"After upgrading \"Research Level\",\n\n not only the prize amount will be increased,\n\n but also the chances of appearing\n\n \"Research Result\"."),
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"Again, Tap \"Research Result\" continuously,\n\n Consumables will appear\n\n when connecting a certain number combo."),
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"The goal seems to have been achieved research advances in that \n\n you have connected the combo.\n\n You will get a reward in that\n\n to complete the goal."),
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"After upgrading \"Research Level\",\n\n not only the Coin amount\n will be increased,\n\n but also the chances of \"Research Result\" \n\n appearing more."),
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"There is also a rare material that appears\n\n when connecting the many combo."),
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"In this way, \n\n try to play in a well-balanced\n\n \"Exploration\", \"Crafting\", and \"Research\",\n\n then you can proceed\n the game smoothly."),
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"We can get some rare and magical Consumables in this city which won't get from somewhere else."),	//チュートリアル導入（ノーマン）：マップ情報へ戻る
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,	"This also will be a good chance to use looted Consumables to perform some researches about demonize occurrence."),	//チュートリアル導入（セリス）：マップ情報へ戻る
 
-		new TUTORIAL_TEXT(-1,	0,	TLAK_NON,	"All tutorials are finished."),	//チュートリアル終了メッセージ
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"\n Please select[D02010] \"Research\"\n\n."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"About Research\n\n Get the Coins which Crafting will need\n\n You will get Crystals\n\n when reaching some particular level points."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"Tap screen\n\n when \"Research Result\" appears\n\n and you\n\n will get Coins."),	//チュートリアル案内文：研究案内
 
-		new TUTORIAL_TEXT(0,	0,	TLAK_LEFT,"We are almost done by now. Next we are going to \"explore\" the \"White Laboratory\"."),	//チュートリアル（ノーマン）：チュートリアル終了
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"Research Result\n\n will keep on increasing\n\n even when the game is not activated."),
+
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"Go check it\n\n whenever you have time."),
+
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"You can get all kinds of prizes\n\n by tapping\n\n \"Research Result\"\n\n continuously."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"You can increase the prize amount of \"Research Result\"\n\n by using Consumable\n\n to upgrade \"Research Level\"."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"You can upgrade \"Research Level\"\n\n by using\n\n various Consumables\n\n which you may get from exploration."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"After upgrading \"Research Level\",\n\n not only the prize amount will be increased,\n\n but also the chances of appearing\n\n \"Research Result\"."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"Again, Tap \"Research Result\" continuously,\n\n Consumables will appear\n\n when connecting a certain number combo."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"The goal seems to have been achieved research advances in that \n\n you have connected the combo.\n\n You will get a reward in that\n\n to complete the goal."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"After upgrading \"Research Level\",\n\n not only the Coin amount\n will be increased,\n\n but also the chances of \"Research Result\" \n\n appearing more."),
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"There is also a rare material that appears\n\n when connecting the many combo."),
+
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"In this way, \n\n try to play in a well-balanced\n\n \"Exploration\", \"Crafting\", and \"Research\",\n\n then you can proceed\n the game smoothly."),
+
+		new TUTORIAL_TEXT(-1,	0,	TALK_NON,	"All tutorials are finished."),	//チュートリアル終了メッセージ
+
+		new TUTORIAL_TEXT(0,	0,	TALK_LEFT,"We are almost done by now. Next we are going to \"explore\" the \"White Laboratory\"."),	//チュートリアル（ノーマン）：チュートリアル終了
 	};
 
 	public static TUTORIAL_TEXT[] TUTORIAL_TEXT_SET
