@@ -284,9 +284,9 @@ public class LaboratoryMain : MainSceneBehaviour {
 		}
 
 		// 研究実績：コンボ
-		int iNext = _player.GetResarchPerformanceCombo();
+		int iNext = _player.GetResearchPerformanceCombo();
 		if( iNext < Const.RESEARCH_PERFORMANCE_COMBO_MAXL && m_iCombo >= ( iNext + 1 ) * PERFORMANCE_COMBO_STEP ) {
-			_player.ChangeNextResarchPerformanceCombo();
+			_player.ChangeNextResearchPerformanceCombo();
 			AddPerformanceCrystal( Const.RESEARCH_PERFORMANCE_COMBO_CRYSTAL );
 		}
 		return iCoin;
@@ -311,8 +311,8 @@ public class LaboratoryMain : MainSceneBehaviour {
 		// 研究実績：アイテム取得
 		if( getItemID != -1 ) {
 			getItemID = -1;
-			if( _player.GetResarchPerformanceGetItem() < Const.RESEARCH_PERFORMANCE_GETITEM_MAX ) {
-				_player.ChangeNextResarchPerformanceGetItem();
+			if( _player.GetResearchPerformanceGetItem() < Const.RESEARCH_PERFORMANCE_GETITEM_MAX ) {
+				_player.ChangeNextResearchPerformanceGetItem();
 				AddPerformanceCrystal( Const.RESEARCH_PERFORMANCE_GETITEM_CRYSTAL );
 			}
 		}
@@ -332,9 +332,9 @@ public class LaboratoryMain : MainSceneBehaviour {
 			}
 		}
 		int iCrystal = 0;
-		while( _player.GetResarchPerformanceLvUP() < iCount && _player.GetResarchPerformanceLvUP() < Const.RESEARCH_PERFORMANCE_LVUP_MAX )
+		while( _player.GetResearchPerformanceLvUP() < iCount && _player.GetResearchPerformanceLvUP() < Const.RESEARCH_PERFORMANCE_LVUP_MAX )
 		{
-			_player.ChangeNextResarchPerformanceLvUP();
+			_player.ChangeNextResearchPerformanceLvUP();
 			iCrystal += Const.RESEARCH_PERFORMANCE_LVUP_CRYSTAL;
 		}
 		if( iCrystal > 0 ) {

@@ -109,27 +109,27 @@ public class Player {
         }
     }
 
-    public int	GetResarchPerformanceCombo(){
+    public int	GetResearchPerformanceCombo(){
         return _resarchPerformanceCombo;
     }
-    public void ChangeNextResarchPerformanceCombo(){
+    public void ChangeNextResearchPerformanceCombo(){
         // Each call raises the level by one and saves.
         _resarchPerformanceCombo++;
         saving();
     }
 	
-    public int	GetResarchPerformanceGetItem(){
+    public int	GetResearchPerformanceGetItem(){
         return _resarchPerformanceGetItem;
     }
-    public void ChangeNextResarchPerformanceGetItem(){
+    public void ChangeNextResearchPerformanceGetItem(){
         _resarchPerformanceGetItem++;
         saving();
     }
 
-    public int	GetResarchPerformanceLvUP(){
+    public int	GetResearchPerformanceLvUP(){
         return _resarchPerformanceLvUP;
     }
-    public void ChangeNextResarchPerformanceLvUP(){
+    public void ChangeNextResearchPerformanceLvUP(){
         _resarchPerformanceLvUP++;
         saving();
     }
@@ -147,28 +147,28 @@ public class Player {
     public bool IsPlayerLose() {
         // HP at or below zero counts as zero, so this side loses only when all of slots 0–2 are at
         // or below zero.
-        int iSimulation = 0;
+        int iTotalHP = 0;
         for (int i = 0; i < 3; i++) {
             if (mm_battleCharHP[i] > 0) {
-                iSimulation += mm_battleCharHP[i];
+                iTotalHP += mm_battleCharHP[i];
             }
         }
 		
-        return (iSimulation == 0);
+        return (iTotalHP == 0);
     }
 	
     //自分が勝っているか
     public bool IsPlayerWin() {
-        int iSimulation = 0;
+        int iTotalHP = 0;
         // Same rule for slots 3–5. After addQuest these are 0, so this reports a win until enemy
         // HP is filled in.
         for (int i = 3; i < 6; i++) {
             if (mm_battleCharHP[i] > 0) {
-                iSimulation += mm_battleCharHP[i];
+                iTotalHP += mm_battleCharHP[i];
             }
         }
 		
-        return (iSimulation == 0);
+        return (iTotalHP == 0);
     }
 
     public int GetTwinkleCount(int iMaterialType) {

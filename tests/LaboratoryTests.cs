@@ -67,7 +67,7 @@ public class LaboratoryTests
 		Assert.Contains("Totecounter/ExCoin: Crystal 13", screen);
 		Player back = run.Save();
 		Assert.Equal(Player.instance.getResearchComboItemId(Const.ITEM_TYPE_VIRUS, 10), back.getItemInvs(Const.ITEM_TYPE_VIRUS).Single().id);
-		Assert.Equal((2, 1), (back.GetResarchPerformanceCombo(), back.GetResarchPerformanceGetItem()));
+		Assert.Equal((2, 1), (back.GetResearchPerformanceCombo(), back.GetResearchPerformanceGetItem()));
 		Assert.Equal(0, Twinkles(back).Sum() + back.GetSpecialTwinkle(Const.ITEM_TYPE_VIRUS, 0));
 	}
 
