@@ -11,12 +11,12 @@ public class BattleActor : FloorActor
     /// </summary>
     public float m_fShadowAngle = -45f;
     public const float SHADOW_ALPHA = 0.5f;
-    protected const float RANDAM_MARGIN_MAX = 25f;
-    protected const float RAMDAM_WALK_MAX = 1.2f;
-    protected const float ATTAK_MOVE_DISTANCE = 50f;
+    protected const float RANDOM_MARGIN_MAX = 25f;
+    protected const float RANDOM_WALK_MAX = 1.2f;
+    protected const float ATTACK_MOVE_DISTANCE = 50f;
     protected const float BLINK_ONCE_TIME = 0.03f;
     protected const float BLINK_TIME = 0.4f;
-    protected const float DRAW_DKILL_NAME_TIME = 0.8f;
+    protected const float DRAW_SKILL_NAME_TIME = 0.8f;
     protected const float DRAW_NUM_TIME = 0.8f;
     protected const float DRAW_TOTAL_NUM_TIME = 0.8f;
     protected const float ACTION_END_WAIT_TIME = 0.5f;
@@ -38,7 +38,7 @@ public class BattleActor : FloorActor
 
     private const int PLAYER_SIDE_DIR = 1;
     private const int ENEMY_SIDE_DIR = -1;
-    Vector3 m_v3AttackMove = new Vector3(ATTAK_MOVE_DISTANCE, 0f, 0f);
+    Vector3 m_v3AttackMove = new Vector3(ATTACK_MOVE_DISTANCE, 0f, 0f);
 
     public List<SkillNameDraw> m_skillNameDraws = new List<SkillNameDraw>();
     private float m_fSkillNameTimer = 0f;
@@ -184,7 +184,7 @@ public class BattleActor : FloorActor
     public virtual string actorName { get { return string.Empty; } }
 
     /// <summary>
-    /// Starts a blink: alpha jumps to 0, then ping-pongs to 1 every 0.03 s until BlickAction ends
+    /// Starts a blink: alpha jumps to 0, then ping-pongs to 1 every 0.03 s until BlinkAction ends
     /// it.
     /// </summary>
     public virtual void Blink(float fTime = BLINK_TIME)
@@ -193,7 +193,7 @@ public class BattleActor : FloorActor
         Util.UITweenerPreBegin<TweenAlpha>(TweenAlpha.Begin(this.m_spriteAnim.gameObject, 0f, 0f));
 
         Util.UITweenerPreBegin<TweenAlpha>(TweenAlpha.Begin(m_spriteAnim.gameObject, BLINK_ONCE_TIME, 1f), UITweener.Style.PingPong);
-        // Resets the shared action timer that BlickAction compares against the blink length.
+        // Resets the shared action timer that BlinkAction compares against the blink length.
         m_fActionTimer = 0.0f;
     }
 
@@ -222,7 +222,7 @@ public class BattleActor : FloorActor
     /// <summary>
     /// Call each frame; returns true while still blinking.
     /// </summary>
-    protected bool BlickAction()
+    protected bool BlinkAction()
     {
         //点灯スタート
         if (m_fBlinkTimer != 0.0f)

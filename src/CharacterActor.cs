@@ -242,7 +242,7 @@ public class CharacterActor : BattleActor
             SetAnimationIdle();
         }
 
-		BlickAction();
+		BlinkAction();
         
         //瀕死
         if (IsHPNearDown())
@@ -267,7 +267,7 @@ public class CharacterActor : BattleActor
             SetAnimationWalk();
         }
 
-		m_v3NowPosition.x += Random.Range(-1.2f, RAMDAM_WALK_MAX );
+		m_v3NowPosition.x += Random.Range(-1.2f, RANDOM_WALK_MAX );
 		
 		// Keeps the wander within 25 units of the base position by pulling it back onto that
 		// circle along the same direction.
@@ -361,13 +361,13 @@ public class CharacterActor : BattleActor
 	//-----------------------------------------------------------------------
 	private void DeadAction()
     {
-        if (!BlickAction())
+        if (!BlinkAction())
         {
             if (!IsRunningAnimation(ANIM_SUFFIX_DEAD))
             {
                 SetAnimationDead();
             }
-            // Once BlickAction returns false, the down pose is darkened to a quarter gray and the
+            // Once BlinkAction returns false, the down pose is darkened to a quarter gray and the
             // action is cleared, so this finishes only once.
             float f = 0.25f;
             Util.UITweenerPreBegin(TweenColor.Begin(m_spriteAnim.gameObject, 0.03f, new Color(f, f, f)));
@@ -384,7 +384,7 @@ public class CharacterActor : BattleActor
         }
         
         //回復
-        BlickAction();
+        BlinkAction();
         
         //復活
         if ( !IsHPNearDown() )

@@ -11,7 +11,7 @@ public class EnemyActor : BattleActor
 	/// <summary>
 	/// Show shifts the actor sideways by a random amount within plus or minus this many units.
 	/// </summary>
-	const float RANDAM_MARGIN_MAX	= 25.0f;
+	const float RANDOM_MARGIN_MAX	= 25.0f;
 	const int ANIM_FPS				= 6;
 	public float	m_fEarthHeight;
 	GameObject		m_goHPGauge;
@@ -242,7 +242,7 @@ public class EnemyActor : BattleActor
 	void IdleAction()
 	{
 		// ちかちかしてなかったら
-		if ( BlickAction() == false )
+		if ( BlinkAction() == false )
 		{
 			// もしHP0なら
 			if ( m_iNowHP == 0 )
@@ -262,7 +262,7 @@ public class EnemyActor : BattleActor
 	void AttackAction()
 	{
 		// ちかちか処理
-		BlickAction();
+		BlinkAction();
 	}
 
 
@@ -298,7 +298,7 @@ public class EnemyActor : BattleActor
 
 		// The offset is always taken from the base position, so repeated Show calls do not drift.
 		m_v3NowPosition = m_v3BasePosition;
-		m_v3NowPosition.x += Random.Range(-RANDAM_MARGIN_MAX, RANDAM_MARGIN_MAX);
+		m_v3NowPosition.x += Random.Range(-RANDOM_MARGIN_MAX, RANDOM_MARGIN_MAX);
 		transform.localPosition = m_v3NowPosition;
 	}
 

@@ -14,10 +14,10 @@ public class PlayerActor : FloorActor {
 
 	const int ANIM_FPS = 6 ;		// フレームレート
 
-	const float RANDAM_MARGIN_MAX = 25.0f ;	
-	const float RAMDAM_WALK_MAX = 1.2f ;
+	const float RANDOM_MARGIN_MAX = 25.0f ;	
+	const float RANDOM_WALK_MAX = 1.2f ;
 
-	const float ATTAK_MOVE_DISTANCE = 50.0f ;
+	const float ATTACK_MOVE_DISTANCE = 50.0f ;
 
 	const float BLINK_ONCE_TIME = 0.05f ;	// 点滅一つのスピード
 
@@ -68,15 +68,15 @@ public class PlayerActor : FloorActor {
 			SetAnimationWalk() ;
 		}
 
-		// Wanders a small random step each frame, kept within RANDAM_MARGIN_MAX of the base
+		// Wanders a small random step each frame, kept within RANDOM_MARGIN_MAX of the base
 		// position.
-		m_v3NowPosition.x+=Random.Range( -RAMDAM_WALK_MAX,RAMDAM_WALK_MAX ) ;
+		m_v3NowPosition.x+=Random.Range( -RANDOM_WALK_MAX,RANDOM_WALK_MAX ) ;
 
-		if(Vector3.Distance( m_v3NowPosition, m_v3BasePosition ) >= RANDAM_MARGIN_MAX ){
+		if(Vector3.Distance( m_v3NowPosition, m_v3BasePosition ) >= RANDOM_MARGIN_MAX ){
 			// Pulls the position back onto the 25-unit circle around the base along the same
 			// direction.
 			m_v3NowPosition = m_v3NowPosition - m_v3BasePosition ;
-			m_v3NowPosition = m_v3BasePosition + (m_v3NowPosition.normalized*RANDAM_MARGIN_MAX) ;
+			m_v3NowPosition = m_v3BasePosition + (m_v3NowPosition.normalized*RANDOM_MARGIN_MAX) ;
 		}
 
 		transform.localPosition = m_v3NowPosition ;
@@ -101,7 +101,7 @@ public class PlayerActor : FloorActor {
 		if( !IsSettingAnimation( ANIM_SUFFIX_ATTACK ) ){
 			// Steps forward 50 only when the attack animation is first set, and steps back when it
 			// stops playing.
-			transform.localPosition = m_v3NowPosition + new Vector3(ATTAK_MOVE_DISTANCE, 0.0f, 0.0f) ;
+			transform.localPosition = m_v3NowPosition + new Vector3(ATTACK_MOVE_DISTANCE, 0.0f, 0.0f) ;
 			SetAnimationAttack() ;
 		}
 
@@ -179,12 +179,12 @@ public class PlayerActor : FloorActor {
 
 	public void BeginWalkIn( Vector3 v3StartPoint, float fMoveTime ){
 		// Start and target points each get their own random x offset within 25 units.
-		v3StartPoint.x += Random.Range( -RANDAM_MARGIN_MAX,RANDAM_MARGIN_MAX ) ;
+		v3StartPoint.x += Random.Range( -RANDOM_MARGIN_MAX,RANDOM_MARGIN_MAX ) ;
 
 		transform.localPosition = v3StartPoint ;
 
 		m_v3NowPosition = m_v3BasePosition ;
-		m_v3NowPosition.x += Random.Range( -RANDAM_MARGIN_MAX,RANDAM_MARGIN_MAX ) ;
+		m_v3NowPosition.x += Random.Range( -RANDOM_MARGIN_MAX,RANDOM_MARGIN_MAX ) ;
 		Util.UITweenerPreBegin<TweenPosition>(TweenPosition.Begin( this.gameObject, fMoveTime, m_v3NowPosition), UITweener.Method.Linear) ;
 		// MoveWalkAction returns to idle once the action timer passes this duration.
 		m_fMoveTime = fMoveTime ;
@@ -193,7 +193,7 @@ public class PlayerActor : FloorActor {
 	}
 
 	public void BeginWalkOut( Vector3 v3EndPoint, float fMoveTime ){
-		v3EndPoint.x += Random.Range( -RANDAM_MARGIN_MAX,RANDAM_MARGIN_MAX ) ;
+		v3EndPoint.x += Random.Range( -RANDOM_MARGIN_MAX,RANDOM_MARGIN_MAX ) ;
 
 		Util.UITweenerPreBegin<TweenPosition>(TweenPosition.Begin( this.gameObject, fMoveTime, v3EndPoint), UITweener.Method.Linear) ;
 		m_fMoveTime = fMoveTime ;
