@@ -626,7 +626,7 @@ public class BattleConductor : MonoBehaviour
                     {
                         if (iDiff != 0)
                         {
-                            m_charActor[i].Blink(0.4f);
+                            m_charActor[i].Blink(DungeonConst.BATTLE_BLINK_TIME);
                         }
                         textMan.DrawNormalDamage(iDiff, fPosX, fPosY,DamageNumAction.BOUND_DUR.LEFT);
                         bSE = true;
@@ -654,7 +654,7 @@ public class BattleConductor : MonoBehaviour
                     }
                     else if (iDiff != 0)
                     {
-                            m_enemyActor[i].Blink(0.4f);
+                            m_enemyActor[i].Blink(DungeonConst.BATTLE_BLINK_TIME);
 							textMan.DrawNormalDamage (iDiff, fPosX, fPosY, DamageNumAction.BOUND_DUR.RIGHT);
 							
                         bSE = true;
@@ -1288,7 +1288,7 @@ public class BattleConductor : MonoBehaviour
 
 					// A random 0..0.5 s is added to the 2 s walk so the party does not move in
 					// step. The 3 s wait below covers the longest walk.
-					actor.BeginWalkIn(vStart, 2f + UnityEngine.Random.Range(0f,0.5f));
+					actor.BeginWalkIn(vStart, WALKIN_BASE_TIME + UnityEngine.Random.Range(0f,WALK_RAND_TIME));
                 }
             }
 
@@ -1297,7 +1297,7 @@ public class BattleConductor : MonoBehaviour
 			m_iActionPhase++;
 			break;
 		case 1:
-			if(m_fActionTimer > 3f)
+			if(m_fActionTimer > WALK_IN_TIME)
 			{
 				m_iActionPhase++;
 			}
@@ -1326,7 +1326,7 @@ public class BattleConductor : MonoBehaviour
 				}
 			}
 
-			m_fieldActor.BeginMoveField(m_player.getCurrentQuestInv().nowFloor % 3+1,3);
+			m_fieldActor.BeginMoveField(m_player.getCurrentQuestInv().nowFloor % 3+1,WALK_THROUGH_TIME);
 			m_fActionTimer = 0f;
 			m_iActionPhase++;
 			break;
@@ -1367,7 +1367,7 @@ public class BattleConductor : MonoBehaviour
 					Vector3 vEnd = actor.transform.localPosition;
 					vEnd.x += 640f;
 
-					actor.BeginWalkOut(vEnd,2f + UnityEngine.Random.Range(0f,0.5f));
+					actor.BeginWalkOut(vEnd,WALKOUT_BASE_TIME + UnityEngine.Random.Range(0f,WALK_RAND_TIME));
 				}
 			}
 
@@ -1375,7 +1375,7 @@ public class BattleConductor : MonoBehaviour
 			m_iActionPhase++;
 			break;
 		case 1:
-			if(m_fActionTimer > 3f)
+			if(m_fActionTimer > WALK_OUT_TIME)
 			{
 				m_iActionPhase++;
 			}

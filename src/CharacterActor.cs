@@ -1242,7 +1242,7 @@ public class CharacterActor : BattleActor
                 break;
             case PHASE.TOTAL_DAMAGE_WAIT:
                 {
-                    if (m_fPhaseTimer > 0.8f)
+                    if (m_fPhaseTimer > DRAW_TOTAL_NUM_TIME)
                     {
                         ChangePhase(PHASE.END_ACTION);
                     }
@@ -1250,7 +1250,7 @@ public class CharacterActor : BattleActor
                 break;
             case PHASE.END_ACTION:
                 {
-                    if (m_fPhaseTimer > 0.5f)
+                    if (m_fPhaseTimer > ACTION_END_WAIT_TIME)
                     {
                         m_targetActor.Clear();
                         BeginIdle();
@@ -1437,7 +1437,7 @@ public class CharacterActor : BattleActor
                 break;
             case PHASE.TOTAL_DAMAGE_WAIT:
                 {
-                    if (m_fPhaseTimer > 0.8f)
+                    if (m_fPhaseTimer > DRAW_TOTAL_NUM_TIME)
                     {
                         ChangePhase(PHASE.END_ACTION);
                     }
@@ -1445,7 +1445,7 @@ public class CharacterActor : BattleActor
                 break;
             case PHASE.END_ACTION:
                 {
-                    if (m_fPhaseTimer > 0.5f)
+                    if (m_fPhaseTimer > ACTION_END_WAIT_TIME)
                     {
                         m_targetActor.Clear();
                         BeginIdle();
@@ -1487,7 +1487,7 @@ public class CharacterActor : BattleActor
                 break;
             case PHASE.END_ACTION:
                 {
-                    if (m_fPhaseTimer > 0.5f)
+                    if (m_fPhaseTimer > ACTION_END_WAIT_TIME)
                     {
                         m_targetActor.Clear();
                         BeginIdle();
@@ -1762,7 +1762,7 @@ public class CharacterActor : BattleActor
                 break;
             case PHASE.END_ACTION:
                 {
-                    if (m_fPhaseTimer > 0.5f)
+                    if (m_fPhaseTimer > ACTION_END_WAIT_TIME)
                     {
                         m_targetActor.Clear();
                         BeginIdle();

@@ -408,7 +408,7 @@ public class EnemyActor : BattleActor
 		// スキル名表示
 		case PHASE.DRAW_SKILL_NAME:
 			// Show the skill name for 0.8 seconds before choosing targets.
-			if ( m_fPhaseTimer > 0.8f )
+			if ( m_fPhaseTimer > DRAW_SKILL_NAME_TIME )
 			{
 				ChangePhase( PHASE.CHECK_TARGET );
 			}
@@ -739,7 +739,7 @@ public class EnemyActor : BattleActor
 
 		// ダメージウェイトタイム
 		case PHASE.DAMAGE_WAIT:
-			if ( m_fPhaseTimer > 0.8f )
+			if ( m_fPhaseTimer > DRAW_NUM_TIME )
 			{
 				transform.localPosition = m_v3NowPosition;
 
@@ -784,7 +784,7 @@ public class EnemyActor : BattleActor
 
 		// トータルウェイト
 		case PHASE.TOTAL_DAMAGE_WAIT:
-			if ( m_fPhaseTimer > 0.8f )
+			if ( m_fPhaseTimer > DRAW_TOTAL_NUM_TIME )
 			{
 				ChangePhase( PHASE.END_ACTION );
 			}
@@ -793,7 +793,7 @@ public class EnemyActor : BattleActor
 
 		// アクション終了
 		case PHASE.END_ACTION:
-			if ( m_fPhaseTimer > 0.5f )
+			if ( m_fPhaseTimer > ACTION_END_WAIT_TIME )
 			{
 				// ターゲットをクリア
 				m_targetActor.Clear();
@@ -834,7 +834,7 @@ public class EnemyActor : BattleActor
 
 		// スキル名表示
 		case PHASE.DRAW_SKILL_NAME:
-			if ( m_fPhaseTimer > 0.8f )
+			if ( m_fPhaseTimer > DRAW_SKILL_NAME_TIME )
 			{
 				// ターゲットを選ぶ
 				m_targetActor.Clear();
@@ -991,7 +991,7 @@ public class EnemyActor : BattleActor
 
 		// ダメージウェイトタイム
 		case PHASE.DAMAGE_WAIT:
-			if ( m_fPhaseTimer > 0.8f )
+			if ( m_fPhaseTimer > DRAW_NUM_TIME )
 			{
 				ResetPos();
 
@@ -1008,7 +1008,7 @@ public class EnemyActor : BattleActor
 			{
 				m_iAttackNum++;
 				ChangePhase( PHASE.DRAW_SKILL_NAME );
-				m_fPhaseTimer = 0.8f;
+				m_fPhaseTimer = DRAW_SKILL_NAME_TIME;
 			}
 			else
 			{
@@ -1022,7 +1022,7 @@ public class EnemyActor : BattleActor
 
 		// トータルウェイト
 		case PHASE.TOTAL_DAMAGE_WAIT:
-			if ( m_fPhaseTimer > 0.8f )
+			if ( m_fPhaseTimer > DRAW_TOTAL_NUM_TIME )
 			{
 				ChangePhase( PHASE.END_ACTION );
 			}
@@ -1031,7 +1031,7 @@ public class EnemyActor : BattleActor
 
 		// アクション終了
 		case PHASE.END_ACTION:
-			if ( m_fPhaseTimer > 0.5f )
+			if ( m_fPhaseTimer > ACTION_END_WAIT_TIME )
 			{
 				// ターゲットをクリア
 				m_targetActor.Clear();
