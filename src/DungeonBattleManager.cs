@@ -147,7 +147,7 @@ public class DungeonBattleManager
      	Util.DebugLogMethodName ();
 		m_turnRecorder = new TurnRecorder();
 		m_turnRecorder.m_iTurnNum = m_iTurn;
-		m_battleRecorder.AddTurnRecoeder(m_turnRecorder);
+		m_battleRecorder.AddTurnRecorder(m_turnRecorder);
 		if(m_iBattleOrder == null){
 			m_iBattleOrder = new List<int>();
 		}
@@ -312,7 +312,7 @@ public class DungeonBattleManager
 			attackCount --;
 			iAttackCount ++;
 		}
-		m_turnRecorder.AddActorRecoeder(ar);
+		m_turnRecorder.AddActorRecorder(ar);
 	}
 
 	BattleActor GetTarget(PlayerActor send){
@@ -357,85 +357,85 @@ public class DungeonBattleManager
 			while(targets.Count > 0){
 				// -1 means "no damage" or "no heal". Only values of 0 or more are recorded and
 				// applied, so a missed type 4 still records a 0 hit.
-				float iDamage = -1.0f;
-				float iHeal = -1.0f;
+				float fDamage = -1.0f;
+				float fHeal = -1.0f;
 				ds = new DefenseSkill(targets[0],enemyAction,m_battlers);
-				ReceiveActor raDanage = new ReceiveActor(targets[0]);
+				ReceiveActor raDamage = new ReceiveActor(targets[0]);
 				// With cover, damage and the record go to battler 0, and the original target is
 				// kept in m_cover.
 				if(ds.m_bCover){
-					raDanage.SetCover(m_battlers[0]);
+					raDamage.SetCover(m_battlers[0]);
 				}
 				if(ds.m_bDefenser){
-					raDanage.m_bDefenser = true;
+					raDamage.m_bDefenser = true;
 				}
 
 				ReceiveActor raHealOwn = new ReceiveActor(targets[0]);
 				ReceiveActor raNomanDamage = new ReceiveActor(m_battlers[0]);
 				switch(enemyAction.type){
 				case 0:
-					iDamage = GetElementDamage(send,raDanage.m_actor,enemyAction.element,enemyAction.pow);
+					fDamage = GetElementDamage(send,raDamage.m_actor,enemyAction.element,enemyAction.pow);
 					if(enemyAction.element == 0){
-						iDamage *= ds.m_fPhysicalDamageRate;
+						fDamage *= ds.m_fPhysicalDamageRate;
 					}
 					else{
-						iDamage *= ds.m_fElemenDamageRate;
+						fDamage *= ds.m_fElementDamageRate;
 					}
 					break;
 				case 1:
-					iHeal = GetHealNum(raHealOwn.m_actor,enemyAction.pow);
-					raDanage.m_bDefenser = false;
+					fHeal = GetHealNum(raHealOwn.m_actor,enemyAction.pow);
+					raDamage.m_bDefenser = false;
 					break;
 				case 2:
-					iDamage = GetElementDamage(send,raDanage.m_actor,enemyAction.element,enemyAction.pow);
+					fDamage = GetElementDamage(send,raDamage.m_actor,enemyAction.element,enemyAction.pow);
 					if(enemyAction.element == 0){
-						iDamage *= ds.m_fPhysicalDamageRate;
+						fDamage *= ds.m_fPhysicalDamageRate;
 					}
 					else{
-						iDamage *= ds.m_fElemenDamageRate;
+						fDamage *= ds.m_fElementDamageRate;
 					}
 					// Drain damage is summed over all targets after defense rates. The enemy heals
 					// the total once, after the target loop.
 					if(raHeal == null){
 						raHeal = new ReceiveActor(send);
 					}
-					allHealHP+= iDamage;
+					allHealHP+= fDamage;
 					break;
 				case 3:
 					// Type 3 takes pow percent of the receiver's max HP and ignores defense rates.
 					// Example: mhp 400 and pow 25 deal 100.
-					iDamage = Mathf.RoundToInt(raDanage.m_actor.mhp *0.01f*enemyAction.pow);
-					raDanage.m_bDefenser = false;
+					fDamage = Mathf.RoundToInt(raDamage.m_actor.mhp *0.01f*enemyAction.pow);
+					raDamage.m_bDefenser = false;
 					break;
 				case 4:
-					iDamage = 0;
+					fDamage = 0;
 					if(Util.CheckProbabilityHit(enemyAction.pow)){
-						iDamage = raDanage.m_actor.mhp;
+						fDamage = raDamage.m_actor.mhp;
 					}
-					raDanage.m_bDefenser = false;
+					raDamage.m_bDefenser = false;
 					break;
 				}
-				Debug.Log("damage:"+iDamage+":"+enemyAction.type);
-				if(iDamage >=0){
-					raDanage.AddDamageRecord(iDamage,enemyAction.element);
-					ar.AddReceiveActor(iAttackCount,raDanage);
-					raDanage.m_actor.AddHP(-iDamage);
+				Debug.Log("damage:"+fDamage+":"+enemyAction.type);
+				if(fDamage >=0){
+					raDamage.AddDamageRecord(fDamage,enemyAction.element);
+					ar.AddReceiveActor(iAttackCount,raDamage);
+					raDamage.m_actor.AddHP(-fDamage);
 				}
-				if(iHeal >=0){
-					raHealOwn.AddDamageRecord(iHeal,5);
+				if(fHeal >=0){
+					raHealOwn.AddDamageRecord(fHeal,5);
 					// The heal gets the next slot only when this slot already holds a damage
 					// record.
-					if(iDamage >=0){
+					if(fDamage >=0){
 						iAttackCount++;
 					}
 					ar.AddReceiveActor(iAttackCount,raHealOwn);
-					raHealOwn.m_actor.AddHP(iHeal);
+					raHealOwn.m_actor.AddHP(fHeal);
 				}
 
 				// Counters are queued per hit, so one actor can counter several times. Because
 				// cover has already swapped m_actor, the covering actor is the one who counters.
 				if(ds.m_bCounter){
-					counterAttacker.Add(raDanage.m_actor);
+					counterAttacker.Add(raDamage.m_actor);
 				}
 
 				// The revive happens at most once, since SetNomanRevived is called. It restores
@@ -443,14 +443,14 @@ public class DungeonBattleManager
 				// advances the slot counter after the loop.
 				if(Player.instance.getCurrentQuestInv() != null
 					&& Player.instance.getCurrentQuestInv().IsNomanRevive()
-					&& raDanage.m_actor == m_battlePlayers[0]
-					&& !raDanage.m_actor.IsAlive()
+					&& raDamage.m_actor == m_battlePlayers[0]
+					&& !raDamage.m_actor.IsAlive()
 					&& ds.m_bRevive
                 	&& m_iTurn < 99){
-					raHealOwn.m_actor = raDanage.m_actor;
-					iHeal = raNomanDamage.m_actor.mhp * 0.01f * 50;
-					raHealOwn.m_actor.SetHP(iHeal);
-					raNomanDamage.AddDamageRecord(iHeal,5);
+					raHealOwn.m_actor = raDamage.m_actor;
+					fHeal = raNomanDamage.m_actor.mhp * 0.01f * 50;
+					raHealOwn.m_actor.SetHP(fHeal);
+					raNomanDamage.AddDamageRecord(fHeal,5);
 					ar.AddReceiveActor(iAttackCount+1,raNomanDamage);
 					Player.instance.getCurrentQuestInv().SetNomanRevived();
 					bHaveRevive = true;
@@ -470,7 +470,7 @@ public class DungeonBattleManager
 			attackCount --;
 			iAttackCount ++;
 		}
-		m_turnRecorder.AddActorRecoeder(ar);
+		m_turnRecorder.AddActorRecorder(ar);
 
 		// Counters run after the enemy's record is stored, so each one becomes its own actor
 		// record with its own HP snapshot.
@@ -614,7 +614,7 @@ public class DungeonBattleManager
 
 	public class DefenseSkill{
 		public float m_fPhysicalDamageRate = 1;
-		public float m_fElemenDamageRate = 1;
+		public float m_fElementDamageRate = 1;
 		public bool m_bCover,m_bRevive,m_bCounter,m_bDefenser;
 
 		public DefenseSkill(BattleActor target, EnemyAction enemyAction, BattleActor[] battlers){
@@ -637,7 +637,7 @@ public class DungeonBattleManager
 
 			if(Util.HaveClassSkill(0,Const.CLASS_TYPE.INTERMEDIATE_CLASS_TYPEB) ){
 				// This leaves elemental damage at 80%.
-				m_fElemenDamageRate -= 0.19999999f;
+				m_fElementDamageRate -= 0.19999999f;
 			}
 			m_bRevive = Util.HaveClassSkill(0,Const.CLASS_TYPE.HIGH_CLASS_TYPEY);
 
@@ -649,13 +649,13 @@ public class DungeonBattleManager
 		public void SetCelisData(EnemyAction enemyAction,BattleActor[] battlers){
 			//noman skill
 			Character chara = (battlers[1] as PlayerActor).m_charactor;
-			float m_fHPRate = 1.0f*battlers[1].hp/battlers[1].mhp;
+			float fHPRate = 1.0f*battlers[1].hp/battlers[1].mhp;
 			// Cover needs noman alive, a single-target action and the covered actor at 25% HP or
 			// less. When it applies, noman's defense skills and equipment are used instead of the
 			// covered actor's own.
 			m_bCover = Util.HaveClassSkill(0,Const.CLASS_TYPE.ELEMENTARY_CLASS) && battlers[0].IsAlive() 
 				&& enemyAction.target == 0 
-					&& m_fHPRate*100 <= 25 &&Util.CheckProbabilityHit(100);
+					&& fHPRate*100 <= 25 &&Util.CheckProbabilityHit(100);
 
 			if(m_bCover){
 				SetNomanData(enemyAction,battlers);
@@ -666,10 +666,10 @@ public class DungeonBattleManager
 		public void SetLilyData(EnemyAction enemyAction,BattleActor[] battlers){
 			//noman skill
 			Character chara = (battlers[2] as PlayerActor).m_charactor;
-			float m_fHPRate = 1.0f*battlers[2].hp/battlers[2].mhp;
+			float fHPRate = 1.0f*battlers[2].hp/battlers[2].mhp;
 			m_bCover = Util.HaveClassSkill(0,Const.CLASS_TYPE.ELEMENTARY_CLASS) && battlers[0].IsAlive() 
 				&& enemyAction.target == 0 
-					&& m_fHPRate*100 <= 25 &&Util.CheckProbabilityHit(100);
+					&& fHPRate*100 <= 25 &&Util.CheckProbabilityHit(100);
 			
 			if(m_bCover){
 				SetNomanData(enemyAction,battlers);
@@ -678,14 +678,14 @@ public class DungeonBattleManager
 			
 			if(Util.HaveClassSkill(2,Const.CLASS_TYPE.INTERMEDIATE_CLASS_TYPEB)){
 				// The rate is 1 - 0.3*hpRate: 0.7 at full HP and 0.85 at half.
-				float lilySkillRate = (m_fHPRate*-30 + 100)/100;
+				float lilySkillRate = (fHPRate*-30 + 100)/100;
 				lilySkillRate = Mathf.Clamp(lilySkillRate, 0, 100f);
-				m_fElemenDamageRate *=lilySkillRate;
+				m_fElementDamageRate *=lilySkillRate;
 				m_fPhysicalDamageRate *=lilySkillRate;
 			}
 			// A 20% chance to take no damage at all.
 			if(Util.HaveClassSkill(2,Const.CLASS_TYPE.HIGH_CLASS_TYPEY) && Util.CheckProbabilityHit(20)){
-				m_fElemenDamageRate *=0;
+				m_fElementDamageRate *=0;
 				m_fPhysicalDamageRate *=0;
 			}
 			SetEquipData(chara);
@@ -697,7 +697,7 @@ public class DungeonBattleManager
 			// Halves both rates. Damage types 1, 3 and 4 clear the record's defenser flag, and
 			// types 3 and 4 ignore these rates.
 			if(m_bDefenser){
-				m_fElemenDamageRate *= 0.5f;
+				m_fElementDamageRate *= 0.5f;
 				m_fPhysicalDamageRate *= 0.5f;
 			}
 		}
@@ -850,7 +850,7 @@ public class DungeonBattleManager
 
 		public List<TurnRecorder> m_turnRecorders = new List<TurnRecorder>();
 
-		public void AddTurnRecoeder (TurnRecorder turn){
+		public void AddTurnRecorder (TurnRecorder turn){
 			m_turnRecorders.Add(turn);
 		}
 	}
@@ -873,7 +873,7 @@ public class DungeonBattleManager
 			return m_actorRecorders.Count;
 		}
 
-		public void AddActorRecoeder (ActorRecorder actor){
+		public void AddActorRecorder (ActorRecorder actor){
 			// Snapshots every battler's HP at the moment the record is added.
 			actor.EndAction();
 			m_actorRecorders.Add(actor);
