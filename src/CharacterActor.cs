@@ -180,11 +180,11 @@ public class CharacterActor : BattleActor
 	{
         name = "Char" + id;
 		m_iID = id;
-        // HP is set to full first so it holds a defined value while InitParamater binds the
+        // HP is set to full first so it holds a defined value while InitParameter binds the
         // parameter view. It is then replaced by the stored battle HP and passed through ChangeHP,
         // which clamps it, updates the view and starts the down action at 0.
         m_iNowHP = maxHP;
-        InitParamater();
+        InitParameter();
         m_iNowHP = Player.instance.mm_battleCharHP[id];
         ChangeHP(m_iNowHP);
 
@@ -215,7 +215,7 @@ public class CharacterActor : BattleActor
         m_param = param;
     }
 
-    public void InitParamater()
+    public void InitParameter()
     {
         m_param = GameObject.Find(this.name + "_p").GetComponent<ParameterActor>();
         m_param.SetBaseParam(this.m_iID, this);
@@ -279,7 +279,7 @@ public class CharacterActor : BattleActor
 		
 		// The hop height |sin(t * 2.5π)| * 6 repeats every 0.4 s and peaks at 6. Example: t = 0.2
 		// s gives 6.
-		float fPosHeight = Mathf.Abs(Mathf.Sin(m_fActionTimer * 2.5f * (float)(Mathf.PI) ) * 6f);
+		float fPosHeight = Mathf.Abs(Mathf.Sin(m_fActionTimer * 2.5f * Mathf.PI ) * 6f);
 
 		Vector3 temporaryup = m_spriteAnim.transform.localPosition;
 		temporaryup.y = fPosHeight;
@@ -621,7 +621,7 @@ public class CharacterActor : BattleActor
 		{
 			BeginDead();
 		}
-        // This is Unity's object test, which is false before InitParamater assigns the view and
+        // This is Unity's object test, which is false before InitParameter assigns the view and
         // after the view is destroyed.
         if (m_param)
         {
@@ -654,7 +654,7 @@ public class CharacterActor : BattleActor
 		m_bPlusDamage[1] = IsPlusDamage();
     }
 
-    private void RestSkill()
+    private void ResetSkill()
     {
         // Clears every skill effect, so counter and heal actions run as a single plain hit.
         m_iAttackCountMax = 1;
@@ -675,7 +675,7 @@ public class CharacterActor : BattleActor
         {
             AddTarget(target);
         }
-        RestSkill();
+        ResetSkill();
         conductor.m_funcBattleList.Add(CounterAttackFunc);
     }
 
@@ -696,7 +696,7 @@ public class CharacterActor : BattleActor
     public void SetSpecialHealFunc(BattleConductor conductor, float fHealRate)
     {
         m_fHealPoint = maxHP * fHealRate;
-        RestSkill();
+        ResetSkill();
 
         // If the list is empty, the heal becomes its own entry. Otherwise it is combined into the
         // delegate at index 0, so it runs on the same frames as the current first entry instead of
@@ -955,67 +955,67 @@ public class CharacterActor : BattleActor
                                     fHps[i] = conductor.GetEnemy(i).gaugeRate;
                                 }
                             }
-                            int iRandom;
+                            int iTarget;
                             if (fHps[0] != 0)
                             {
-                                iRandom = 0;
+                                iTarget = 0;
                                 if (fHps[1] != 0 && fHps[2] != 0)
                                 {
                                     if (fHps[0] > fHps[1])
                                     {
                                         if (fHps[1] > fHps[2])
                                         {
-                                            iRandom = 2;
+                                            iTarget = 2;
                                         }
                                         else
                                         {
-                                            iRandom = 1;
+                                            iTarget = 1;
                                         }
                                     }
                                     else if (fHps[0] > fHps[2])
                                     {
-                                        iRandom = 2;
+                                        iTarget = 2;
                                     }
                                     else
                                     {
-                                        iRandom = 0;
+                                        iTarget = 0;
                                     }
                                 }
                                 else if (fHps[1] != 0)
                                 {
                                     if (fHps[0] > fHps[1])
                                     {
-                                        iRandom = 1;
+                                        iTarget = 1;
                                     }
                                 }
                                 else if (fHps[2] != 0)
                                 {
                                     if (fHps[0] > fHps[2])
                                     {
-                                        iRandom = 2;
+                                        iTarget = 2;
                                     }
                                 }
                             }
                             else if (fHps[1] != 0)
                             {
-                                iRandom = 1;
+                                iTarget = 1;
                                 if (fHps[2] != 0)
                                 {
                                     if (fHps[1] > fHps[2])
                                     {
-                                        iRandom = 2;
+                                        iTarget = 2;
                                     }
                                 }
                             }
                             else if (fHps[2] != 0)
                             {
-                                iRandom = 2;
+                                iTarget = 2;
                             }
                             else
                             {
-                                iRandom = 0;
+                                iTarget = 0;
                             }
-                            AddTarget(conductor.GetEnemy(iRandom));
+                            AddTarget(conductor.GetEnemy(iTarget));
                         }
                         else
                         {
@@ -1030,8 +1030,8 @@ public class CharacterActor : BattleActor
                         Transform tUIRoot = GameObject.Find("UI Root (2D)").transform;
                         float fDefX = m_targetActor[0].transform.position.x / tUIRoot.localScale.x;
                         float fDefY = m_targetActor[0].transform.position.y / tUIRoot.localScale.y + 80;
-                        Vector3 tobattlev3 = m_targetActor[0].GetEffectPos();
-                        conductor.BeginTargetEffect(tobattlev3.x,tobattlev3.y);
+                        Vector3 v3EffectPos = m_targetActor[0].GetEffectPos();
+                        conductor.BeginTargetEffect(v3EffectPos.x,v3EffectPos.y);
                         ChangePhase(PHASE.DRAW_DAMAGE_NUM);
                     }
                     else
@@ -1302,8 +1302,8 @@ public class CharacterActor : BattleActor
                         Transform tUIRoot = GameObject.Find("UI Root (2D)").transform;
                         float fDefX = m_targetActor[0].transform.position.x / tUIRoot.localScale.x;
                         float fDefY = m_targetActor[0].transform.position.y / tUIRoot.localScale.y + 80;
-                        Vector3 tobattlev3 = m_targetActor[0].GetEffectPos();
-                        conductor.BeginTargetEffect(tobattlev3.x,tobattlev3.y);
+                        Vector3 v3EffectPos = m_targetActor[0].GetEffectPos();
+                        conductor.BeginTargetEffect(v3EffectPos.x,v3EffectPos.y);
                         ChangePhase(PHASE.DRAW_DAMAGE_NUM);
                         ChangePhase(PHASE.DRAW_DAMAGE_NUM);
 
