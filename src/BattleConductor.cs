@@ -459,7 +459,7 @@ public class BattleConductor : MonoBehaviour
 		}
 	}
 
-	private void GetTresure()
+	private void GetTreasure()
 	{
 		m_treasureBox.Begin (m_questFloor.id);
 	}
@@ -764,7 +764,7 @@ public class BattleConductor : MonoBehaviour
 		{
 		case 0:
 			// 宝箱取得
-			GetTresure();
+			GetTreasure();
 			
 			m_iActionPhase++;
 			break;
@@ -1255,15 +1255,15 @@ public class BattleConductor : MonoBehaviour
 
 	public bool IsWinEnd()
 	{
-		bool iWin = false;
+		bool bWin = false;
 		for(int i=0;i<m_charActor.Count;i++)
 		{
 			if(m_charActor[i].IsAlive())
 			{
-				iWin = true;
+				bWin = true;
 			}
 		}
-		return iWin;
+		return bWin;
 	}
 
 

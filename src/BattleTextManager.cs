@@ -38,14 +38,14 @@ public class BattleTextManager : MonoBehaviour
 	/// スキル名を表示.
 	/// </summary>
 	/// <param name="strSkillName">表示するスキル名.</param>
-	/// <param name="bPlayser">プレイヤーの場合はtrue,敵の場合はfalse.</param>
+	/// <param name="bPlayer">プレイヤーの場合はtrue,敵の場合はfalse.</param>
 	/// <param name="bSE">効果音を鳴らすかどうか.</param>
-	public void DrawSkillName(string strSkillName, bool bPlayser, bool bSE)
+	public void DrawSkillName(string strSkillName, bool bPlayer, bool bSE)
 	{
 		GameObject text = (GameObject)Instantiate(m_prefSkillName);
 		Util.SetParent(text, m_goAddTextObj);
-		// The side flag is passed inverted here, while DrawTotalDamage passes bPlayser unchanged.
-		text.GetComponent<ShowBattleInfo>().Begin(strSkillName, !bPlayser, false);
+		// The side flag is passed inverted here, while DrawTotalDamage passes bPlayer unchanged.
+		text.GetComponent<ShowBattleInfo>().Begin(strSkillName, !bPlayer, false);
 
 		if (bSE)
 		{
@@ -57,12 +57,12 @@ public class BattleTextManager : MonoBehaviour
 	/// 合計ダメージを表示.
 	/// </summary>
 	/// <param name="iDamage">表示するダメージ量.</param>
-	/// <param name="bPlayser">プレイヤーなのか.</param>
-	public void DrawTotalDamage(int iDamage, bool bPlayser)
+	/// <param name="bPlayer">プレイヤーなのか.</param>
+	public void DrawTotalDamage(int iDamage, bool bPlayer)
 	{
 		GameObject text = (GameObject)Instantiate(m_prefTotalDamage);
 		Util.SetParent(text, m_goAddTextObj);
-		text.GetComponent<ShowBattleInfo>().Begin("Total " + iDamage + "", bPlayser, true);
+		text.GetComponent<ShowBattleInfo>().Begin("Total " + iDamage + "", bPlayer, true);
 	}
 
 	/// <summary>

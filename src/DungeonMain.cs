@@ -50,7 +50,7 @@ public class DungeonMain : MainSceneBehaviour
 	private UISprite	m_spriteMap;
 	private GameObject m_mainLayer;
 	private GameObject m_inDungeonPart;
-	private float m_fPlayTimer1;
+	private float m_fPhaseTimer;
 	
 	private GameObject m_charGroup;
 	private TweenPosition	m_charGroupTweenPosition;
@@ -75,8 +75,8 @@ public class DungeonMain : MainSceneBehaviour
 	private int m_iNowfloor;
 	private Util.ActionFunc m_funcPhaseUpdate;
 	private int m_iQuestID = 0;
-	private int m_iProloueCount = 0;
-	private bool m_bPrologueWaite = false;
+	private int m_iPrologueCount = 0;
+	private bool m_bPrologueWait = false;
 	private bool m_bWalkinAfter = false;
 	
 	private int m_iGoNeedEXCoin = 1;
@@ -202,7 +202,7 @@ public class DungeonMain : MainSceneBehaviour
 			ChangePhase( PHASE.ABORT );
 		}
 		
-		m_fPlayTimer1 += Time.deltaTime;
+		m_fPhaseTimer += Time.deltaTime;
 		switch(m_phase)
 		{
 			case PHASE.QUEST_PREP:
@@ -238,11 +238,11 @@ public class DungeonMain : MainSceneBehaviour
 						PlayPrologueBGM();
 						
 						messageSystem.BeginBlackin(0.15f);
-						m_iProloueCount = 0;
+						m_iPrologueCount = 0;
 						ChangePhase(PHASE.PROLOGUE);
 						
 						m_funcPhaseUpdate = PrologueAction;
-						m_bPrologueWaite = false;
+						m_bPrologueWait = false;
 					}
 				}
 			} break;
@@ -297,9 +297,9 @@ public class DungeonMain : MainSceneBehaviour
 			
 			case PHASE.CLEAR:
 			{
-				// m_fPlayTimer1 is reset by ChangePhase, so taps in the first second after the
+				// m_fPhaseTimer is reset by ChangePhase, so taps in the first second after the
 				// clear are ignored.
-				if (m_fPlayTimer1 > 1.0f && Util.IsClick() && m_bc.IsClearLogoEnded())
+				if (m_fPhaseTimer > 1.0f && Util.IsClick() && m_bc.IsClearLogoEnded())
 				{
 					m_bc.EndClearLogo();
 					
@@ -338,9 +338,9 @@ public class DungeonMain : MainSceneBehaviour
 						m_spriteStageBG.spriteName = "Prologue＿Stage" + id;
 						m_goPrologueObje.SetActive(true);
 						messageSystem.BeginBlackin(0.15f);
-						m_iProloueCount = 0;
+						m_iPrologueCount = 0;
 						ChangePhase(PHASE.EPILOGUE);
-						m_bPrologueWaite = false;
+						m_bPrologueWait = false;
 						m_funcPhaseUpdate = EpilogueAction;
 					}
 					
@@ -399,9 +399,9 @@ public class DungeonMain : MainSceneBehaviour
 		if (m_floorNumLabel != null)
 		{
 			// Floors come in threes: index 7 shows area 3, floor 2.
-			int iLabel = (int)(m_iNowfloor / 3.0f + 1);
-			int iNumber = (m_iNowfloor % 3) + 1;
-			m_floorNumLabel.text = string.Format(DungeonConst.FLOOR_INFO_FORMAT, iLabel, iNumber);
+			int iArea = (int)(m_iNowfloor / 3.0f + 1);
+			int iAreaFloor = (m_iNowfloor % 3) + 1;
+			m_floorNumLabel.text = string.Format(DungeonConst.FLOOR_INFO_FORMAT, iArea, iAreaFloor);
 		}
 		
 	}
@@ -413,7 +413,7 @@ public class DungeonMain : MainSceneBehaviour
 		
 		// Time scale is reset to 1 on every phase except those listed below, because the player
 		// may have been fast-forwarding.
-		m_fPlayTimer1 = 0.0f;
+		m_fPhaseTimer = 0.0f;
 		switch(m_phase)
 		{
 			case PHASE.QUEST_PREP:
@@ -460,7 +460,7 @@ public class DungeonMain : MainSceneBehaviour
 	{
 		// The text starts on the first call only; later calls wait for the blackin and the text to
 		// finish.
-		if (!m_bPrologueWaite)
+		if (!m_bPrologueWait)
 		{
 			messageSystem.StartPrologue(DungeonConst.QUEST_PROLOGUE[m_iQuestID, 0], DungeonConst.QUEST_PROLOGUE[m_iQuestID, 1], DungeonConst.QUEST_PROLOGUE[m_iQuestID, 2]);
 		}
@@ -475,12 +475,12 @@ public class DungeonMain : MainSceneBehaviour
 			}
 		}
 		
-		m_bPrologueWaite = true;
+		m_bPrologueWait = true;
 	}
 	
 	private void EpilogueAction()
 	{
-		if (!m_bPrologueWaite)
+		if (!m_bPrologueWait)
 		{
 			messageSystem.StartPrologue(DungeonConst.QUEST_EPILOGUE[m_iQuestID, 0], DungeonConst.QUEST_EPILOGUE[m_iQuestID, 1], DungeonConst.QUEST_EPILOGUE[m_iQuestID, 2]);
 		}
@@ -510,7 +510,7 @@ public class DungeonMain : MainSceneBehaviour
 			}
 		}
 		
-		m_bPrologueWaite = true;
+		m_bPrologueWait = true;
 	}
 	
 	private void EndingAction()

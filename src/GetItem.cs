@@ -34,8 +34,8 @@ public class GetItem : MonoBehaviour {
 	};
 	ICON_TYPE m_iconType;
 
-	float m_fBeginingTime = 0.3f ;	// 操作ポップが移動するのにかかる時間
-	float m_fWatingTime = 0.5f ;	// 静止状態が続く時間
+	float m_fBeginningTime = 0.3f ;	// 操作ポップが移動するのにかかる時間
+	float m_fWaitingTime = 0.5f ;	// 静止状態が続く時間
 	float m_fEndingTime = 0.3f ;	// 終了にかかる時間
 
 	float m_fPopupLength = 80.0f ;		// 飛び出す長さ
@@ -65,11 +65,11 @@ public class GetItem : MonoBehaviour {
 			Vector3 v3 = transform.localPosition;
 			v3.y += m_fPopupLength ;
 		
-			TweenPosition tp = TweenPosition.Begin(this.gameObject, m_fBeginingTime, v3 ) ;
+			TweenPosition tp = TweenPosition.Begin(this.gameObject, m_fBeginningTime, v3 ) ;
 			tp.method = UITweener.Method.BounceIn ;
 			tp.ignoreTimeScale = false ;
 			
-			TweenAlpha ta = TweenAlpha.Begin( this.gameObject, m_fBeginingTime, 1.0f ) ;
+			TweenAlpha ta = TweenAlpha.Begin( this.gameObject, m_fBeginningTime, 1.0f ) ;
 			ta.method = UITweener.Method.EaseInOut ;
 			ta.ignoreTimeScale = false ;
 
@@ -78,7 +78,7 @@ public class GetItem : MonoBehaviour {
 			break ;
 		case 2:
 			// ポップに入っている．．．　フェイズ移行
-			if( m_fTime > m_fBeginingTime + m_fWatingTime ){
+			if( m_fTime > m_fBeginningTime + m_fWaitingTime ){
 				m_fTime = 0.0f ;
 				m_iPhase++ ;
 			}

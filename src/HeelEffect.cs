@@ -16,7 +16,7 @@ public class HeelEffect : MonoBehaviour {
 
 	int m_iElement = -1 ;
 
-	static Color BASS_COLOR = new Color(0.5f, 0.5f, 0.5f) ;
+	static Color BASE_COLOR = new Color(0.5f, 0.5f, 0.5f) ;
 	static Color FLASH_COLOR = new Color(0.5f, 0.7f, 0.7f);
 
 	public void Init( UISprite target, float x, float y, bool bSE ){
@@ -51,7 +51,7 @@ public class HeelEffect : MonoBehaviour {
 	}
 
 	void EndHeelEffect(){ 
-		Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin( m_spriteTarget.gameObject, 0.01f, BASS_COLOR ), UITweener.Style.Once, UITweener.Method.EaseInOut) ;
+		Util.UITweenerPreBegin<TweenColor>(TweenColor.Begin( m_spriteTarget.gameObject, 0.01f, BASE_COLOR ), UITweener.Style.Once, UITweener.Method.EaseInOut) ;
 		Destroy( gameObject ) ;
 	}
 	

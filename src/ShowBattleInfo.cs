@@ -23,7 +23,7 @@ public class ShowBattleInfo : MonoBehaviour {
 	float m_fTimer;
 	bool m_bRunning;
 	bool m_bLong;
-	bool m_bTuen ;
+	bool m_bTurn ;
 	
 	// Use this for initialization
 	void Awake () {
@@ -48,7 +48,7 @@ public class ShowBattleInfo : MonoBehaviour {
 				// Holds 0.6 s, or 1.8 s when m_bLong is set.
 				if( m_fTimer > SHOW_TIME*(m_bLong?3:1)){
 
-					if( m_bTuen ){
+					if( m_bTurn ){
 						TweenAlpha.Begin( m_labelSkillName.gameObject, 0.2f, 0.0f ).ignoreTimeScale = false ;
 						TweenAlpha.Begin( m_spriteSkillName.gameObject, 0.3f, 0.0f ).ignoreTimeScale = false ;
 						
@@ -185,6 +185,6 @@ public class ShowBattleInfo : MonoBehaviour {
 		m_fTimer =  0.0f ;
 
 		// Marks a turn banner so the exit slides the label off instead of fading in place.
-		m_bTuen = true ;
+		m_bTurn = true ;
 	}
 }
