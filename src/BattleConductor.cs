@@ -315,9 +315,9 @@ public class BattleConductor : MonoBehaviour
 			{
 				character.SetShadowAngle(-x * 45f);
 			}
-			foreach(EnemyActor character in m_enemyActor)
+			foreach(EnemyActor enemy in m_enemyActor)
 			{
-				character.SetShadowAngle(-x * 45f);
+				enemy.SetShadowAngle(-x * 45f);
 			}
 			m_treasureBox.SetShadowAngle(-x * 45f);
 		}

@@ -103,15 +103,15 @@ public class GetItem : MonoBehaviour {
 			break ;
 		case 4:
 			if( m_fTime > m_fEndingTime ){
-				GameObject goge = GameObject.Find( "TreasureIcon" );
-				if( goge != null )
+				GameObject goTreasureIcon = GameObject.Find( "TreasureIcon" );
+				if( goTreasureIcon != null )
 				{
 					// A zero-length tween snaps the icon to 1.7 before the bounce to 2.0, so the
 					// pulse always starts from the same size.
-					TweenScale.Begin( goge, 0.0f, new Vector3(1.7f, 1.7f, 1.0f) ) ;
-					TweenScale tsge = TweenScale.Begin( goge, 0.3f, new Vector3(2.0f, 2.0f, 1.0f) ) ;
-					tsge.method = UITweener.Method.BounceIn ;
-					tsge.ignoreTimeScale = false ;
+					TweenScale.Begin( goTreasureIcon, 0.0f, new Vector3(1.7f, 1.7f, 1.0f) ) ;
+					TweenScale tsTreasureIcon = TweenScale.Begin( goTreasureIcon, 0.3f, new Vector3(2.0f, 2.0f, 1.0f) ) ;
+					tsTreasureIcon.method = UITweener.Method.BounceIn ;
+					tsTreasureIcon.ignoreTimeScale = false ;
 				}
 
 				Destroy( gameObject ) ;
