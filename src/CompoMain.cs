@@ -1712,7 +1712,7 @@ public class CompoMain : MainSceneBehaviour
 
 	private void SetCompoShowData()
 	{
-		m_goCompoShow.SetBaceEquip(m_base.m_equipInv);
+		m_goCompoShow.SetBaseEquip(m_base.m_equipInv);
 	}
 
 	public CompoAdditional m_additional;

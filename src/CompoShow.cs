@@ -31,11 +31,11 @@ public class CompoShow : MonoBehaviour {
 		FLASH,
 		END
 	};
-	private SHOW_PHASE		m_phanse = new SHOW_PHASE ();
+	private SHOW_PHASE		m_phase = new SHOW_PHASE ();
 	
 	private const float FADE_TIME = 4.0f;
 	private const float RECOMPO_TIME = 1.0f;
-	private const float BACE_LENGTH = 640.0f;
+	private const float BASE_LENGTH = 640.0f;
 
 	// Use this for initialization
 	void Start () {
@@ -43,8 +43,8 @@ public class CompoShow : MonoBehaviour {
 		this.m_goCompoEquipB.SetActive (false);
 	}
 
-	// Bace設定
-	public void SetBaceEquip(EquipInv eInv){
+	// Base設定
+	public void SetBaseEquip(EquipInv eInv){
 
 		// The sprite references are fetched here rather than in Start, so this must run before a
 		// show reaches JIN, which tweens them.
@@ -96,7 +96,7 @@ public class CompoShow : MonoBehaviour {
 		this.m_bEnd = false;
 		this.m_bRecompo = false;
 
-		this.m_phanse = SHOW_PHASE.BEGIN;
+		this.m_phase = SHOW_PHASE.BEGIN;
 	}
 
 	// Update is called once per frame
@@ -105,17 +105,17 @@ public class CompoShow : MonoBehaviour {
 		if (m_bStart) {
 			m_fTimer += Time.deltaTime;
 
-			switch (m_phanse) {
+			switch (m_phase) {
 			case SHOW_PHASE.BEGIN:
 				Util.PlaySpriteAnim1Shot (m_spriteJin, "CompoMozi", 8);
-				m_phanse = SHOW_PHASE.JIN;
+				m_phase = SHOW_PHASE.JIN;
 				m_fTimer = 0.0f;
 				break;
 			case SHOW_PHASE.JIN:
 				// Both conditions must hold: the animation has stopped and more than 0.4 s has
 				// passed since it began.
 				if (Util.IsPlayingSpriteAnim (m_spriteJin) == false && m_fTimer > 0.4f) {
-					m_phanse = SHOW_PHASE.EQUIPMOVE;
+					m_phase = SHOW_PHASE.EQUIPMOVE;
 					// A starts 400 above and B 400 below, and both ease to the local origin in 0.3
 					// s.
 					Util.SetPosY (m_goCompoEquipA.transform, 400);
@@ -145,7 +145,7 @@ public class CompoShow : MonoBehaviour {
 					// This hides the grandparent of the animation sprite, which takes down the
 					// whole panel holding it once scene C is shown.
 					this.m_spriteJin.transform.parent.parent.gameObject.SetActive( false );
-					m_phanse = SHOW_PHASE.FLASH;
+					m_phase = SHOW_PHASE.FLASH;
 					Util.UITweenerPreBegin (TweenAlpha.Begin (this.m_spriteFade.gameObject, 0.25f, 1.0f), UITweener.Method.Linear );
 					m_fTimer = 0.0f;
 				}
@@ -158,7 +158,7 @@ public class CompoShow : MonoBehaviour {
 					this.m_goCompoEquipB.SetActive( false );
 
 					Util.UITweenerPreBegin( TweenAlpha.Begin( this.m_spriteFade.gameObject, 0.3f, 0.0f) );
-					m_phanse = SHOW_PHASE.END;
+					m_phase = SHOW_PHASE.END;
 					// Update stops advancing here, and m_bEnd stays true until the next Begin
 					// call.
 					m_bStart = false;
