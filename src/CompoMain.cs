@@ -915,8 +915,8 @@ public class CompoMain : MainSceneBehaviour
 						// Each crystal level costs 5 at level 1, 10 at level 2 and nothing
 						// otherwise. For example, add level 2 and rare level 1 need 10 + 5 = 15
 						// crystals.
-						need_coin += _skill.addSkillCrystalLevel  == 1 ? 5: _skill.addSkillCrystalLevel == 2? 10:0;
-						need_coin += _skill.rareSkillCrystalLevel == 1 ? 5: _skill.rareSkillCrystalLevel == 2? 10:0;
+						need_coin += _skill.addSkillCrystalLevel  == 1 ? CompoConst.COMPO_NEED_CRYSTAL1: _skill.addSkillCrystalLevel == 2? CompoConst.COMPO_NEED_CRYSTAL2:0;
+						need_coin += _skill.rareSkillCrystalLevel == 1 ? CompoConst.COMPO_NEED_CRYSTAL1: _skill.rareSkillCrystalLevel == 2? CompoConst.COMPO_NEED_CRYSTAL2:0;
 						int cur_coin = _player.exCoin;
 						if(need_coin > cur_coin)
 						{
@@ -960,11 +960,11 @@ public class CompoMain : MainSceneBehaviour
 						// The cost is recomputed from the levels stored in phase 1, with the same
 						// 5/10 rule, so it matches the amount shown in the dialog.
 						int need_coin =0;
-						need_coin += m_iExBonus  == 1 ? 5: m_iExBonus == 2? 10:0;
-						need_coin += m_iPowBonus == 1 ? 5: m_iPowBonus == 2? 10:0;
+						need_coin += m_iExBonus  == 1 ? CompoConst.COMPO_NEED_CRYSTAL1: m_iExBonus == 2? CompoConst.COMPO_NEED_CRYSTAL2:0;
+						need_coin += m_iPowBonus == 1 ? CompoConst.COMPO_NEED_CRYSTAL1: m_iPowBonus == 2? CompoConst.COMPO_NEED_CRYSTAL2:0;
 
-						_player.mm_iSkillRateUpConsumption += m_iExBonus  == 1 ? 5: m_iExBonus == 2? 10:0;
-						_player.mm_iSkillRareUpConsumption += m_iPowBonus == 1 ? 5: m_iPowBonus == 2? 10:0;
+						_player.mm_iSkillRateUpConsumption += m_iExBonus  == 1 ? CompoConst.COMPO_NEED_CRYSTAL1: m_iExBonus == 2? CompoConst.COMPO_NEED_CRYSTAL2:0;
+						_player.mm_iSkillRareUpConsumption += m_iPowBonus == 1 ? CompoConst.COMPO_NEED_CRYSTAL1: m_iPowBonus == 2? CompoConst.COMPO_NEED_CRYSTAL2:0;
 						
 						_player.deleteExCoin(need_coin);
 						ChangeUpdate(UPDATE_TYPE.COMPO_SHOW);
@@ -1000,12 +1000,12 @@ public class CompoMain : MainSceneBehaviour
 				if(SceneManager.messageSystem.commonMessageWindow.isRunning == false  && SceneManager.messageSystem.commonMessageWindow.IsSelectResultYES()){
 					// A retry costs a flat 10 crystals. With fewer than 10, the shop is offered
 					// instead and nothing is charged.
-					if(10 > Player.instance.exCoin){
+					if(CompoConst.RETRY_NEED_CRYSTAL > Player.instance.exCoin){
 						thisSceneManager.SuggestRMShopList();
 						m_iRecompoPhase++;
 					}else{
-						Player.instance.mm_iOneRoomReleaseConsumption +=10;
-						Player.instance.deleteExCoin(10);
+						Player.instance.mm_iOneRoomReleaseConsumption +=CompoConst.RETRY_NEED_CRYSTAL;
+						Player.instance.deleteExCoin(CompoConst.RETRY_NEED_CRYSTAL);
 						// This makes COMPO_SHOW run BeginRecompo and end on ReFINISHED, which
 						// grants no crafting experience.
 						m_bReCompo = true;
