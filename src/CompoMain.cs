@@ -53,7 +53,7 @@ public class CompoMain : MainSceneBehaviour
 
 		foreach( UILabel label in m_listLabelNext)
 		{
-			label.text = "Next";
+			label.text = CompoConst.PHSE_NEXT_TEXT;
 		}
 		foreach( UILabel label in m_listLabelBack)
 		{
@@ -61,10 +61,10 @@ public class CompoMain : MainSceneBehaviour
 		}
 		foreach( UILabel label in m_listLabelCompo)
 		{
-			label.text = "Crafting";
+			label.text = CompoConst.PHSE_COMPO_TEXT;
 		}
 		m_labelhFinish.text = "OK";
-		m_labelhRetry.text = "Retry";
+		m_labelhRetry.text = CompoConst.LABEL_RETRY;
 		m_labelAddMat.text = "Addition Material";
 		m_labelNeadCoin.text = "Coin";
 	}
@@ -1031,7 +1031,7 @@ public class CompoMain : MainSceneBehaviour
 			{
 				m_iOldLV ++;
 				SceneManager.messageSystem.commonMessageWindow.SetSelectTypeOK("OK");
-				SceneManager.messageSystem.commonMessageWindow.SetMessage("Crafting LV upgrade!\n\n" + Const.COMPO_LEVELUP_CAPTION[m_iOldLV],520,520);
+				SceneManager.messageSystem.commonMessageWindow.SetMessage(CompoConst.COMPO_LV_UP + Const.COMPO_LEVELUP_CAPTION[m_iOldLV],520,520);
 				SceneManager.messageSystem.commonMessageWindow.BeginMessageWindow();
 				m_iCompoLvUpPhase ++;
 			}else{
@@ -1086,7 +1086,7 @@ public class CompoMain : MainSceneBehaviour
 
 			Util.PlayUITweenForward(m_tweenTypeSelect);
 
-			string _info = string.Format("Item reinforcement: {0}\nRounds of item reinforcement: {1}", Util.GetCompoAddParam(), Util.GetCompoAddCount());
+			string _info = string.Format(CompoConst.COMPO_PARAM_INFO_FORMAT, Util.GetCompoAddParam(), Util.GetCompoAddCount());
 
 			m_tweenTypeSelect.transform.FindChild("CompoInfo/Label").GetComponent<UILabel>().text = _info;
 
@@ -1686,7 +1686,7 @@ public class CompoMain : MainSceneBehaviour
 		}
 		if(bRet == false )
 		{
-			SceneManager.messageSystem.commonMessageWindow.SetMessage( "Not enough Coins,\n cannot perform Crafting.",520,520);
+			SceneManager.messageSystem.commonMessageWindow.SetMessage( CompoConst.COMPO_COIN_ABSENCE,520,520);
 			SceneManager.messageSystem.commonMessageWindow.SetSelectTypeOK("OK");
 			SceneManager.messageSystem.commonMessageWindow.BeginMessageWindow();
 		}

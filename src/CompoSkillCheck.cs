@@ -198,14 +198,14 @@ public class CompoSkillCheck : MonoBehaviour {
 	/// ADD_SKILL_UP_INFO.
 	/// </summary>
 	private void PressAddSkillInfo() {
-		m_labelSkillInfoWindow.text = "Increase the percentage to redouble Skill of completed Equipment.";
+		m_labelSkillInfoWindow.text = CompoConst.ADD_SKILL_UP_INFO;
 		m_goSkillInfoWindow.SetActive (true);
 	}
 	private void ReleaseAddSkillInfo() {
 		m_goSkillInfoWindow.SetActive (false);
 	}
 	private void PressRareSkillInfo() {
-		m_labelSkillInfoWindow.text = "Increase certain percentage to enhance the redouble-result of completed Equipment.";
+		m_labelSkillInfoWindow.text = CompoConst.ADD_RARE_SKILL_INFO;
 		m_goSkillInfoWindow.SetActive (true);
 	}
 	private void ReleaseRareSkillInfo() {
