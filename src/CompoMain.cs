@@ -81,9 +81,9 @@ public class CompoMain : MainSceneBehaviour
 		{
 			SceneManager.messageSystem.commonInfoBar.HideBackHome();
 			
-			GameObject forge = m_tweenTypeSelect.transform.FindChild("A_button").gameObject;
+			GameObject goButton = m_tweenTypeSelect.transform.FindChild("A_button").gameObject;
 
-			Util.SetDisableButton(forge);
+			Util.SetDisableButton(goButton);
 			m_bTutorial = true;
 			m_iPhase = 0;
 		}
@@ -115,9 +115,9 @@ public class CompoMain : MainSceneBehaviour
 
 		// ボタンのアクティブを戻す
 
-		GameObject forge = m_tweenTypeSelect.transform.FindChild("A_button").gameObject;
+		GameObject goButton = m_tweenTypeSelect.transform.FindChild("A_button").gameObject;
 
-		Util.SetEnableButton(forge, true);
+		Util.SetEnableButton(goButton, true);
 
 		// 素材選択
 
@@ -130,43 +130,43 @@ public class CompoMain : MainSceneBehaviour
 
 		// ボタンのアクティブを戻す
 
-		forge = m_tweenMaterialSelect.transform.FindChild("OKButton").gameObject;
-		Util.SetEnableButton(forge, true);
+		goButton = m_tweenMaterialSelect.transform.FindChild("OKButton").gameObject;
+		Util.SetEnableButton(goButton, true);
 
-		forge = m_tweenMaterialSelect.transform.FindChild("BackButton").gameObject;
-		Util.SetEnableButton(forge, true);
+		goButton = m_tweenMaterialSelect.transform.FindChild("BackButton").gameObject;
+		Util.SetEnableButton(goButton, true);
 
 		// 追加用のシステム
 
-		forge = m_tweenAdditional.transform.FindChild("BackButton").gameObject;
-		Util.SetEnableButton(forge, true);
+		goButton = m_tweenAdditional.transform.FindChild("BackButton").gameObject;
+		Util.SetEnableButton(goButton, true);
 
-		forge = m_tweenAdditional.transform.FindChild("OKButton").gameObject;
-		Util.SetEnableButton(forge, true);
+		goButton = m_tweenAdditional.transform.FindChild("OKButton").gameObject;
+		Util.SetEnableButton(goButton, true);
 
 		// スキル確認システム
 
-		forge = m_tweenSkillInfo.transform.FindChild("BackButton").gameObject;
-		Util.SetEnableButton(forge, true);
+		goButton = m_tweenSkillInfo.transform.FindChild("BackButton").gameObject;
+		Util.SetEnableButton(goButton, true);
 
-		forge = m_tweenSkillInfo.transform.FindChild("OKButton").gameObject;
-		Util.SetEnableButton(forge, true);
+		goButton = m_tweenSkillInfo.transform.FindChild("OKButton").gameObject;
+		Util.SetEnableButton(goButton, true);
 
 		// 確認システム
 
-		forge = m_tweenConfirmation.transform.FindChild("BackButton").gameObject;
-		Util.SetEnableButton(forge, true);
+		goButton = m_tweenConfirmation.transform.FindChild("BackButton").gameObject;
+		Util.SetEnableButton(goButton, true);
 
-		forge = m_tweenConfirmation.transform.FindChild("OKButton").gameObject;
-		Util.SetEnableButton(forge, true);
+		goButton = m_tweenConfirmation.transform.FindChild("OKButton").gameObject;
+		Util.SetEnableButton(goButton, true);
 		
 		// 完了画面
 
-		forge = m_tweenFinished.transform.FindChild("OKButton").gameObject;
-		Util.SetEnableButton(forge, true);
+		goButton = m_tweenFinished.transform.FindChild("OKButton").gameObject;
+		Util.SetEnableButton(goButton, true);
 
-		forge = m_tweenFinished.transform.FindChild("RetryButton").gameObject;
-		Util.SetEnableButton(forge, true);
+		goButton = m_tweenFinished.transform.FindChild("RetryButton").gameObject;
+		Util.SetEnableButton(goButton, true);
 	}
 	
 
@@ -176,7 +176,7 @@ public class CompoMain : MainSceneBehaviour
 	/// </summary>
 	void CompoTutorialUpdate()
 	{
-		GameObject forge;
+		GameObject goButton;
 
 		switch (m_iPhase)
 		{
@@ -244,11 +244,11 @@ public class CompoMain : MainSceneBehaviour
 					{
 						// ボタンを押せないようにしておく
 
-						forge = m_tweenMaterialSelect.transform.FindChild("OKButton").gameObject;
-						Util.SetDisableButton(forge);
+						goButton = m_tweenMaterialSelect.transform.FindChild("OKButton").gameObject;
+						Util.SetDisableButton(goButton);
 
-						forge = m_tweenMaterialSelect.transform.FindChild("BackButton").gameObject;
-						Util.SetDisableButton(forge);
+						goButton = m_tweenMaterialSelect.transform.FindChild("BackButton").gameObject;
+						Util.SetDisableButton(goButton);
 
 						SceneManager.messageSystem.EndTutorialArrow();
 
@@ -479,10 +479,10 @@ public class CompoMain : MainSceneBehaviour
 				// OKボタンをアクティブにして矢印を付ける
 
 				case 27:
-					forge = m_tweenMaterialSelect.transform.FindChild("OKButton").gameObject;
-					Util.SetEnableButton(forge, true);
+					goButton = m_tweenMaterialSelect.transform.FindChild("OKButton").gameObject;
+					Util.SetEnableButton(goButton, true);
 
-					Transform tm27 = forge.transform;
+					Transform tm27 = goButton.transform;
 					SceneManager.messageSystem.BeginTutorialArrow( (m_tweenMaterialSelect.transform.localPosition.x + tm27.localPosition.x + 100), 
 					                                               (m_tweenMaterialSelect.transform.localPosition.y + tm27.localPosition.y - 20));
 
@@ -496,11 +496,11 @@ public class CompoMain : MainSceneBehaviour
 
 						// 押せなくしておく
 
-						forge = m_tweenAdditional.transform.FindChild("BackButton").gameObject;
-						Util.SetDisableButton(forge);
+						goButton = m_tweenAdditional.transform.FindChild("BackButton").gameObject;
+						Util.SetDisableButton(goButton);
 
-						forge = m_tweenAdditional.transform.FindChild("OKButton").gameObject;
-						Util.SetDisableButton(forge);
+						goButton = m_tweenAdditional.transform.FindChild("OKButton").gameObject;
+						Util.SetDisableButton(goButton);
 
 						m_iPhase ++;
 
@@ -525,10 +525,10 @@ public class CompoMain : MainSceneBehaviour
 				// 矢印つける: OKボタン
 
 				case 31:
-					forge = m_tweenAdditional.transform.FindChild("OKButton").gameObject;
-					Util.SetEnableButton(forge, true);
+					goButton = m_tweenAdditional.transform.FindChild("OKButton").gameObject;
+					Util.SetEnableButton(goButton, true);
 
-					Transform tm31 = forge.transform;
+					Transform tm31 = goButton.transform;
 					SceneManager.messageSystem.BeginTutorialArrow((m_tweenAdditional.transform.localPosition.x + tm31.localPosition.x + 100),
 					                                              (m_tweenAdditional.transform.localPosition.y + tm31.localPosition.y - 20));
 					m_iPhase ++;
@@ -539,11 +539,11 @@ public class CompoMain : MainSceneBehaviour
 					{
 						// 押せなくしておく
 
-						forge = m_tweenSkillInfo.transform.FindChild("BackButton").gameObject;
-						Util.SetDisableButton(forge);
+						goButton = m_tweenSkillInfo.transform.FindChild("BackButton").gameObject;
+						Util.SetDisableButton(goButton);
 
-						forge = m_tweenSkillInfo.transform.FindChild("OKButton").gameObject;
-						Util.SetDisableButton(forge);
+						goButton = m_tweenSkillInfo.transform.FindChild("OKButton").gameObject;
+						Util.SetDisableButton(goButton);
 
 						// アメのお声
 
@@ -563,8 +563,8 @@ public class CompoMain : MainSceneBehaviour
 				// 矢印つける: OKボタン
 
 				case 34:
-					forge = m_tweenSkillInfo.transform.FindChild("OKButton").gameObject;
-					Util.SetEnableButton(forge, true);
+					goButton = m_tweenSkillInfo.transform.FindChild("OKButton").gameObject;
+					Util.SetEnableButton(goButton, true);
 
 					Transform tm34 = m_tweenSkillInfo.transform.FindChild("OKButton").transform;
 					SceneManager.messageSystem.BeginTutorialArrow((m_tweenAdditional.transform.localPosition.x + tm34.localPosition.x + 100 + 25),
@@ -577,8 +577,8 @@ public class CompoMain : MainSceneBehaviour
 					{
 						// 押せなくしておく
 
-						forge = m_tweenConfirmation.transform.FindChild("BackButton").gameObject;
-						Util.SetDisableButton(forge);
+						goButton = m_tweenConfirmation.transform.FindChild("BackButton").gameObject;
+						Util.SetDisableButton(goButton);
 
 						Transform tm35 = m_tweenConfirmation.transform.FindChild("OKButton").transform;
 						SceneManager.messageSystem.BeginTutorialArrow((m_tweenConfirmation.transform.localPosition.x + tm35.localPosition.x + 100),
@@ -593,8 +593,8 @@ public class CompoMain : MainSceneBehaviour
 					{
 						// 押せるように戻す
 
-						forge = m_tweenConfirmation.transform.FindChild("BackButton").gameObject;
-						Util.SetEnableButton(forge, true);
+						goButton = m_tweenConfirmation.transform.FindChild("BackButton").gameObject;
+						Util.SetEnableButton(goButton, true);
 
 						SceneManager.messageSystem.EndTutorialArrow();
 
@@ -617,11 +617,11 @@ public class CompoMain : MainSceneBehaviour
 					{
 						// 押せなくしておく
 
-						forge = m_tweenFinished.transform.FindChild("OKButton").gameObject;
-						Util.SetDisableButton(forge);
+						goButton = m_tweenFinished.transform.FindChild("OKButton").gameObject;
+						Util.SetDisableButton(goButton);
 
-						forge = m_tweenFinished.transform.FindChild("RetryButton").gameObject;
-						Util.SetDisableButton(forge);
+						goButton = m_tweenFinished.transform.FindChild("RetryButton").gameObject;
+						Util.SetDisableButton(goButton);
 
 						SceneManager.messageSystem.EndTutorialArrow();
 
@@ -647,8 +647,8 @@ public class CompoMain : MainSceneBehaviour
 				case 41:
 				// 矢印つける: OKボタン
 
-					forge = m_tweenFinished.transform.FindChild("OKButton").gameObject;
-					Util.SetEnableButton(forge, true);
+					goButton = m_tweenFinished.transform.FindChild("OKButton").gameObject;
+					Util.SetEnableButton(goButton, true);
 
 					Transform tm41 = m_tweenFinished.transform.FindChild("OKButton").transform;
 					SceneManager.messageSystem.BeginTutorialArrow((m_tweenFinished.transform.localPosition.x + tm41.localPosition.x + 100),
@@ -1529,9 +1529,9 @@ public class CompoMain : MainSceneBehaviour
 		UISprite _icon = m_tweenFinished.transform.FindChild("CreatedItem/CreatedItemIcon").GetComponent<UISprite>();
 		UISprite _rarity = m_tweenFinished.transform.FindChild("CreatedItem/CreatedItemIconFrame").GetComponent<UISprite>();
 		UILabel _exp = m_tweenFinished.transform.FindChild("CreatedItem/CreatedItemEXP").GetComponent<UILabel>();
-		Transform _china = m_tweenFinished.transform.FindChild("CreatedItem/Sprite");
-		_china.rotation = Quaternion.identity;
-		_china.localScale = new Vector3(300,196,1);
+		Transform _sprite = m_tweenFinished.transform.FindChild("CreatedItem/Sprite");
+		_sprite.rotation = Quaternion.identity;
+		_sprite.localScale = new Vector3(300,196,1);
 
 
 		_name.text = m_base.m_equipInv.name;
@@ -1574,7 +1574,6 @@ public class CompoMain : MainSceneBehaviour
 			// The level before experience is added is kept so the finished screen can announce
 			// each level gained. Retries skip this and add no experience.
 			m_iOldLV = _player.compoLevel;
-			int _price = m_base.m_equipInv.price;
 			_player.addCompoExp(m_base.m_equipInv.price);
 		}
 	}

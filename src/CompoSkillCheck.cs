@@ -117,10 +117,6 @@ public class CompoSkillCheck : MonoBehaviour {
 		m_spriteIcon.spriteName = additional.m_spriteIcon.spriteName;
 		m_spriteFrame.spriteName = additional.m_spriteFrame.spriteName;
 
-		int iExPowAnt = additional.m_iExState; // Add Crystal数
-		int iExPowRync = additional.m_iExElement; // Rank Crystal数
-		int iCompoLevel = Player.instance.compoLevel;
-
 		Debug.Log (this.m_spriteAddSkillTypeBack1);
 		this.m_spriteAddSkillTypeBack1.gameObject.SetActive (additional.m_spriteAddSkillTypeBack1.gameObject.activeSelf);
 		this.m_spriteAddSkillTypeBack2.gameObject.SetActive (additional.m_spriteAddSkillTypeBack2.gameObject.activeSelf);
