@@ -197,7 +197,7 @@ public class StatusMain : MainSceneBehaviour
 							}
 							// Refreshed only when something was applied, so the labels match the
 							// new gear.
-							ResetStausView();
+							ResetStatusView();
 						}
 						CloseEquipWindow();
 						ChangePhase ( StatusMain.PHASE.STATUS );
@@ -312,7 +312,7 @@ public class StatusMain : MainSceneBehaviour
 	{
 		InitSelectView();
 
-		ResetStausView();
+		ResetStatusView();
 	}
 
 	// セットと添字の規約.
@@ -332,7 +332,7 @@ public class StatusMain : MainSceneBehaviour
 		}
 	}
 
-	void ResetStausView()
+	void ResetStatusView()
 	{
 		for( int i = 0; i < 3; i++ )
 		{
@@ -543,46 +543,46 @@ public class StatusMain : MainSceneBehaviour
 			
 			// 装備_____________________________________________________________________ //
 			// Weapon.
-			string platA = Util.GetExPrefixName( cCharacter.weapon );
-			string platB;
-			string platC;
+			string strCapText = Util.GetExPrefixName( cCharacter.weapon );
+			string strBaseName;
+			string strPrefix;
 			
 				// Builds the prefix part of the name from the element name, a space if it is
 				// non-empty, then the state name and a space. It is stripped from the item name so
 				// only the base name is shown. A name that lacks this exact text passes through
 				// unchanged.
-				platC =
+				strPrefix =
 					Const.EQUIP_EX_ELEMENT_NAME[ cCharacter.weapon.exElement, cCharacter.weapon.exElementPow ];
-				platC += ( platC.Length != 0 )? " " : string.Empty;
-				platC += Const.EQUIP_EX_STATE_NAME[ cCharacter.weapon.exState, cCharacter.weapon.exStatePow ] + " ";
+				strPrefix += ( strPrefix.Length != 0 )? " " : string.Empty;
+				strPrefix += Const.EQUIP_EX_STATE_NAME[ cCharacter.weapon.exState, cCharacter.weapon.exStatePow ] + " ";
 				
-				platB = cCharacter.weapon.name.Replace( platC, string.Empty );
+				strBaseName = cCharacter.weapon.name.Replace( strPrefix, string.Empty );
 			
 			strParts = "CharEquip/Button-WeaponEquip/Label-WeaponCapText";
 			uil = tControl.Find( strParts ).GetComponent< UILabel >();
-			uil.text = platA;
+			uil.text = strCapText;
 			strParts = "CharEquip/Button-WeaponEquip/Label-WeaponText";
 			uil = tControl.Find( strParts ).GetComponent< UILabel >();
-			uil.text = platB;
+			uil.text = strBaseName;
 
-			Util.AdjustXUILabelScale(platB, uil, equipNameMax);
+			Util.AdjustXUILabelScale(strBaseName, uil, equipNameMax);
 			
 			// Accs.
-			platA = Util.GetExPrefixName( cCharacter.acce );
-			platC = Const.EQUIP_EX_ELEMENT_NAME[ cCharacter.acce.exElement, cCharacter.acce.exElementPow ];
-			platC += (platC.Length != 0)? " " : string.Empty;
-			platC += Const.EQUIP_EX_STATE_NAME[ cCharacter.acce.exState, cCharacter.acce.exStatePow ] + " ";
+			strCapText = Util.GetExPrefixName( cCharacter.acce );
+			strPrefix = Const.EQUIP_EX_ELEMENT_NAME[ cCharacter.acce.exElement, cCharacter.acce.exElementPow ];
+			strPrefix += (strPrefix.Length != 0)? " " : string.Empty;
+			strPrefix += Const.EQUIP_EX_STATE_NAME[ cCharacter.acce.exState, cCharacter.acce.exStatePow ] + " ";
 			
-			platB = cCharacter.acce.name.Replace( platC, string.Empty );
+			strBaseName = cCharacter.acce.name.Replace( strPrefix, string.Empty );
 			
 			strParts = "CharEquip/Button-AccessoryEquip/Label-AccessoryCapText";
 			uil = tControl.Find( strParts ).GetComponent< UILabel >();
-			uil.text = platA;
+			uil.text = strCapText;
 			strParts = "CharEquip/Button-AccessoryEquip/Label-AccessoryText";
 			uil = tControl.Find( strParts ).GetComponent< UILabel >();
-			uil.text = platB;
+			uil.text = strBaseName;
 
-			Util.AdjustXUILabelScale(platB, uil, equipNameMax);
+			Util.AdjustXUILabelScale(strBaseName, uil, equipNameMax);
 			
 			
 			// 装備_____________________________________________________________________ //
