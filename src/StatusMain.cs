@@ -125,7 +125,7 @@ public class StatusMain : MainSceneBehaviour
 		if( Util.IsGameStepStatusTutorial() == false )
 		{
 			// 左右画像表示.
-			switch( ( int ) ( - (int)m_statusPanel.target.x + 320 ) / 640 )
+			switch( ( - (int)m_statusPanel.target.x + 320 ) / 640 )
 			{
 			case 0:
 				m_goLeftArrow.SetActive( false );
@@ -237,7 +237,7 @@ public class StatusMain : MainSceneBehaviour
 		{
 		case 1:
 			// カラ押し禁止.
-			( ( UIDraggablePanel )m_statusPanel.GetComponent< UIDraggablePanel >() ).enabled = false;
+			m_statusPanel.GetComponent< UIDraggablePanel >().enabled = false;
 			Util.BeginTutorialText( Const.TUTORIAL_TEXT_ID.STATUS_0 );
 			
 			SceneManager.messageSystem.commonInfoBar.HideBackHome();
@@ -379,8 +379,8 @@ public class StatusMain : MainSceneBehaviour
 			uis.spriteName = strMakingPath + ( iNumPlus ); 
 			// Scale equals the sprite's inner size, so it draws at pixel size.
 			Vector3 vec = uis.transform.localScale;
-			vec.x = (float)uis.GetAtlasSprite().inner.width;
-			vec.y = (float)uis.GetAtlasSprite().inner.height;
+			vec.x = uis.GetAtlasSprite().inner.width;
+			vec.y = uis.GetAtlasSprite().inner.height;
 			uis.transform.localScale = vec;
 			vec = uis.transform.localPosition;
 			// Places the name sprite right after the initial, with a 5-unit gap.
@@ -392,8 +392,8 @@ public class StatusMain : MainSceneBehaviour
 			// 名前座標調整.
 			uis.transform.localPosition = vec;
 			vec = uis.transform.localScale;
-			vec.x = (float)uis.GetAtlasSprite().inner.width;
-			vec.y = (float)uis.GetAtlasSprite().inner.height;
+			vec.x = uis.GetAtlasSprite().inner.width;
+			vec.y = uis.GetAtlasSprite().inner.height;
 			uis.transform.localScale = vec;
 			
 			// 職業説明.
@@ -833,7 +833,7 @@ public class StatusMain : MainSceneBehaviour
 	{
 		// Same page-to-character rule as the arrows: target -640 selects character 1. The index
 		// must stay below 3 to be valid for _player.characters.
-		m_iSelectCharID = ( int )( - (int)m_statusPanel.target.x +320 ) / 640;
+		m_iSelectCharID = ( - (int)m_statusPanel.target.x +320 ) / 640;
 		
 		m_list.Begin("WeaponList");
 		m_list.SetIconType( ItemSelectView.ICON_TYPE.WEAPON );
@@ -873,7 +873,7 @@ public class StatusMain : MainSceneBehaviour
 	
 	void SetEquipListA()
 	{
-		m_iSelectCharID = ( int )( - (int)m_statusPanel.target.x +320 ) / 640;
+		m_iSelectCharID = ( - (int)m_statusPanel.target.x +320 ) / 640;
 		
 		m_list.Begin("ArmorList");
 		m_list.SetIconType( ItemSelectView.ICON_TYPE.ACCESSORY );
@@ -976,7 +976,7 @@ public class StatusMain : MainSceneBehaviour
 		int exStatePow = Const.EQUIP_EX_STATE_POW[ exState, m_einvNowEquip.exStatePow ];
 		if ( exState != (int)Const.STATE_TYPE.NONE )
 		{
-			skill += Const.EQUIP_EX_STATE_COLOR[ (int)exState ] + string.Format( Const.EQUIP_EX_STATE_CAPTION[ (int)exState ], exStatePow ) + "\n";
+			skill += Const.EQUIP_EX_STATE_COLOR[ exState ] + string.Format( Const.EQUIP_EX_STATE_CAPTION[ exState ], exStatePow ) + "\n";
 		}
 		
 		int exElement = m_einvNowEquip.exElement;
@@ -997,7 +997,7 @@ public class StatusMain : MainSceneBehaviour
 		exStatePow = Const.EQUIP_EX_STATE_POW[ exState, m_einvNextEquip.exStatePow ];
 		if ( exState != (int)Const.STATE_TYPE.NONE )
 		{
-			skill += Const.EQUIP_EX_STATE_COLOR[ (int)exState ] + string.Format( Const.EQUIP_EX_STATE_CAPTION[ (int)exState ], exStatePow ) + "\n";
+			skill += Const.EQUIP_EX_STATE_COLOR[ exState ] + string.Format( Const.EQUIP_EX_STATE_CAPTION[ exState ], exStatePow ) + "\n";
 		}
 		
 		exElement = m_einvNextEquip.exElement;
@@ -1102,7 +1102,7 @@ public class StatusMain : MainSceneBehaviour
 	/// </summary>
 	public override void Reinitialize()
 	{
-		(( UIDraggablePanel )m_statusPanel.GetComponent< UIDraggablePanel >() ).enabled = true;
+		m_statusPanel.GetComponent< UIDraggablePanel >().enabled = true;
 		
 		Initialize();
 	}
