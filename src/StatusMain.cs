@@ -92,8 +92,8 @@ public class StatusMain : MainSceneBehaviour
 		// Starts the dialog frame at zero scale with a near-instant tween, so it is collapsed
 		// until opened.
 		Util.UITweenerPreBegin<TweenScale>( TweenScale.Begin(m_goEquipFrame, 0.00001f, Vector3.zero) );
-		m_labelEquipChoiceOK.text = "Change";
-		m_labelEquipChoiceNG.text = "Cancel";
+		m_labelEquipChoiceOK.text = StatusConst.Text.EQUIP_LABEL_OK;
+		m_labelEquipChoiceNG.text = StatusConst.Text.EQUIP_LABEL_NG;
 	}
 
 	private void Update()
@@ -751,7 +751,7 @@ public class StatusMain : MainSceneBehaviour
 				}
 				else if( !SceneManager.messageSystem.commonMessageWindow.isRunning )
 				{
-					SceneManager.messageSystem.commonMessageWindow.SetMessage("Cannot change Equipment\n during exploration", 520, 520);
+					SceneManager.messageSystem.commonMessageWindow.SetMessage(StatusConst.Text.DONT_CHANGE_EQUIP, 520, 520);
 					SceneManager.messageSystem.commonMessageWindow.SetSelectTypeOK("OK");
 					SceneManager.messageSystem.commonMessageWindow.BeginMessageWindow();
 				}
@@ -793,7 +793,7 @@ public class StatusMain : MainSceneBehaviour
 				}
 				else if( !SceneManager.messageSystem.commonMessageWindow.isRunning )
 				{
-					SceneManager.messageSystem.commonMessageWindow.SetMessage("Cannot change Equipment\n during exploration", 520, 520);
+					SceneManager.messageSystem.commonMessageWindow.SetMessage(StatusConst.Text.DONT_CHANGE_EQUIP, 520, 520);
 					SceneManager.messageSystem.commonMessageWindow.SetSelectTypeOK("OK");
 					SceneManager.messageSystem.commonMessageWindow.BeginMessageWindow();
 				}
@@ -1055,7 +1055,7 @@ public class StatusMain : MainSceneBehaviour
 		string strDescription = Const.CLASS_SKILL_INFO[ charID, classType, 1 ];
 		
 		// The skill word is shown in red using NGUI colour markup.
-		return string.Format( "[ff0000]【{0}】[-]  {1}", strWord, strDescription );
+		return string.Format( StatusConst.Text.CLASS_INFO_VIEW, strWord, strDescription );
 	}
 
 	// ************************************************************ //
