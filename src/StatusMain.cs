@@ -343,8 +343,6 @@ public class StatusMain : MainSceneBehaviour
 			
 			Transform tControl = m_statusPanel.GetComponentInChildren< UIGrid >().transform.Find( strControlName );
 			
-			string strName = Util.GetClassName( i ) + "  " + cCharacter.name;
-			
 			// 名前.
 			string strParts = "CharNameInitial";
 			UISprite uis = tControl.Find( strParts ).GetComponent< UISprite >();
@@ -504,20 +502,17 @@ public class StatusMain : MainSceneBehaviour
 			uil.text += " ( " + ( cCharacter.def - cCharacter.equipDef ) + " )";
 			
 			// 増減.
-			int iAdd = cCharacter.equipHp;
 			// The change columns are always cleared and hidden on refresh.
 			strParts = "CharParam/ParamCell3/addvalue";
 			tControl.Find( strParts ).GetComponent< UILabel >().text = string.Empty;
 			strParts = "CharParam/ParamCell3/addtag";
 			tControl.Find( strParts ).GetComponent< UILabel >().enabled = false;
 			
-			iAdd = cCharacter.equipAtk;
 			strParts = "CharParam/ParamCell4/addvalue";
 			tControl.Find( strParts ).GetComponent< UILabel >().text = string.Empty;
 			strParts = "CharParam/ParamCell4/addtag";
 			tControl.Find( strParts ).GetComponent< UILabel >().enabled = false;
 			
-			iAdd = cCharacter.equipDef;
 			strParts = "CharParam/ParamCell5/addvalue";
 			tControl.Find( strParts ).GetComponent< UILabel >().text = string.Empty;
 			strParts = "CharParam/ParamCell5/addtag";
