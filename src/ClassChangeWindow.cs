@@ -55,7 +55,7 @@ public class ClassChangeWindow : MonoBehaviour
 		gameObject.SetActive(false);
 	}
 
-	public void SetClassCangeCharacter( int iCharNum )
+	public void SetClassChangeCharacter( int iCharNum )
 	{
 		//個人情報をベースにする
 		Player player = Player.instance;

@@ -311,7 +311,7 @@ public class ResultMain : MainSceneBehaviour
             if( t_iLevel >= t_iClassChangeLevel )
             {
                 ChangeUpdateFunc( UpdateClassChange );
-                SceneManager.messageSystem.classChangeWindow.SetClassCangeCharacter( m_iShowLvUpCharNum );
+                SceneManager.messageSystem.classChangeWindow.SetClassChangeCharacter( m_iShowLvUpCharNum );
                 SceneManager.messageSystem.classChangeWindow.BeginMessageWindow();
             }
             else

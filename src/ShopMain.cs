@@ -319,7 +319,7 @@ public class ShopMain : MainSceneBehaviour
         case PHASE.CLASS_RECHANGE3 :
             // The class window opens on the frame this phase is reached, without waiting. The
             // message window is already known to be closed from the previous phase.
-            SceneManager.messageSystem.classChangeWindow.SetClassCangeCharacter(iClassChangeChar);
+            SceneManager.messageSystem.classChangeWindow.SetClassChangeCharacter(iClassChangeChar);
             SceneManager.messageSystem.classChangeWindow.BeginMessageWindow();
             ++m_phase;
             break;
