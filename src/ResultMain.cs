@@ -14,7 +14,7 @@ public class ResultMain : MainSceneBehaviour
     private const int GET_EXCOIN_COUNT = 10;
     private const int COUNT_ANIM_TIME = 120;
 
-    private const float SNS_LOGGIN_TIMEOUT = 10f;
+    private const float SNS_LOGIN_TIMEOUT = 10f;
     private const float LVUP_ANIM_LOOP_TIME = 1.5f;
 
     public GameObject m_goItemListPrefab;
@@ -290,15 +290,15 @@ public class ResultMain : MainSceneBehaviour
             ShowLevelUpParam( m_iShowLvUpCharNum, t_iLine );
 
             if( t_iLine > 4 )
-                ChangeUpdateFunc( UpdateShowClassCahge );
+                ChangeUpdateFunc( UpdateShowClassChange );
         }
         else
         {
             LevelUpInit();
-            ChangeUpdateFunc( UpdateShowClassCahge );
+            ChangeUpdateFunc( UpdateShowClassChange );
         }
     }
-    void UpdateShowClassCahge()
+    void UpdateShowClassChange()
     {
         if( !SceneManager.messageSystem.commonMessageWindow.isRunning )
         {
@@ -339,7 +339,7 @@ public class ResultMain : MainSceneBehaviour
             SceneManager.messageSystem.commonMessageWindow.SetSelectTypeOK( "OK" );
             SceneManager.messageSystem.commonMessageWindow.BeginMessageWindow();
 
-            ChangeUpdateFunc( UpdateShowClassCahge );
+            ChangeUpdateFunc( UpdateShowClassChange );
         }
 
     }
@@ -605,10 +605,10 @@ public class ResultMain : MainSceneBehaviour
         FBInit();
 
         // 使用背景の設定
-        int t_iDungeonFloor = Player.instance.getCurrentQuestInv().quest.id;
-        if( t_iDungeonFloor <= 0 )
-            t_iDungeonFloor = 1;
-        string t_sPath = "DungeonBG/DungeonBG" + string.Format( "{0:00}", t_iDungeonFloor );
+        int t_iQuestId = Player.instance.getCurrentQuestInv().quest.id;
+        if( t_iQuestId <= 0 )
+            t_iQuestId = 1;
+        string t_sPath = "DungeonBG/DungeonBG" + string.Format( "{0:00}", t_iQuestId );
         Texture t_texBg = Resources.Load<Texture>( t_sPath );
         m_textureBack.mainTexture = t_texBg;
     }
@@ -825,7 +825,7 @@ public class ResultMain : MainSceneBehaviour
                 else
                 {
                     // The next state is entered whether or not the dialog was shown. It then polls
-                    // the login and gives up after SNS_LOGGIN_TIMEOUT seconds.
+                    // the login and gives up after SNS_LOGIN_TIMEOUT seconds.
                     if( !TwitterAndroid.isLoggedIn() )
                     {
                         TwitterAndroid.showLoginDialog();
@@ -842,7 +842,7 @@ public class ResultMain : MainSceneBehaviour
                 }
                 else
                     m_fTwitterTimer += Time.deltaTime;
-                if( m_fTwitterTimer > SNS_LOGGIN_TIMEOUT )
+                if( m_fTwitterTimer > SNS_LOGIN_TIMEOUT )
                 {
                     SceneManager.messageSystem.commonMessageWindow.SetMessage( "Cannot login to Twitter.", 520.0f, 520.0f );
                     SceneManager.messageSystem.commonMessageWindow.SetSelectTypeOK( "OK" );
@@ -1013,9 +1013,9 @@ public class ResultMain : MainSceneBehaviour
                 }
                 break;
             case FACEBOOK_PHASE.ISLOGIN:
-                bool t_iRes = false;
-                t_iRes = FacebookAndroid.isSessionValid();
-                if( t_iRes )
+                bool t_bRes = false;
+                t_bRes = FacebookAndroid.isSessionValid();
+                if( t_bRes )
                 {
                     // Without publish permission, reauthorization is requested and CHK_ waits for
                     // the callback to set the flag, with the same 10 second timeout.
@@ -1031,7 +1031,7 @@ public class ResultMain : MainSceneBehaviour
                 }
                 else
                     m_fFacebookTimer += Time.deltaTime;
-                if( m_fFacebookTimer > SNS_LOGGIN_TIMEOUT )
+                if( m_fFacebookTimer > SNS_LOGIN_TIMEOUT )
                 {
                     SceneManager.messageSystem.commonMessageWindow.SetMessage( "Cannot login to Facebook.", 520.0f, 520.0f );
                     SceneManager.messageSystem.commonMessageWindow.SetSelectTypeOK( "OK" );
@@ -1049,7 +1049,7 @@ public class ResultMain : MainSceneBehaviour
                     }
                     else
                         m_fFacebookTimer += Time.deltaTime;
-                    if( m_fFacebookTimer > SNS_LOGGIN_TIMEOUT )
+                    if( m_fFacebookTimer > SNS_LOGIN_TIMEOUT )
                     {
                         SceneManager.messageSystem.commonMessageWindow.SetMessage( "Cannot login to Facebook.", 520.0f, 520.0f );
                         SceneManager.messageSystem.commonMessageWindow.SetSelectTypeOK( "OK" );
