@@ -701,8 +701,8 @@ public class ResultMain : MainSceneBehaviour
         m_spriteLvUpFace.spriteName = t_sSpriteNameface + "1";
         m_spriteLvUpMess.spriteName = t_sSpriteNameMess + "1";
 
-        Util.PlaySpriteAnim1Shot( m_spriteLvUpFace, t_sSpriteNameface, GET_EXCOIN_COUNT );
-        Util.PlaySpriteAnim1Shot( m_spriteLvUpMess, t_sSpriteNameMess, GET_EXCOIN_COUNT );
+        Util.PlaySpriteAnim1Shot( m_spriteLvUpFace, t_sSpriteNameface, 10 );
+        Util.PlaySpriteAnim1Shot( m_spriteLvUpMess, t_sSpriteNameMess, 10 );
 
         m_fLvUpAnimTimer = 0;
 
@@ -736,9 +736,9 @@ public class ResultMain : MainSceneBehaviour
     {
         int t_iNum = 0;
         // The last two characters of the object name give the index. For example, "item_12" gives
-        // 2 + 1 * 10 = 12. The multiplier happens to be GET_EXCOIN_COUNT, which is 10.
+        // 2 + 1 * 10 = 12.
         t_iNum = int.Parse( item.name[ item.name.Length - 1 ] + string.Empty );
-        t_iNum += int.Parse( item.name[ item.name.Length - 2 ] + string.Empty ) * GET_EXCOIN_COUNT;
+        t_iNum += int.Parse( item.name[ item.name.Length - 2 ] + string.Empty ) * 10;
 
         string t_sName = ( m_getTreasure[ t_iNum ].itemId != 0 ? m_getTreasure[ t_iNum ].item.name : Const.EQUIP_EX_MATERIAL_NAME + m_getTreasure[ t_iNum ].equip.name ) + " × " + m_getTreasure[ t_iNum ].num;
 
