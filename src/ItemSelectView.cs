@@ -64,7 +64,7 @@ public class ItemSelectView : MonoBehaviour {
 	/// later repeats come every 0.1 s.
 	/// </summary>
 	private const float REPEAT_TIME_END = 0.45f;
-	private const float REPEAT_TIME_STSART = 0.35f;
+	private const float REPEAT_TIME_START = 0.35f;
 	
 	private bool m_bOpenNumSelect = false;
 	private int m_iSelectCount = 0;
@@ -342,9 +342,9 @@ public class ItemSelectView : MonoBehaviour {
 	}
 	
 	/// <returns>
-	/// The rariy color.
+	/// The rarity color.
 	/// </returns>
-	private Color GetRariyColor( int iRarity )
+	private Color GetRarityColor( int iRarity )
 	{
 		switch( iRarity )
 		{
@@ -644,7 +644,7 @@ public class ItemSelectView : MonoBehaviour {
 				} else {
 					CountDown();
 				}
-				m_fPressTimer = REPEAT_TIME_STSART;
+				m_fPressTimer = REPEAT_TIME_START;
 			}
 		}
 	}
