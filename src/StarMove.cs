@@ -89,7 +89,7 @@ public class StarMove : MonoBehaviour {
 		Util.UITweenerPreBegin<TweenScale> (TweenScale.Begin (gameObject, 0.001f, Vector3.one));
 		Util.PlaySEofLvUp ();
 
-		((UIButtonMessage)GetComponent<UIButtonMessage> ()).enabled = false;
+		GetComponent<UIButtonMessage> ().enabled = false;
 
 		string spriteName = string.Empty;
 		switch (iMaterialType)
@@ -129,7 +129,7 @@ public class StarMove : MonoBehaviour {
 		Util.UITweenerPreBegin<TweenAlpha> (TweenAlpha.Begin (gameObject, 0.001f, 1f));
 		Util.UITweenerPreBegin<TweenScale> (TweenScale.Begin (gameObject, 0.001f, Vector3.one));
 
-		((UIButtonMessage)GetComponent<UIButtonMessage> ()).enabled = false;
+		GetComponent<UIButtonMessage> ().enabled = false;
 	}
 
 	public void InitSpecial( int iType, LaboratoryMain labMain, int iRank)
