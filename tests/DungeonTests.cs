@@ -286,12 +286,13 @@ public class BattleRuleTests
 		p.setCharaEquipInv(2, p.compoEquip(1, new EquipBonus { fire = 40 }));
 		var dbm = new DungeonBattleManager();
 		var hits = new HashSet<(int, int)>();
-		for (int i = 0; i < 30; i++) {
+		for (int i = 0; i < 100; i++) {
 			dbm.SetBattleHP(999, 999, 999);
 			dbm.CreateBattleData(QuestFloor.ID(24));
 			hits.UnionWith(dbm.battleRecorder.m_turnRecorders.SelectMany(t => t.actorRecorders)
 				.Where(a => (a.m_sendActor.m_actor as DungeonBattleManager.PlayerActor)?.m_charactor == p.lily)
-				.Select(a => a.GetReceiveActorList(0)[0].m_damageRecords).Select(r => (r[0].m_iNum, r[1].m_iNum)));
+				.Select(a => a.GetReceiveActorList(0)[0].m_damageRecords)
+				.Select(r => (r[0].m_iNum, r.First(d => d.m_iType == 1).m_iNum)));
 		}
 		// Her plain hit and the same hit doubled, never one part alone.
 		var (atk, fire) = hits.Min();
